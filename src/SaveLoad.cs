@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+public class SaveLoad : MonoBehaviour
+{
+	private string Filepath;
+
+	public Vector3 savedposition;
+
+	public string filename;
+
+	public string loadedString;
+
+	private Vector3 position;
+
+	public List<string> pos;
+
+	public GameObject RecordPosition;
+
+	public bool useplayerprefs;
+
+	public string recordstring;
+    
+	private void Start()
+	{
+		if (this.useplayerprefs)
+		{
+			if (PlayerPrefs.HasKey(this.recordstring))
+			{
+				Vector3 vector = new Vector3(PlayerPrefs.GetFloat(this.recordstring + "X"), PlayerPrefs.GetFloat(this.recordstring + "Y"), PlayerPrefs.GetFloat(this.recordstring + "Z"));
+				this.savedposition = vector;
+				UnityEngine.Object.Instantiate(this.RecordPosition, vector, base.transform.rotation);
+			}
+		}
+		else if (Application.platform == RuntimePlatform.WindowsEditor)
+		{
+			// In the editor the file sits under the project's assets folder, elsewhere under the
+			// persistent data folder.
+			this.Filepath = Application.dataPath + "/Resources/";
+			if (!Directory.Exists(this.Filepath))
+			{
+				Directory.CreateDirectory(this.Filepath);
+			}
+			this.savedposition = this.LoadedRecord();
+		}
+		else
+		{
+			this.Filepath = Application.persistentDataPath + "/Resources/";
+			if (!Directory.Exists(this.Filepath))
+			{
+				Directory.CreateDirectory(this.Filepath);
+			}
+			this.savedposition = this.LoadedRecord();
+		}
+	}
+    
+	public void WriteRecord(Vector3 position)
+	{
+		if (this.useplayerprefs)
+		{
+			// This key is only a presence flag; Start checks it before reading the three component
+			// keys.
+			PlayerPrefs.SetInt(this.recordstring, 1);
+			PlayerPrefs.SetFloat(this.recordstring + "X", position.x);
+			PlayerPrefs.SetFloat(this.recordstring + "Y", position.y);
+			PlayerPrefs.SetFloat(this.recordstring + "Z", position.z);
+		}
+		else
+		{
+			// Uses the current culture's number format, so a decimal comma would add separators
+			// that the later split on ',' cannot tell apart.
+			string text = position.x.ToString() + "," + position.y.ToString() + "," + position.z.ToString();
+			string path = this.Filepath + this.filename;
+			StreamWriter streamWriter = new StreamWriter(path);
+			streamWriter.WriteLine(text);
+			streamWriter.Flush();
+			streamWriter.Dispose();
+		}
+	}
+
+	public Vector3 LoadedRecord()
+	{
+		if (File.Exists(this.Filepath + this.filename))
+		{
+			StreamReader streamReader = new StreamReader(this.Filepath + this.filename);
+			string text = streamReader.ReadToEnd();
+			streamReader.Dispose();
+			string[] array = text.Split(new char[]
+			{
+				"\n"[0]
+			});
+			this.loadedString = array[0];
+			string[] array2 = this.loadedString.Split(new char[]
+			{
+				','
+			});
+			string[] array3 = array2;
+			for (int i = 0; i < array3.Length; i++)
+			{
+				string item = array3[i];
+				// Entries are appended, not replaced, so a second call reads the first load's
+				// values at indexes 0 to 2.
+				this.pos.Add(item);
+			}
+			// Only the first three fields are read, so a line with fewer than three commas throws
+			// here and extra fields are ignored.
+			this.position.x = float.Parse(this.pos[0]);
+			this.position.y = float.Parse(this.pos[1]);
+			this.position.z = float.Parse(this.pos[2]);
+			UnityEngine.Object.Instantiate(this.RecordPosition, this.position, base.transform.rotation);
+		}
+		// With no file, the returned position is still the default zero vector, and no marker is
+		// created.
+		return this.position;
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Unity allows at most one ShapeCreator on a GameObject.
+/// </summary>
+[DisallowMultipleComponent()]
+public class ShapeCreator : MonoBehaviour
+{
+}
