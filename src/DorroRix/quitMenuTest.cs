@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Collections;
 using System.Diagnostics;
+using Debug = UnityEngine.Debug;
 
 
 namespace DorroRix {

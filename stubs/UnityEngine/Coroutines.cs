@@ -1,0 +1,125 @@
+// Stand-in for the Unity engine: coroutines and the yield instructions they wait on.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class YieldInstruction { }
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal readonly float seconds;
+
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal readonly MonoBehaviour owner;
+		internal readonly string methodName;
+		internal readonly IEnumerator routine;
+		internal Func<bool> waiting;
+		internal int yieldFrame;
+		internal bool finished;
+
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		{
+			this.owner = owner;
+			this.routine = routine;
+			this.methodName = methodName;
+		}
+	}
+
+	public class AsyncOperation : YieldInstruction
+	{
+		internal bool done;
+
+		public bool isDone { get { return done; } }
+		public float progress { get { return done ? 1f : 0f; } }
+	}
+
+	static class Coroutines
+	{
+		static List<Coroutine> running = new List<Coroutine>();
+
+		internal static void Reset() { running = new List<Coroutine>(); }
+
+		// The routine runs at once up to its first yield, as in Unity.
+		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+		{
+			if (routine == null) return null;
+			if (!owner.gameObject.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+				return null;
+			}
+			var c = new Coroutine(owner, routine, methodName);
+			running.Add(c);
+			Advance(c);
+			return c;
+		}
+
+		internal static void Stop(MonoBehaviour owner, Func<Coroutine, bool> which)
+		{
+			foreach (Coroutine c in running.Where(c => c.owner == owner && which(c)).ToList())
+			{
+				c.finished = true;
+				running.Remove(c);
+			}
+		}
+
+		// After Update: every coroutine whose wait is over goes on to its next yield.
+		internal static void Resume()
+		{
+			foreach (Coroutine c in running.ToList())
+			{
+				// A yield waits at least until the next frame.
+				if (c.finished || c.yieldFrame >= Time.frameCount) continue;
+				if (c.waiting != null && !c.waiting()) continue;
+				Advance(c);
+			}
+		}
+
+		static void Advance(Coroutine c)
+		{
+			if (c.owner.destroyed)
+			{
+				Finish(c);
+				return;
+			}
+			bool more;
+			try
+			{
+				more = c.routine.MoveNext();
+			}
+			catch (Exception e)
+			{
+				Debug.LogException(e);
+				more = false;
+			}
+			if (c.finished) return;
+			if (!more)
+			{
+				Finish(c);
+				return;
+			}
+			object y = c.routine.Current;
+			c.waiting = null;
+			c.yieldFrame = Time.frameCount;
+			if (y is WaitForSeconds w)
+			{
+				float until = Time.time + w.seconds;
+				c.waiting = () => Time.time >= until;
+			}
+			else if (y is AsyncOperation op) c.waiting = () => op.isDone;
+		}
+
+		static void Finish(Coroutine c)
+		{
+			c.finished = true;
+			running.Remove(c);
+		}
+	}
+}

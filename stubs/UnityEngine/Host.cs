@@ -1,0 +1,191 @@
+// Stand-in for the Unity engine: the player loop. The host program (not the game) holds the
+// scene table, sets the screen and input, and steps frames through this class.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public static class Host
+	{
+		static readonly bool[] heldButtons = new bool[3];
+		static readonly HashSet<KeyCode> heldKeys = new HashSet<KeyCode>();
+		static Vector2 pointer;
+		static Touch[] nextTouches = new Touch[0];
+		static readonly Dictionary<MonoBehaviour, int> guiDepths = new Dictionary<MonoBehaviour, int>();
+		internal static readonly List<Exception> errors = new List<Exception>();
+		internal static bool quitRequested;
+
+		// Where the engine prints logs, loads, opened URLs and quits.
+		public static TextWriter Output { get; set; } = Console.Out;
+
+		// Exceptions that scripts threw, logged as Unity logs them.
+		public static IReadOnlyList<Exception> Errors { get { return errors; } }
+
+		public static bool HasQuit { get; private set; }
+
+		// What OnGUI drew in the last frame.
+		public static IReadOnlyList<DrawCall> Drawn { get { return GUI.drawn; } }
+
+		internal static void Print(string line) { Output.WriteLine(line); }
+
+		// Forgets every object, scene, input and clock, for a fresh start.
+		public static void Reset()
+		{
+			Engine.Reset();
+			Coroutines.Reset();
+			Scenes.Reset();
+			Input.Reset();
+			GUI.Reset();
+			PlayerPrefs.Reset();
+			Array.Clear(heldButtons, 0, heldButtons.Length);
+			heldKeys.Clear();
+			nextTouches = new Touch[0];
+			guiDepths.Clear();
+			errors.Clear();
+			quitRequested = false;
+			HasQuit = false;
+			Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0f;
+			Time.timeScale = 1f;
+			Time.frameCount = 0;
+		}
+
+		public static void SetScreen(int width, int height)
+		{
+			Screen.width = width;
+			Screen.height = height;
+			Screen.orientation = width > height ? ScreenOrientation.LandscapeLeft : ScreenOrientation.Portrait;
+		}
+
+		// Scenes get build indexes in the order they are added.
+		public static void AddScene(string name, Action build) { Scenes.table.Add(new KeyValuePair<string, Action>(name, build)); }
+
+		public static void LoadScene(int index)
+		{
+			Scenes.Request(index, null);
+			Scenes.LoadPending();
+		}
+
+		public static void LoadScene(string name)
+		{
+			Scenes.Request(-1, name);
+			Scenes.LoadPending();
+		}
+
+		// Input for the next frames, in screen points from the top left, as OnGUI sees them.
+		public static void MoveMouse(float x, float y) { pointer = new Vector2(x, y); }
+		public static void SetMouseButton(int button, bool down) { heldButtons[button] = down; }
+
+		public static void SetKey(KeyCode key, bool down)
+		{
+			if (down) heldKeys.Add(key);
+			else heldKeys.Remove(key);
+		}
+
+		// Touches for the next frame only, in Unity screen coordinates (from the bottom left).
+		public static void SetTouches(params Touch[] touches) { nextTouches = touches; }
+
+		public static void Pause(bool paused)
+		{
+			foreach (MonoBehaviour mb in Engine.Behaviours().ToList())
+				if (!mb.destroyed && mb.gameObject.activeInHierarchy) Messages.CallWith(mb, "OnApplicationPause", paused);
+		}
+
+		static List<MonoBehaviour> Running()
+		{
+			return Engine.Behaviours().Where(b => !b.destroyed && b.isActiveAndEnabled && b.awoken).ToList();
+		}
+
+		static void Each(string message, Func<MonoBehaviour, bool> when)
+		{
+			foreach (MonoBehaviour b in Running())
+				if (!b.destroyed && b.isActiveAndEnabled && when(b)) Messages.Call(b, message);
+		}
+
+		// One frame: clock, input, Start, Update, coroutines, LateUpdate, OnGUI, destroys, loads
+		// and a requested quit.
+		public static void Step(float seconds)
+		{
+			Time.frameCount++;
+			Time.unscaledDeltaTime = seconds;
+			Time.deltaTime = seconds * Time.timeScale;
+			Time.time += Time.deltaTime;
+			Time.realtimeSinceStartup += seconds;
+
+			for (int i = 0; i < 3; i++)
+			{
+				Input.lastButtons[i] = Input.buttons[i];
+				Input.buttons[i] = heldButtons[i];
+			}
+			Input.lastKeys.Clear();
+			Input.lastKeys.UnionWith(Input.keys);
+			Input.keys.Clear();
+			Input.keys.UnionWith(heldKeys);
+			Input.mousePosition = new Vector3(pointer.x, Screen.height - pointer.y, 0f);
+			Input.frameTouches = nextTouches;
+			nextTouches = new Touch[0];
+
+			foreach (MonoBehaviour b in Running())
+				if (!b.started && !b.destroyed && b.isActiveAndEnabled)
+				{
+					b.started = true;
+					Messages.Call(b, "Start");
+				}
+			Each("Update", b => b.started);
+			Coroutines.Resume();
+			foreach (GameObject g in Engine.Objects())
+				if (g.activeInHierarchy)
+					foreach (Component c in g.components.ToList()) c.EngineUpdate();
+			Each("LateUpdate", b => b.started);
+			RunGui();
+
+			Engine.ProcessDestroys();
+			Scenes.LoadPending();
+			if (quitRequested && !HasQuit)
+			{
+				Each("OnApplicationQuit", b => true);
+				HasQuit = true;
+			}
+		}
+
+		// OnGUI once per event: layout, the frame's input events, then repaint. Input goes to the
+		// front (lowest GUI.depth) first; repaint draws from the back.
+		static void RunGui()
+		{
+			var events = new List<GuiEventType> { GuiEventType.Layout };
+			for (int i = 0; i < 3; i++)
+			{
+				if (Input.GetMouseButtonDown(i)) events.Add(GuiEventType.MouseDown);
+				if (Input.GetMouseButtonUp(i)) events.Add(GuiEventType.MouseUp);
+			}
+			foreach (KeyCode k in Input.keys.Except(Input.lastKeys)) events.Add(GuiEventType.KeyDown);
+			foreach (KeyCode k in Input.lastKeys.Except(Input.keys)) events.Add(GuiEventType.KeyUp);
+			events.Add(GuiEventType.Repaint);
+			GUI.drawn.Clear();
+			foreach (GuiEventType type in events)
+			{
+				GUI.eventType = type;
+				GUI.eventMouse = pointer;
+				List<MonoBehaviour> order = Running().Where(b => b.started && Messages.Has(b, "OnGUI")).ToList();
+				order = type == GuiEventType.Repaint || type == GuiEventType.Layout
+					? order.OrderByDescending(Depth).ToList()
+					: order.OrderBy(Depth).ToList();
+				foreach (MonoBehaviour b in order)
+				{
+					if (b.destroyed || !b.isActiveAndEnabled) continue;
+					GUI.Begin(b, Depth(b));
+					Messages.Call(b, "OnGUI");
+					guiDepths[b] = GUI.depth;
+				}
+				if (type == GuiEventType.MouseUp) GUI.EndMouseUp();
+			}
+		}
+
+		static int Depth(MonoBehaviour b)
+		{
+			int d;
+			return guiDepths.TryGetValue(b, out d) ? d : 0;
+		}
+	}
+}

@@ -1,0 +1,97 @@
+// Stand-in for the Unity engine: UnityEngine.Object, with Unity's null rules, Destroy and Instantiate.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		internal bool destroyed;
+		string objectName = "";
+
+		public virtual string name
+		{
+			get { return objectName; }
+			set { objectName = value; }
+		}
+
+		internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
+
+		public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
+
+		// A destroyed object equals null, as in Unity.
+		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
+
+		public static implicit operator bool(Object o) { return !IsNull(o); }
+
+		public static bool operator ==(Object a, Object b)
+		{
+			bool aNull = IsNull(a), bNull = IsNull(b);
+			if (aNull || bNull) return aNull && bNull;
+			return ReferenceEquals(a, b);
+		}
+
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+
+		public override bool Equals(object other)
+		{
+			if (other is Object o) return this == o;
+			return other == null && IsNull(this);
+		}
+
+		public override int GetHashCode() { return GetInstanceID(); }
+
+		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+
+		// Destruction waits for the end of the frame, after the delay in game seconds.
+		public static void Destroy(Object obj) { Destroy(obj, 0f); }
+
+		public static void Destroy(Object obj, float t)
+		{
+			if (IsNull(obj)) return;
+			Engine.QueueDestroy(obj, t);
+		}
+
+		public static void DestroyImmediate(Object obj)
+		{
+			if (IsNull(obj)) return;
+			Engine.DestroyNow(obj);
+		}
+
+		public static void DontDestroyOnLoad(Object target)
+		{
+			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+			if (go != null) go.transform.root.gameObject.keptOnLoad = true;
+		}
+
+		public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
+
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			return Engine.Clone(original, position, rotation);
+		}
+
+		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null); }
+
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+		{
+			return (T)Engine.Clone(original, position, rotation);
+		}
+
+		// Objects on active GameObjects only; the array has the asked type.
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			return Engine.ToArray(type, Engine.Find(type, false));
+		}
+
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			return Engine.Find(typeof(T), false).Cast<T>().ToArray();
+		}
+
+		public static Object FindObjectOfType(Type type) { return Engine.Find(type, false).FirstOrDefault(); }
+
+		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+	}
+}
