@@ -38,7 +38,7 @@ namespace UnityEngine
 		public override string ToString()
 		{
 			string where = string.Format(CultureInfo.InvariantCulture, "x={0:0.#} y={1:0.#} w={2:0.#} h={3:0.#}", Rect.x, Rect.y, Rect.width, Rect.height);
-			string what = Texture != null ? " texture '" + Texture + "'" : "";
+			string what = Texture != null ? " '" + Texture + "'" : "";
 			if (Text != null) what += " \"" + Text + "\"";
 			string alpha = Color.a < 1f ? string.Format(CultureInfo.InvariantCulture, " alpha={0:0.##}", Color.a) : "";
 			return Kind + what + " at " + where + alpha;
