@@ -6,25 +6,18 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-		LinuxPlayer = 13, LinuxEditor = 16, WP8Player = 21, WSAPlayerX86 = 18, WSAPlayerX64 = 19, WSAPlayerARM = 20
-	}
+	public enum RuntimePlatform { WindowsEditor = 7, LinuxPlayer = 13 }
 
 	public static class Application
 	{
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 		public static string persistentDataPath { get; set; } = "";
 		public static string dataPath { get; set; } = "";
-		public static int targetFrameRate { get; set; } = -1;
 
 		public static int loadedLevel { get { return Scenes.current; } }
 		public static string loadedLevelName { get { return Scenes.currentName; } }
 		public static bool isLoadingLevel { get { return Scenes.Loading; } }
 
-		public static void LoadLevel(int index) { Scenes.Request(index, null); }
-		public static void LoadLevel(string name) { Scenes.Request(-1, name); }
 		public static AsyncOperation LoadLevelAsync(int index) { return Scenes.Request(index, null); }
 		public static AsyncOperation LoadLevelAsync(string levelName) { return Scenes.Request(-1, levelName); }
 
@@ -38,7 +31,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+	public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3 }
 
 	public static class Screen
 	{
@@ -59,23 +52,22 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		public static float time { get; internal set; }
+		// The scaled clock, which WaitForSeconds and delayed destroys follow.
+		internal static float time;
+		internal static float unscaledDeltaTime;
+		internal static int frameCount;
+
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
-		public static float realtimeSinceStartup { get; internal set; }
-		public static int frameCount { get; internal set; }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Host.Print(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Host.Print("Warning: " + message); }
-		public static void LogError(object message) { Host.Print("Error: " + message); }
+		internal static void LogError(object message) { Host.Print("Error: " + message); }
 
-		public static void LogException(Exception exception)
+		internal static void LogException(Exception exception)
 		{
-			Host.errors.Add(exception);
 			Host.Print(exception.GetType().Name + ": " + exception.Message + Environment.NewLine + exception.StackTrace);
 		}
 	}
@@ -87,7 +79,6 @@ namespace UnityEngine
 		{
 			public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
 			public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
-			public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
 		}
 
 		static Store store;
@@ -124,34 +115,22 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue) { return Get(Data.Ints, key, defaultValue); }
 		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { return Get(Data.Floats, key, defaultValue); }
-		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string defaultValue) { return Get(Data.Strings, key, defaultValue); }
 
 		public static bool HasKey(string key)
 		{
-			return Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key) || Data.Strings.ContainsKey(key);
+			return Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key);
 		}
 
 		static void Set<T>(Dictionary<string, T> map, string key, T value)
 		{
 			Data.Ints.Remove(key);
 			Data.Floats.Remove(key);
-			Data.Strings.Remove(key);
 			map[key] = value;
 			Write();
 		}
 
 		public static void SetInt(string key, int value) { Set(Data.Ints, key, value); }
 		public static void SetFloat(string key, float value) { Set(Data.Floats, key, value); }
-		public static void SetString(string key, string value) { Set(Data.Strings, key, value); }
-
-		public static void DeleteAll()
-		{
-			store = new Store();
-			Write();
-		}
-
-		public static void Save() { Write(); }
 
 		internal static void Reset() { store = null; }
 	}

@@ -10,6 +10,7 @@ namespace UnityEngine
 		{
 			return new AudioClip { name = name, length = (float)lengthSamples / frequency };
 		}
+
 	}
 
 	public sealed class AudioSource : Behaviour
@@ -18,7 +19,6 @@ namespace UnityEngine
 		bool playing;
 
 		public AudioClip clip { get; set; }
-		public float volume { get; set; } = 1f;
 		public bool loop { get; set; }
 		public bool playOnAwake { get; set; } = true;
 

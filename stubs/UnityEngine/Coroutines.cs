@@ -18,27 +18,19 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour owner;
-		internal readonly string methodName;
 		internal readonly IEnumerator routine;
 		internal Func<bool> waiting;
 		internal int yieldFrame;
 		internal bool finished;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
 			this.routine = routine;
-			this.methodName = methodName;
 		}
 	}
 
-	public class AsyncOperation : YieldInstruction
-	{
-		internal bool done;
-
-		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1f : 0f; } }
-	}
+	public class AsyncOperation : YieldInstruction { }
 
 	static class Coroutines
 	{
@@ -47,7 +39,7 @@ namespace UnityEngine
 		internal static void Reset() { running = new List<Coroutine>(); }
 
 		// The routine runs at once up to its first yield, as in Unity.
-		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (!owner.gameObject.activeInHierarchy)
@@ -55,7 +47,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine(owner, routine, methodName);
+			var c = new Coroutine(owner, routine);
 			running.Add(c);
 			Advance(c);
 			return c;
@@ -113,7 +105,6 @@ namespace UnityEngine
 				float until = Time.time + w.seconds;
 				c.waiting = () => Time.time >= until;
 			}
-			else if (y is AsyncOperation op) c.waiting = () => op.isDone;
 		}
 
 		static void Finish(Coroutine c)

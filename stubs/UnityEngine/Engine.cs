@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: the object registry and the rules by which Unity wakes, enables,
 // clones, messages and destroys objects. Internal; the host drives it through Host.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -70,8 +69,7 @@ namespace UnityEngine
 		internal static Component AddComponent(GameObject go, Type type)
 		{
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (t != null && go.GetComponent(t) == null) go.AddComponent(t);
+				if (go.GetComponent(req.m_Type0) == null) go.AddComponent(req.m_Type0);
 			if (type.IsDefined(typeof(DisallowMultipleComponent), true) && go.GetComponent(type) != null)
 			{
 				Debug.LogError("Can't add component '" + type.Name + "' to " + go.name + " because such a component is already added to the game object!");
@@ -236,18 +234,15 @@ namespace UnityEngine
 			var copy = new GameObject(src.name, (Transform)Activator.CreateInstance(source.GetType(), true));
 			copy.activeFlag = src.activeFlag;
 			copy.tag = src.tag;
-			copy.layer = src.layer;
 			Transform t = copy.transform;
 			t.parentTransform = parent;
 			if (parent != null) parent.children.Add(t);
-			t.localPosition = source.localPosition;
-			t.localRotation = source.localRotation;
-			t.localScale = source.localScale;
+			t.localPos = source.localPos;
+			t.localRot = source.localRot;
+			t.localScl = source.localScl;
 			if (source is RectTransform rs)
 			{
 				var rt = (RectTransform)t;
-				rt.anchorMin = rs.anchorMin;
-				rt.anchorMax = rs.anchorMax;
 				rt.pivot = rs.pivot;
 				rt.sizeDelta = rs.sizeDelta;
 				rt.anchoredPosition = rs.anchoredPosition;
@@ -268,15 +263,12 @@ namespace UnityEngine
 
 		// SendMessage reaches every script on active objects; a receiver without parameters
 		// ignores the argument.
-		internal static void SendMessage(IEnumerable<GameObject> targets, string methodName, object value, SendMessageOptions options)
+		internal static void SendMessage(GameObject target, string methodName, object value, SendMessageOptions options)
 		{
 			bool received = false;
-			foreach (GameObject g in targets.ToList())
-			{
-				if (!g.activeInHierarchy) continue;
-				foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToList())
+			if (target.activeInHierarchy)
+				foreach (MonoBehaviour mb in target.components.OfType<MonoBehaviour>().ToList())
 					if (!mb.destroyed && Messages.CallWith(mb, methodName, value)) received = true;
-			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}

@@ -8,12 +8,12 @@ namespace UnityEngine
 {
 	public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { MiddleCenter = 4 }
 
 	[Serializable]
 	public class GUIStyleState
 	{
-		public Color textColor = Color.black;
+		public Color textColor = new Color(0, 0, 0, 1);
 	}
 
 	[Serializable]
@@ -22,8 +22,6 @@ namespace UnityEngine
 		public GUIStyleState normal = new GUIStyleState();
 		public TextAnchor alignment;
 		public int fontSize;
-
-		public static GUIStyle none { get { return new GUIStyle(); } }
 	}
 
 	// One thing that OnGUI drew, in screen points from the top left.
@@ -112,16 +110,12 @@ namespace UnityEngine
 
 		public static void Label(Rect position, string text, GUIStyle style) { Record("Label", position, text, null); }
 
-		public static bool Button(Rect position, string text) { return DoButton(position, text, null); }
-
-		public static bool Button(Rect position, Texture image, GUIStyle style) { return DoButton(position, null, image); }
-
 		// A press inside the rect takes the button; it fires when the release comes back to it
 		// inside the rect. The first button to take an event uses it up.
-		static bool DoButton(Rect position, string text, Texture image)
+		public static bool Button(Rect position, string text)
 		{
 			int id = ++controlCount;
-			Record("Button", position, text, image);
+			Record("Button", position, text, null);
 			if (eventType == GuiEventType.MouseDown && position.Contains(eventMouse))
 			{
 				hotOwner = owner;

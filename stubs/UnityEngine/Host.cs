@@ -14,14 +14,10 @@ namespace UnityEngine
 		static Vector2 pointer;
 		static Touch[] nextTouches = new Touch[0];
 		static readonly Dictionary<MonoBehaviour, int> guiDepths = new Dictionary<MonoBehaviour, int>();
-		internal static readonly List<Exception> errors = new List<Exception>();
 		internal static bool quitRequested;
 
 		// Where the engine prints logs, loads, opened URLs and quits.
 		public static TextWriter Output { get; set; } = Console.Out;
-
-		// Exceptions that scripts threw, logged as Unity logs them.
-		public static IReadOnlyList<Exception> Errors { get { return errors; } }
 
 		public static bool HasQuit { get; private set; }
 
@@ -43,10 +39,9 @@ namespace UnityEngine
 			heldKeys.Clear();
 			nextTouches = new Touch[0];
 			guiDepths.Clear();
-			errors.Clear();
 			quitRequested = false;
 			HasQuit = false;
-			Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0f;
+			Time.time = Time.deltaTime = 0f;
 			Time.timeScale = 1f;
 			Time.frameCount = 0;
 		}
@@ -111,7 +106,6 @@ namespace UnityEngine
 			Time.unscaledDeltaTime = seconds;
 			Time.deltaTime = seconds * Time.timeScale;
 			Time.time += Time.deltaTime;
-			Time.realtimeSinceStartup += seconds;
 
 			for (int i = 0; i < 3; i++)
 			{

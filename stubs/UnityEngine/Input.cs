@@ -1,18 +1,15 @@
 // Stand-in for the Unity engine: Input, read from the state that the host sets for each frame.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Escape = 27, RightArrow = 275, LeftArrow = 276 }
+	public enum KeyCode { None = 0, Escape = 27 }
 
-	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+	public enum TouchPhase { Began = 0, Moved = 1, Ended = 3 }
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -31,13 +28,10 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return buttons[button] && !lastButtons[button]; }
 		public static bool GetMouseButtonUp(int button) { return !buttons[button] && lastButtons[button]; }
 
-		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !lastKeys.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return !keys.Contains(key) && lastKeys.Contains(key); }
 
 		public static int touchCount { get { return frameTouches.Length; } }
 		public static Touch GetTouch(int index) { return frameTouches[index]; }
-		public static Touch[] touches { get { return frameTouches.ToArray(); } }
 
 		internal static void Reset()
 		{

@@ -18,8 +18,6 @@ namespace UnityEngine
 
 		internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
 
-		public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-
 		// A destroyed object equals null, as in Unity.
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
@@ -40,7 +38,7 @@ namespace UnityEngine
 			return other == null && IsNull(this);
 		}
 
-		public override int GetHashCode() { return GetInstanceID(); }
+		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
@@ -65,13 +63,6 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.keptOnLoad = true;
 		}
 
-		public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Engine.Clone(original, position, rotation);
-		}
-
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null); }
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
@@ -89,9 +80,5 @@ namespace UnityEngine
 		{
 			return Engine.Find(typeof(T), false).Cast<T>().ToArray();
 		}
-
-		public static Object FindObjectOfType(Type type) { return Engine.Find(type, false).FirstOrDefault(); }
-
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 	}
 }

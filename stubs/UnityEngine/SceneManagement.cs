@@ -8,15 +8,13 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public int buildIndex { get; internal set; }
-		public string name { get; internal set; }
 	}
 
 	public static class SceneManager
 	{
 		public static void LoadScene(int sceneBuildIndex) { Scenes.Request(sceneBuildIndex, null); }
-		public static void LoadScene(string sceneName) { Scenes.Request(-1, sceneName); }
 
-		public static Scene GetActiveScene() { return new Scene { buildIndex = Scenes.current, name = Scenes.currentName }; }
+		public static Scene GetActiveScene() { return new Scene { buildIndex = Scenes.current }; }
 	}
 }
 
@@ -25,7 +23,7 @@ namespace UnityEngine
 	static class Scenes
 	{
 		internal static readonly List<KeyValuePair<string, Action>> table = new List<KeyValuePair<string, Action>>();
-		static List<KeyValuePair<int, AsyncOperation>> pending = new List<KeyValuePair<int, AsyncOperation>>();
+		static List<int> pending = new List<int>();
 		internal static int current = -1;
 		internal static string currentName = "";
 
@@ -34,7 +32,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			table.Clear();
-			pending = new List<KeyValuePair<int, AsyncOperation>>();
+			pending = new List<int>();
 			current = -1;
 			currentName = "";
 		}
@@ -51,20 +49,15 @@ namespace UnityEngine
 					: "Scene with build index " + index + " couldn't be loaded because it has not been added to the build settings.");
 				return null;
 			}
-			var op = new AsyncOperation();
-			pending.Add(new KeyValuePair<int, AsyncOperation>(index, op));
-			return op;
+			pending.Add(index);
+			return new AsyncOperation();
 		}
 
 		internal static void LoadPending()
 		{
-			List<KeyValuePair<int, AsyncOperation>> due = pending;
-			pending = new List<KeyValuePair<int, AsyncOperation>>();
-			foreach (var entry in due)
-			{
-				Load(entry.Key);
-				entry.Value.done = true;
-			}
+			List<int> due = pending;
+			pending = new List<int>();
+			foreach (int index in due) Load(index);
 		}
 
 		// Every object not kept by DontDestroyOnLoad goes; the new scene is built and woken, then

@@ -1,24 +1,17 @@
 // Stand-in for the Unity engine: Transform and RectTransform, with the parent chain's real maths.
-using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
-		Vector3 localPos = Vector3.zero;
-		Quaternion localRot = Quaternion.identity;
-		Vector3 localScl = Vector3.one;
+		internal Vector3 localPos = Vector3.zero;
+		internal Quaternion localRot = Quaternion.identity;
+		internal Vector3 localScl = Vector3.one;
 
-		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
@@ -32,76 +25,38 @@ namespace UnityEngine
 			set { localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-
 		// Like Unity's, an approximation that ignores skew from rotated, non-uniformly scaled parents.
 		public Vector3 lossyScale
 		{
 			get { return parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); }
 		}
 
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-
+		// A new parent keeps the world position, rotation and scale.
 		public Transform parent
 		{
 			get { return parentTransform; }
-			set { SetParent(value, true); }
-		}
-
-		public void SetParent(Transform newParent) { SetParent(newParent, true); }
-
-		public void SetParent(Transform newParent, bool worldPositionStays)
-		{
-			Vector3 pos = position;
-			Quaternion rot = rotation;
-			Vector3 scale = lossyScale;
-			bool wasActive = gameObject.activeInHierarchy;
-			if (parentTransform != null) parentTransform.children.Remove(this);
-			parentTransform = newParent;
-			if (newParent != null) newParent.children.Add(this);
-			if (worldPositionStays)
+			set
 			{
+				Vector3 pos = position;
+				Quaternion rot = rotation;
+				Vector3 scale = lossyScale;
+				bool wasActive = gameObject.activeInHierarchy;
+				if (parentTransform != null) parentTransform.children.Remove(this);
+				parentTransform = value;
+				if (value != null) value.children.Add(this);
 				position = pos;
 				rotation = rot;
-				Vector3 parentScale = newParent == null ? Vector3.one : newParent.lossyScale;
+				Vector3 parentScale = value == null ? Vector3.one : value.lossyScale;
 				localScl = new Vector3(Divide(scale.x, parentScale.x), Divide(scale.y, parentScale.y), Divide(scale.z, parentScale.z));
+				Engine.ParentChanged(gameObject, wasActive);
 			}
-			Engine.ParentChanged(gameObject, wasActive);
 		}
 
 		static float Divide(float a, float b) { return b == 0f ? 0f : a / b; }
 
-		public Transform root
-		{
-			get
-			{
-				Transform t = this;
-				while (t.parentTransform != null) t = t.parentTransform;
-				return t;
-			}
-		}
-
-		public int childCount { get { return children.Count; } }
+		internal Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 
 		public Transform GetChild(int index) { return children[index]; }
-
-		public Transform Find(string n)
-		{
-			Transform current = this;
-			foreach (string part in n.Split('/'))
-			{
-				Transform next = null;
-				foreach (Transform c in current.children)
-					if (c.gameObject.name == part) { next = c; break; }
-				if (next == null) return null;
-				current = next;
-			}
-			return current;
-		}
-
-		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -116,45 +71,20 @@ namespace UnityEngine
 			return new Vector3(Divide(v.x, localScl.x), Divide(v.y, localScl.y), Divide(v.z, localScl.z));
 		}
 
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position += relativeTo == Space.World ? translation : rotation * translation;
-		}
-
-		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-
-		public void Rotate(Vector3 eulers, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self) localRot = localRot * q;
-			else rotation = q * rotation;
-		}
-
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
 			Vector3 dir = worldPosition - position;
-			if (dir.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(dir, worldUp);
+			if (dir.magnitude > 0f) rotation = Quaternion.LookRotation(dir, worldUp);
 		}
-
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 	}
 
 	// Point anchors only: the rect's size is sizeDelta, placed around the pivot.
 	public sealed class RectTransform : Transform
 	{
-		public Vector2 anchoredPosition { get; set; }
-		public Vector2 sizeDelta { get; set; }
+		internal Vector2 anchoredPosition;
+		internal Vector2 sizeDelta;
+
 		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 
 		public Rect rect
 		{
