@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Example;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -9,12 +10,18 @@ namespace Game.Tests
 {
 	public class PreAdTests
 	{
+		readonly StringWriter output = new StringWriter();
+		readonly Player player;
+
+		public PreAdTests()
+		{
+			player = new Player(output, Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
+		}
+
 		// The example's scene 0 on its portrait screen: the store band runs down to image row 415.
 		[Fact]
 		public void TappingTheStoreBandOpensTheStoreAndTappingBelowItAsksForSceneOne()
 		{
-			var output = new StringWriter();
-			var player = new Player(output, Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
 			player.Start("0");
 
 			player.Run("tap 320 100");
@@ -22,6 +29,17 @@ namespace Game.Tests
 			Assert.DoesNotContain("build index 1", output.ToString());
 
 			player.Run("tap 320 800");
+			Assert.Contains("Scene with build index 1 couldn't be loaded", output.ToString());
+		}
+
+		// A quit leaves "FromEnrty" at 99; on the next start the back key goes on from the pre-ad.
+		[Fact]
+		public void AfterAQuitTheBackKeyAsksForSceneOne()
+		{
+			PlayerPrefs.SetInt("FromEnrty", 99);
+			player.Start("0");
+
+			player.Run("key Escape");
 			Assert.Contains("Scene with build index 1 couldn't be loaded", output.ToString());
 		}
 	}
