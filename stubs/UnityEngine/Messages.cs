@@ -95,7 +95,7 @@ namespace UnityEngine
 		// readonly or [NonSerialized].
 		static bool Serialized(FieldInfo f)
 		{
-			if (f.IsInitOnly || f.IsNotSerialized || f.IsLiteral) return false;
+			if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
 			return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
 		}
 
