@@ -1,8 +1,5 @@
 // Stand-in for the Unity engine: Component, Behaviour and MonoBehaviour with coroutines.
-using System;
 using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine

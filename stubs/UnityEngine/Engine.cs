@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -210,13 +209,7 @@ namespace UnityEngine
 		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-			if (source == null)
-			{
-				Object copy = original.ShallowCopy();
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
+			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>();
 			var pairs = new List<KeyValuePair<Component, Component>>();
 			GameObject root = CloneObject(source.transform, null, map, pairs);

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: UnityEngine.Object, with Unity's null rules, Destroy and Instantiate.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -15,8 +14,6 @@ namespace UnityEngine
 			get { return objectName; }
 			set { objectName = value; }
 		}
-
-		internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
 
 		// A destroyed object equals null, as in Unity.
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
