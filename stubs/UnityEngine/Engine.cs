@@ -46,6 +46,13 @@ namespace UnityEngine
 			return Objects().SelectMany(g => g.components.ToList()).OfType<MonoBehaviour>();
 		}
 
+		// An engine message with an argument to every script on an active object.
+		internal static void MessageAll(string name, object value)
+		{
+			foreach (MonoBehaviour mb in Behaviours().ToList())
+				if (!mb.destroyed && mb.gameObject.activeInHierarchy) Messages.CallWith(mb, name, value);
+		}
+
 		internal static IEnumerable<Object> Find(Type type, bool includeInactive)
 		{
 			foreach (GameObject g in Objects())

@@ -83,8 +83,7 @@ namespace UnityEngine
 
 		public static void Pause(bool paused)
 		{
-			foreach (MonoBehaviour mb in Engine.Behaviours().ToList())
-				if (!mb.destroyed && mb.gameObject.activeInHierarchy) Messages.CallWith(mb, "OnApplicationPause", paused);
+			Engine.MessageAll("OnApplicationPause", paused);
 		}
 
 		static List<MonoBehaviour> Running()

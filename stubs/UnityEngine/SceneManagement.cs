@@ -79,9 +79,7 @@ namespace UnityEngine
 			{
 				Engine.FinishLoading();
 			}
-			foreach (MonoBehaviour mb in Engine.Behaviours().ToList())
-				if (!mb.destroyed && mb.gameObject.activeInHierarchy)
-					Messages.CallWith(mb, "OnLevelWasLoaded", index);
+			Engine.MessageAll("OnLevelWasLoaded", index);
 		}
 	}
 }
