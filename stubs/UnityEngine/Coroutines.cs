@@ -53,13 +53,9 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal static void Stop(MonoBehaviour owner, Func<Coroutine, bool> which)
+		internal static void Stop(MonoBehaviour owner)
 		{
-			foreach (Coroutine c in running.Where(c => c.owner == owner && which(c)).ToList())
-			{
-				c.finished = true;
-				running.Remove(c);
-			}
+			foreach (Coroutine c in running.Where(c => c.owner == owner).ToList()) Finish(c);
 		}
 
 		// After Update: every coroutine whose wait is over goes on to its next yield.

@@ -53,11 +53,11 @@ namespace UnityEngine
 				if (!mb.destroyed && mb.gameObject.activeInHierarchy) Messages.CallWith(mb, name, value);
 		}
 
-		internal static IEnumerable<Object> Find(Type type, bool includeInactive)
+		internal static IEnumerable<Object> Find(Type type)
 		{
 			foreach (GameObject g in Objects())
 			{
-				if (!includeInactive && !g.activeInHierarchy) continue;
+				if (!g.activeInHierarchy) continue;
 				if (type.IsInstanceOfType(g)) yield return g;
 				foreach (Component c in g.components.ToList())
 					if (!c.destroyed && type.IsInstanceOfType(c)) yield return c;
@@ -114,7 +114,7 @@ namespace UnityEngine
 				Messages.Call(c, "OnDisable");
 				c.OnEngineDisable();
 			}
-			if (c is MonoBehaviour mb) Coroutines.Stop(mb, r => true);
+			if (c is MonoBehaviour mb) Coroutines.Stop(mb);
 		}
 
 		internal static void Activate(GameObject go)

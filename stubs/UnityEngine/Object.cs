@@ -70,12 +70,12 @@ namespace UnityEngine
 		// Objects on active GameObjects only; the array has the asked type.
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			return Engine.ToArray(type, Engine.Find(type, false));
+			return Engine.ToArray(type, Engine.Find(type));
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
-			return Engine.Find(typeof(T), false).Cast<T>().ToArray();
+			return Engine.Find(typeof(T)).Cast<T>().ToArray();
 		}
 	}
 }
