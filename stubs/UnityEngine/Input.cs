@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { None = 0, Escape = 27, RightArrow = 275, LeftArrow = 276 }
 
 	public enum TouchPhase { Began = 0, Moved = 1, Ended = 3 }
 
@@ -28,6 +28,7 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return buttons[button] && !lastButtons[button]; }
 		public static bool GetMouseButtonUp(int button) { return !buttons[button] && lastButtons[button]; }
 
+		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !lastKeys.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return !keys.Contains(key) && lastKeys.Contains(key); }
 
 		public static int touchCount { get { return frameTouches.Length; } }
