@@ -1,7 +1,90 @@
-// Stand-in for the Unity engine: colliders, which scripts add to objects. Nothing collides.
+// Stand-in for the Unity engine: colliders, rays and Physics.Raycast. Nothing collides or moves by
+// physics; a ray finds the nearest enabled collider on an active object.
+using System;
+
 namespace UnityEngine
 {
-	public class Collider : Component { }
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
 
-	public sealed class BoxCollider : Collider { }
+		// The distance along the ray to where it enters the collider, if it does.
+		internal virtual bool Intersect(Ray ray, out float distance)
+		{
+			distance = 0f;
+			return false;
+		}
+	}
+
+	// A unit box around the object's origin, under its transform's position, rotation and scale.
+	public sealed class BoxCollider : Collider
+	{
+		internal override bool Intersect(Ray ray, out float distance)
+		{
+			distance = 0f;
+			Vector3 o = transform.InverseTransformPoint(ray.origin);
+			Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
+			float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
+			float[] origin = { o.x, o.y, o.z }, dir = { d.x, d.y, d.z };
+			for (int i = 0; i < 3; i++)
+			{
+				if (Math.Abs(dir[i]) < 1E-09f)
+				{
+					if (origin[i] < -0.5f || origin[i] > 0.5f) return false;
+					continue;
+				}
+				float t1 = (-0.5f - origin[i]) / dir[i], t2 = (0.5f - origin[i]) / dir[i];
+				enter = Math.Max(enter, Math.Min(t1, t2));
+				exit = Math.Min(exit, Math.Max(t1, t2));
+			}
+			if (exit < Math.Max(enter, 0f)) return false;
+			// The local parameter is the world one, since d maps back to the unit world direction.
+			distance = Math.Max(enter, 0f);
+			return true;
+		}
+	}
+
+	public struct Ray
+	{
+		internal readonly Vector3 origin;
+		internal readonly Vector3 direction;
+
+		public Ray(Vector3 origin, Vector3 direction)
+		{
+			this.origin = origin;
+			this.direction = direction.normalized;
+		}
+
+		internal Vector3 GetPoint(float distance) { return origin + direction * distance; }
+	}
+
+	public struct RaycastHit
+	{
+		public Collider collider { get; internal set; }
+		public Vector3 point { get; internal set; }
+		public float distance { get; internal set; }
+		public Transform transform { get { return collider == null ? null : collider.transform; } }
+	}
+
+	public static class Physics
+	{
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity); }
+
+		// A ray without a direction hits nothing.
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = new RaycastHit();
+			if (ray.direction.magnitude < 1E-05f) return false;
+			bool found = false;
+			foreach (Collider c in Engine.Find(typeof(Collider)))
+			{
+				float distance;
+				if (!c.enabled || !c.Intersect(ray, out distance) || distance > maxDistance) continue;
+				if (found && distance >= hitInfo.distance) continue;
+				found = true;
+				hitInfo = new RaycastHit { collider = c, point = ray.GetPoint(distance), distance = distance };
+			}
+			return found;
+		}
+	}
 }

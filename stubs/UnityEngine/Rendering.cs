@@ -71,6 +71,13 @@ namespace UnityEngine
 			return transform.position + transform.rotation * local;
 		}
 
+		// From the near plane: along the view for an orthographic camera, away from the eye otherwise.
+		public Ray ScreenPointToRay(Vector3 position)
+		{
+			Vector3 origin = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
+			return new Ray(origin, orthographic ? transform.rotation * new Vector3(0, 0, 1) : origin - transform.position);
+		}
+
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
 			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
