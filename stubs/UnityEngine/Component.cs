@@ -66,5 +66,7 @@ namespace UnityEngine
 			object[] args = method.GetParameters().Length == 0 ? new object[0] : new[] { value };
 			return Coroutines.Start(this, (IEnumerator)method.Invoke(this, args));
 		}
+
+		public void StopAllCoroutines() { Coroutines.Stop(this); }
 	}
 }

@@ -30,7 +30,11 @@ namespace UnityEngine
 		}
 	}
 
-	public class AsyncOperation : YieldInstruction { }
+	// Done once its scene has loaded.
+	public class AsyncOperation : YieldInstruction
+	{
+		public bool isDone { get; internal set; }
+	}
 
 	static class Coroutines
 	{

@@ -23,7 +23,7 @@ namespace UnityEngine
 	static class Scenes
 	{
 		internal static readonly List<KeyValuePair<string, Action>> table = new List<KeyValuePair<string, Action>>();
-		static List<int> pending = new List<int>();
+		static List<KeyValuePair<int, AsyncOperation>> pending = new List<KeyValuePair<int, AsyncOperation>>();
 		internal static int current = -1;
 		internal static string currentName = "";
 
@@ -32,7 +32,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			table.Clear();
-			pending = new List<int>();
+			pending = new List<KeyValuePair<int, AsyncOperation>>();
 			current = -1;
 			currentName = "";
 		}
@@ -49,15 +49,20 @@ namespace UnityEngine
 					: "Scene with build index " + index + " couldn't be loaded because it has not been added to the build settings.");
 				return null;
 			}
-			pending.Add(index);
-			return new AsyncOperation();
+			var operation = new AsyncOperation();
+			pending.Add(new KeyValuePair<int, AsyncOperation>(index, operation));
+			return operation;
 		}
 
 		internal static void LoadPending()
 		{
-			List<int> due = pending;
-			pending = new List<int>();
-			foreach (int index in due) Load(index);
+			List<KeyValuePair<int, AsyncOperation>> due = pending;
+			pending = new List<KeyValuePair<int, AsyncOperation>>();
+			foreach (var load in due)
+			{
+				Load(load.Key);
+				load.Value.isDone = true;
+			}
 		}
 
 		// Every object not kept by DontDestroyOnLoad goes; the new scene is built and woken, then

@@ -1,5 +1,13 @@
-// Stand-in for the Unity engine: the UnityEngine.UI namespace, which scripts import.
+// Stand-in for the Unity engine: the UnityEngine.UI namespace. Nothing is drawn; a graphic keeps
+// the colour that scripts give it.
 namespace UnityEngine.UI
 {
-	public class Image : Behaviour { }
+	public class Graphic : Behaviour
+	{
+		public Color color { get; set; } = Color.white;
+	}
+
+	public class Image : Graphic { }
+
+	public class Text : Graphic { }
 }
