@@ -1031,7 +1031,7 @@ namespace Qualatra {
 		}
 		
 		public void OnApplicationQuit() {
-			PrilaRen.PlayerPrefs.Save ();
+			QualeNix.PlayerPrefs.Save ();
 		}
 	}
 }

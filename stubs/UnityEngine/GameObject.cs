@@ -31,6 +31,7 @@ namespace UnityEngine
 		public Transform transform { get { return ownTransform; } }
 		public GameObject gameObject { get { return this; } }
 		public string tag { get; set; } = "Untagged";
+		public bool activeSelf { get { return activeFlag; } }
 		public bool activeInHierarchy
 		{
 			get

@@ -53,6 +53,15 @@ namespace UnityEngine
 
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
+		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
+
+		// t is clamped to 0..1.
+		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
+		{
+			t = Math.Clamp(t, 0f, 1f);
+			return a + (b - a) * t;
+		}
+
 		public override string ToString() { return "(" + Vector2.F1(x) + ", " + Vector2.F1(y) + ", " + Vector2.F1(z) + ")"; }
 	}
 
@@ -156,6 +165,13 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
+		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
+		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
+
+		// Unity's order: below the minimum gives the minimum, else above the maximum the maximum.
+		// Unlike Math.Clamp, a minimum above the maximum does not throw.
+		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
+		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 	}
 
 	public static class Random

@@ -19,10 +19,45 @@ namespace UnityEngine
 		}
 	}
 
+	public class Material : Object
+	{
+		public Material(Material source) { name = source.name; }
+
+		internal Material(string name) { this.name = name; }
+	}
+
 	// Drawn as a unit quad under its transform.
 	public class Renderer : Component
 	{
+		Material shared;
+		bool ownMaterial;
+
 		public bool enabled { get; set; } = true;
+
+		public Material sharedMaterial
+		{
+			get { return shared; }
+			set
+			{
+				shared = value;
+				ownMaterial = false;
+			}
+		}
+
+		// The first read gives the renderer its own copy of the shared material, as in Unity.
+		public Material material
+		{
+			get
+			{
+				if (!ownMaterial && shared != null)
+				{
+					shared = new Material(shared) { name = shared.name + " (Instance)" };
+					ownMaterial = true;
+				}
+				return shared;
+			}
+			set { sharedMaterial = value; }
+		}
 	}
 
 	public sealed class SpriteRenderer : Renderer

@@ -57,6 +57,7 @@ namespace UnityEngine
 		internal Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 
 		public Transform GetChild(int index) { return children[index]; }
+		public int childCount { get { return children.Count; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
