@@ -43,8 +43,8 @@ namespace Example
 			for (int i = 0; i < Math.Max(1, (int)Math.Round(seconds / FrameSeconds)); i++) Frame();
 		}
 
-		// Commands: tap X Y, drag X1 Y1 X2 Y2, key NAME, wait SECONDS, show, quit. Points are
-		// screen points from the top left, as show prints them.
+		// Commands: tap X Y, drag X1 Y1 X2 Y2, key NAME, type TEXT, wait SECONDS, show, quit. Points
+		// are screen points from the top left, as show prints them.
 		public void Run(string line)
 		{
 			string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
@@ -73,6 +73,10 @@ namespace Example
 					Host.SetKey(key, true);
 					Frame();
 					Host.SetKey(key, false);
+					Frame();
+					break;
+				case "type":
+					Host.Type(line.Trim().Length > 4 ? line.Trim().Substring(5) : "");
 					Frame();
 					break;
 				case "wait":

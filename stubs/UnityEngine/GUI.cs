@@ -43,10 +43,12 @@ namespace UnityEngine
 		}
 	}
 
-	enum GuiEventType { Layout, MouseDown, MouseUp, KeyDown, KeyUp, Repaint, Used }
+	enum GuiEventType { Layout, MouseDown, MouseDrag, MouseUp, KeyDown, KeyUp, Repaint, Used }
 
 	public static class GUI
 	{
+		public delegate void WindowFunction(int id);
+
 		public static int depth { get; set; }
 		public static Color color { get; set; } = Color.white;
 
@@ -55,15 +57,23 @@ namespace UnityEngine
 		internal static Vector2 eventMouse;
 		internal static object owner;
 		internal static int controlCount;
-		static object hotOwner;
-		static int hotControl;
+		internal static object hotOwner;
+		internal static int hotControl;
+		// The text field that has the keyboard, and the text that the keyboard hands it this frame.
+		internal static object focusOwner;
+		internal static int focusControl;
+		internal static string typed;
 		internal static readonly List<DrawCall> drawn = new List<DrawCall>();
 
 		internal static void Reset()
 		{
 			hotOwner = null;
 			hotControl = 0;
+			focusOwner = null;
+			focusControl = 0;
+			typed = null;
 			drawn.Clear();
+			GUILayout.Reset();
 		}
 
 		// Sets the state for one OnGUI call of one behaviour.
@@ -81,7 +91,7 @@ namespace UnityEngine
 			hotControl = 0;
 		}
 
-		static void Record(string kind, Rect rect, string text, Texture image)
+		internal static void Record(string kind, Rect rect, string text, Texture image)
 		{
 			if (eventType != GuiEventType.Repaint) return;
 			drawn.Add(new DrawCall { Kind = kind, Rect = rect, Text = text, Texture = image == null ? null : image.name, Color = color });
@@ -114,8 +124,13 @@ namespace UnityEngine
 		// inside the rect. The first button to take an event uses it up.
 		public static bool Button(Rect position, string text)
 		{
-			int id = ++controlCount;
 			Record("Button", position, text, null);
+			return Click(position);
+		}
+
+		internal static bool Click(Rect position)
+		{
+			int id = ++controlCount;
 			if (eventType == GuiEventType.MouseDown && position.Contains(eventMouse))
 			{
 				hotOwner = owner;
@@ -129,6 +144,28 @@ namespace UnityEngine
 				return position.Contains(eventMouse);
 			}
 			return false;
+		}
+
+		// Called in a window after its controls: a press on the window that no control took moves
+		// the window with the mouse until the release.
+		static Vector2 dragOffset;
+
+		public static void DragWindow()
+		{
+			int id = ++controlCount;
+			if (eventType == GuiEventType.MouseDown && GUILayout.window.Contains(eventMouse))
+			{
+				hotOwner = owner;
+				hotControl = id;
+				dragOffset = new Vector2(eventMouse.x - GUILayout.window.x, eventMouse.y - GUILayout.window.y);
+				eventType = GuiEventType.Used;
+			}
+			else if ((eventType == GuiEventType.MouseDrag || eventType == GuiEventType.MouseUp) && hotOwner == owner && hotControl == id)
+			{
+				GUILayout.window.x = eventMouse.x - dragOffset.x;
+				GUILayout.window.y = eventMouse.y - dragOffset.y;
+				eventType = GuiEventType.Used;
+			}
 		}
 	}
 }

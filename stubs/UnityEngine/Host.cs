@@ -11,7 +11,7 @@ namespace UnityEngine
 	{
 		static readonly bool[] heldButtons = new bool[3];
 		static readonly HashSet<KeyCode> heldKeys = new HashSet<KeyCode>();
-		static Vector2 pointer;
+		static Vector2 pointer, lastPointer;
 		static Touch[] nextTouches = new Touch[0];
 		static readonly Dictionary<MonoBehaviour, int> guiDepths = new Dictionary<MonoBehaviour, int>();
 		internal static bool quitRequested;
@@ -71,6 +71,9 @@ namespace UnityEngine
 		// Input for the next frames, in screen points from the top left, as OnGUI sees them.
 		public static void MoveMouse(float x, float y) { pointer = new Vector2(x, y); }
 		public static void SetMouseButton(int button, bool down) { heldButtons[button] = down; }
+
+		// What the on-screen keyboard hands the focused text field in the next frame.
+		public static void Type(string text) { GUI.typed = text; }
 
 		public static void SetKey(KeyCode key, bool down)
 		{
@@ -150,10 +153,12 @@ namespace UnityEngine
 			for (int i = 0; i < 3; i++)
 			{
 				if (Input.GetMouseButtonDown(i)) events.Add(GuiEventType.MouseDown);
+				else if (Input.GetMouseButton(i) && (pointer.x != lastPointer.x || pointer.y != lastPointer.y)) events.Add(GuiEventType.MouseDrag);
 				if (Input.GetMouseButtonUp(i)) events.Add(GuiEventType.MouseUp);
 			}
 			foreach (KeyCode k in Input.keys.Except(Input.lastKeys)) events.Add(GuiEventType.KeyDown);
 			foreach (KeyCode k in Input.lastKeys.Except(Input.keys)) events.Add(GuiEventType.KeyUp);
+			if (GUI.typed != null) events.Add(GuiEventType.KeyDown);
 			events.Add(GuiEventType.Repaint);
 			GUI.drawn.Clear();
 			foreach (GuiEventType type in events)
@@ -173,6 +178,8 @@ namespace UnityEngine
 				}
 				if (type == GuiEventType.MouseUp) GUI.EndMouseUp();
 			}
+			GUI.typed = null;
+			lastPointer = pointer;
 		}
 
 		static int Depth(MonoBehaviour b)
