@@ -190,7 +190,7 @@ namespace PrilaRen
                         // page, so quitting there ends the app.
                         PlayerPrefs.SetInt("FromEnrty", 1);
                         go.SetActive(true);
-                        go.GetComponent<quitMenu>().quitActive = true;
+                        go.GetComponent<quitMenuTest>().quitActive = true;
                     }                    
                 }
                 return;
@@ -268,7 +268,7 @@ namespace PrilaRen
                         Debug.Log("---- countNotActiveGroups = " + countNotActiveGroups);
                     }
                     // Back from the level list returns to the group pages, starting at page 1.
-                    if (levelsActive && !groupsActive && LevelManager.instance.levelPage.activeSelf)
+                    if (levelsActive && !groupsActive && QualeNix.LevelManager.instance.levelPage.activeSelf)
                     {
                          if (printDebug)
                         {
@@ -285,9 +285,9 @@ namespace PrilaRen
                          
 
 
-                        LevelManager.instance.currentPage = 1;
-                        LevelManager.instance.countPages = LevelManager.instance.groupPages.Count;
-                            LevelManager.instance.EnableGroupShowing(true);
+                        QualeNix.LevelManager.instance.currentPage = 1;
+                        QualeNix.LevelManager.instance.countPages = QualeNix.LevelManager.instance.groupPages.Count;
+                            QualeNix.LevelManager.instance.EnableGroupShowing(true);
                         if (GameObject.Find("ENTRY_PAGE_PORTRAIT"))
                         {
                             GameObject.Find("ENTRY_PAGE_PORTRAIT").SetActive(false);
@@ -358,7 +358,7 @@ namespace PrilaRen
             else if (GameObject.Find("LEVEL_MANAGER_PORTRAIT") || GameObject.Find("LEVEL_MANAGER_LANDSCAPE"))
             {
 
-                if (!LevelManager.instance.levelPage.activeSelf)
+                if (!QualeNix.LevelManager.instance.levelPage.activeSelf)
                 {
                     if (printDebug)
                     {
@@ -379,7 +379,7 @@ namespace PrilaRen
                             {
                                 PlayerPrefs.SetInt("FromEnrty", 1);
                                 go.SetActive(true);
-                                go.GetComponent<quitMenu>().quitActive = true;
+                                go.GetComponent<quitMenuTest>().quitActive = true;
                             }
 
                         }
@@ -405,9 +405,9 @@ namespace PrilaRen
                     Debug.Log("Position LEVELMANAGER AND SHOW 1. PAGE!");
                 }
                 // Fallback: show the first group page.
-                LevelManager.instance.currentPage = 1;
-                LevelManager.instance.countPages = LevelManager.instance.groupPages.Count;
-                LevelManager.instance.EnableGroupShowing(true);
+                QualeNix.LevelManager.instance.currentPage = 1;
+                QualeNix.LevelManager.instance.countPages = QualeNix.LevelManager.instance.groupPages.Count;
+                QualeNix.LevelManager.instance.EnableGroupShowing(true);
             }
 
         }

@@ -171,7 +171,7 @@ namespace QualeNix
                             // so its quit button exits the app rather than loading a scene.
                             PlayerPrefs.SetInt("FromEnrty", 1);
                             go.SetActive(true);
-                            go.GetComponent<quitMenu>().quitActive = true;
+                            go.GetComponent<quitMenuTest>().quitActive = true;
                         }
                     }
                 }
@@ -314,7 +314,7 @@ namespace QualeNix
                                 {
                                     PlayerPrefs.SetInt("FromEnrty", 1);
                                     go.SetActive(true);
-                                    go.GetComponent<quitMenu>().quitActive = true;
+                                    go.GetComponent<quitMenuTest>().quitActive = true;
                                 }
                             }
                         }

@@ -64,6 +64,17 @@ namespace UnityEngine
 			}
 		}
 
+		// Inactive objects and prefabs too.
+		internal static IEnumerable<Object> FindAll(Type type)
+		{
+			foreach (GameObject g in Objects())
+			{
+				if (type.IsInstanceOfType(g)) yield return g;
+				foreach (Component c in g.components.ToList())
+					if (!c.destroyed && type.IsInstanceOfType(c)) yield return c;
+			}
+		}
+
 		internal static Object[] ToArray(Type type, IEnumerable<Object> items)
 		{
 			List<Object> list = items.ToList();

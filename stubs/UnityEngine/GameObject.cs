@@ -12,6 +12,8 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool activeFlag = true;
 		internal bool keptOnLoad;
+		// A prefab: an asset outside the scene, which only Instantiate brings in.
+		internal bool asset;
 		Transform ownTransform;
 
 		public GameObject() : this("New Game Object") { }
@@ -37,7 +39,7 @@ namespace UnityEngine
 			get
 			{
 				for (Transform t = ownTransform; t != null; t = t.parentTransform)
-					if (!t.gameObject.activeFlag) return false;
+					if (!t.gameObject.activeFlag || t.gameObject.asset) return false;
 				return !destroyed;
 			}
 		}
@@ -60,6 +62,11 @@ namespace UnityEngine
 			c.Attach(this);
 			components.Add(c);
 			return c;
+		}
+
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			Engine.SendMessage(this, methodName, value, options);
 		}
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }

@@ -53,6 +53,14 @@ namespace UnityEngine
 			Screen.orientation = width > height ? ScreenOrientation.LandscapeLeft : ScreenOrientation.Portrait;
 		}
 
+		// Makes a scene's object a prefab asset: it is never woken or found in the scene, and
+		// Instantiate copies it into the scene.
+		public static GameObject Prefab(GameObject go)
+		{
+			go.asset = true;
+			return go;
+		}
+
 		// Scenes get build indexes in the order they are added.
 		public static void AddScene(string name, Action build) { Scenes.table.Add(new KeyValuePair<string, Action>(name, build)); }
 

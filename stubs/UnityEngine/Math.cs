@@ -172,6 +172,8 @@ namespace UnityEngine
 		// Unlike Math.Clamp, a minimum above the maximum does not throw.
 		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
+		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
+		public static float Abs(float f) { return Math.Abs(f); }
 	}
 
 	public static class Random

@@ -78,4 +78,19 @@ namespace UnityEngine
 			return Engine.Find(typeof(T)).Cast<T>().ToArray();
 		}
 	}
+
+	public static class Resources
+	{
+		// Every loaded object of the type, inactive ones and prefabs included; the array has the
+		// asked type.
+		public static Object[] FindObjectsOfTypeAll(Type type)
+		{
+			return Engine.ToArray(type, Engine.FindAll(type));
+		}
+
+		public static T[] FindObjectsOfTypeAll<T>() where T : Object
+		{
+			return Engine.FindAll(typeof(T)).Cast<T>().ToArray();
+		}
+	}
 }

@@ -13,6 +13,7 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		public static void LoadScene(int sceneBuildIndex) { Scenes.Request(sceneBuildIndex, null); }
+		public static void LoadScene(string sceneName) { Scenes.Request(-1, sceneName); }
 
 		public static Scene GetActiveScene() { return new Scene { buildIndex = Scenes.current }; }
 	}

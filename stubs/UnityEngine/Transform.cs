@@ -12,6 +12,7 @@ namespace UnityEngine
 		internal Vector3 localScl = Vector3.one;
 
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
+		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
 
 		public Vector3 position
 		{
