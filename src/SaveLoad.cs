@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -69,9 +70,9 @@ public class SaveLoad : MonoBehaviour
 		}
 		else
 		{
-			// Uses the current culture's number format, so a decimal comma would add separators
-			// that the later split on ',' cannot tell apart.
-			string text = position.x.ToString() + "," + position.y.ToString() + "," + position.z.ToString();
+			// Written in the invariant culture, so a decimal comma never adds separators that the
+			// later split on ',' cannot tell apart.
+			string text = position.x.ToString(CultureInfo.InvariantCulture) + "," + position.y.ToString(CultureInfo.InvariantCulture) + "," + position.z.ToString(CultureInfo.InvariantCulture);
 			string path = this.Filepath + this.filename;
 			StreamWriter streamWriter = new StreamWriter(path);
 			streamWriter.WriteLine(text);
@@ -97,18 +98,17 @@ public class SaveLoad : MonoBehaviour
 				','
 			});
 			string[] array3 = array2;
+			this.pos.Clear();
 			for (int i = 0; i < array3.Length; i++)
 			{
 				string item = array3[i];
-				// Entries are appended, not replaced, so a second call reads the first load's
-				// values at indexes 0 to 2.
 				this.pos.Add(item);
 			}
-			// Only the first three fields are read, so a line with fewer than three commas throws
+			// Only the first three fields are read, so a line with fewer than three fields throws
 			// here and extra fields are ignored.
-			this.position.x = float.Parse(this.pos[0]);
-			this.position.y = float.Parse(this.pos[1]);
-			this.position.z = float.Parse(this.pos[2]);
+			this.position.x = float.Parse(this.pos[0], CultureInfo.InvariantCulture);
+			this.position.y = float.Parse(this.pos[1], CultureInfo.InvariantCulture);
+			this.position.z = float.Parse(this.pos[2], CultureInfo.InvariantCulture);
 			UnityEngine.Object.Instantiate(this.RecordPosition, this.position, base.transform.rotation);
 		}
 		// With no file, the returned position is still the default zero vector, and no marker is
