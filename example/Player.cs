@@ -109,12 +109,43 @@ namespace Example
 			output.WriteLine("Drawn by OnGUI:");
 			foreach (DrawCall d in Host.Drawn) output.WriteLine("  " + d);
 			output.WriteLine("Renderers:");
-			Camera cam = Camera.main;
+			Camera[] cams = UnityEngine.Object.FindObjectsOfType<Camera>();
 			foreach (Renderer r in UnityEngine.Object.FindObjectsOfType<Renderer>())
 			{
 				if (!r.enabled) continue;
-				output.WriteLine("  " + r.gameObject.name + " at " + (cam == null ? "no camera" : ScreenRect(cam, r.transform)));
+				Camera cam = Seeing(cams, r.transform);
+				output.WriteLine("  " + r.gameObject.name + " at " + (cam == null ? "no camera" : ScreenRect(cam, r.transform)) + Details(r));
 			}
+		}
+
+		// The camera that has the object nearest the middle of its view.
+		static Camera Seeing(Camera[] cams, Transform t)
+		{
+			Camera best = Camera.main;
+			float nearest = float.MaxValue;
+			foreach (Camera c in cams)
+			{
+				Vector3 p = c.WorldToScreenPoint(t.position);
+				float off = Math.Abs(p.x - Screen.width / 2f) + Math.Abs(p.y - Screen.height / 2f);
+				if (p.z > 0 && off < nearest)
+				{
+					best = c;
+					nearest = off;
+				}
+			}
+			return best;
+		}
+
+		// The materials' values, a tk2d sprite's name and colour, a particle system's play state.
+		static string Details(Renderer r)
+		{
+			string d = Host.Describe(r);
+			if (d.Length > 0) d = " " + d;
+			tk2dSprite sprite = r.GetComponent<tk2dSprite>();
+			if (sprite != null) d += " sprite " + sprite.CurrentSpriteName + " " + sprite.color;
+			ParticleSystem particles = r.GetComponent<ParticleSystem>();
+			if (particles != null) d += particles.isPlaying ? " playing" : " stopped";
+			return d;
 		}
 
 		// A renderer is drawn as a unit quad under its transform.

@@ -21,6 +21,7 @@ namespace UnityEngine
 
 		public string name { get; internal set; }
 		public AnimationClip clip { get; internal set; }
+		public float length { get { return clip.length; } }
 	}
 
 	public sealed class Animation : Behaviour, IEnumerable
@@ -37,6 +38,15 @@ namespace UnityEngine
 		}
 
 		public int GetClipCount() { return states.Count; }
+
+		// Null for a name without a clip, as in Unity.
+		public AnimationState this[string name] { get { return states.FirstOrDefault(s => s.name == name); } }
+
+		public bool IsPlaying(string name)
+		{
+			AnimationState state = this[name];
+			return state != null && state.enabled;
+		}
 
 		public bool Play()
 		{
@@ -56,6 +66,7 @@ namespace UnityEngine
 		}
 
 		// Blends are not drawn, so a cross-fade ends where a play does.
+		public void CrossFade(string animation) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
 
 		public void Stop()

@@ -1,7 +1,10 @@
 // Stand-in for the Unity engine: Application, Screen, Time, Debug and PlayerPrefs.
 using System;
 using System.Collections.Generic;
+using System.Buffers.Binary;
 using System.IO;
+using System.IO.Compression;
+using System.Text;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -21,7 +24,51 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(int index) { return Scenes.Request(index, null); }
 		public static AsyncOperation LoadLevelAsync(string levelName) { return Scenes.Request(-1, levelName); }
 
+		public static void LoadLevel(string name) { Scenes.Request(-1, name); }
+
 		public static void OpenURL(string url) { Host.Print("Application.OpenURL: " + url); }
+
+		// Nothing is rendered, so the screen is written as a black PNG of its size.
+		public static void CaptureScreenshot(string filename)
+		{
+			int w = Screen.width, h = Screen.height;
+			var raw = new MemoryStream();
+			using (var z = new ZLibStream(raw, CompressionLevel.Optimal, true))
+			{
+				var row = new byte[1 + w * 3];
+				for (int y = 0; y < h; y++) z.Write(row, 0, row.Length);
+			}
+			var png = new MemoryStream();
+			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+			var header = new byte[13];
+			BinaryPrimitives.WriteInt32BigEndian(header, w);
+			BinaryPrimitives.WriteInt32BigEndian(header.AsSpan(4), h);
+			header[8] = 8;
+			header[9] = 2;
+			PngChunk(png, "IHDR", header);
+			PngChunk(png, "IDAT", raw.ToArray());
+			PngChunk(png, "IEND", new byte[0]);
+			File.WriteAllBytes(Path.Combine(persistentDataPath, filename), png.ToArray());
+		}
+
+		static void PngChunk(Stream png, string type, byte[] data)
+		{
+			var chunk = new byte[data.Length + 4];
+			Encoding.ASCII.GetBytes(type, 0, 4, chunk, 0);
+			data.CopyTo(chunk, 4);
+			var word = new byte[4];
+			BinaryPrimitives.WriteInt32BigEndian(word, data.Length);
+			png.Write(word, 0, 4);
+			png.Write(chunk, 0, chunk.Length);
+			uint crc = 0xFFFFFFFF;
+			foreach (byte b in chunk)
+			{
+				crc ^= b;
+				for (int k = 0; k < 8; k++) crc = (crc >> 1) ^ (0xEDB88320 & (uint)-(int)(crc & 1));
+			}
+			BinaryPrimitives.WriteUInt32BigEndian(word, ~crc);
+			png.Write(word, 0, 4);
+		}
 
 		// The player quits at the end of the frame, after OnApplicationQuit.
 		public static void Quit()
@@ -55,6 +102,7 @@ namespace UnityEngine
 		// The scaled clock, which WaitForSeconds and delayed destroys follow.
 		internal static float time;
 		internal static float unscaledDeltaTime;
+		internal static float unscaledTime;
 		internal static int frameCount;
 
 		public static float deltaTime { get; internal set; }
@@ -130,6 +178,11 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) { Set(Data.Ints, key, value); }
+
+		public static void DeleteKey(string key)
+		{
+			if (Data.Ints.Remove(key) | Data.Floats.Remove(key)) Write();
+		}
 		public static void SetFloat(string key, float value) { Set(Data.Floats, key, value); }
 
 		internal static void Reset() { store = null; }

@@ -33,6 +33,10 @@ namespace UnityEngine
 
 		public void Stop() { playing = false; }
 
+		// A paused source goes on from where it was.
+		public void Pause() { playing = false; }
+		public void UnPause() { playing = clip != null; }
+
 		public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
 
 		public void PlayOneShot(AudioClip oneShot, float volumeScale) { }

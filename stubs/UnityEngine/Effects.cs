@@ -5,9 +5,10 @@ namespace UnityEngine
 	public sealed class ParticleSystem : Component
 	{
 		public bool loop { get; set; } = true;
+		public bool isPlaying { get; private set; }
 
-		public void Play() { }
-		public void Stop() { }
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
 	}
 
 	public sealed class Light : Behaviour

@@ -73,6 +73,25 @@ namespace UnityEngine
 
 		internal Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
 
+		// This object first, then its active children, depth first.
+		public T GetComponentInChildren<T>()
+		{
+			foreach (GameObject g in Engine.Hierarchy(this))
+			{
+				if (!g.activeInHierarchy) continue;
+				Component c = g.GetComponent(typeof(T));
+				if (c != null) return (T)(object)c;
+			}
+			return default(T);
+		}
+
+		public void SendMessage(string methodName) { SendMessage(methodName, null); }
+
+		public void SendMessage(string methodName, object value)
+		{
+			Engine.SendMessage(this, methodName, value, SendMessageOptions.RequireReceiver);
+		}
+
 		// Only active objects are found.
 		public static GameObject Find(string name)
 		{

@@ -26,6 +26,20 @@ namespace UnityEngine
 
 		internal static void Print(string line) { Output.WriteLine(line); }
 
+		// What a renderer's materials hold, for the host's show: each value set on them, and for a
+		// texture with pixels their mean colour.
+		public static string Describe(Renderer r)
+		{
+			return string.Join(" ", r.shared.Where(m => m != null).Select(m => m.name + "(" + string.Join(", ", m.properties.Select(p => p.Key + "=" + Value(p.Value))) + ")"));
+		}
+
+		static string Value(object v)
+		{
+			if (v is Texture2D t && t.Painted) return (t.name + " mean ").TrimStart() + t.Mean();
+			if (v is Texture tx) return tx.name;
+			return v == null ? "none" : string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}", v);
+		}
+
 		// Forgets every object, scene, input and clock, for a fresh start.
 		public static void Reset()
 		{
@@ -41,7 +55,7 @@ namespace UnityEngine
 			guiDepths.Clear();
 			quitRequested = false;
 			HasQuit = false;
-			Time.time = Time.deltaTime = 0f;
+			Time.time = Time.deltaTime = Time.unscaledTime = 0f;
 			Time.timeScale = 1f;
 			Time.frameCount = 0;
 		}
@@ -114,6 +128,7 @@ namespace UnityEngine
 		{
 			Time.frameCount++;
 			Time.unscaledDeltaTime = seconds;
+			Time.unscaledTime += seconds;
 			Time.deltaTime = seconds * Time.timeScale;
 			Time.time += Time.deltaTime;
 

@@ -5,11 +5,12 @@ namespace UnityEngine
 {
 	public enum KeyCode { None = 0, Escape = 27, RightArrow = 275, LeftArrow = 276 }
 
-	public enum TouchPhase { Began = 0, Moved = 1, Ended = 3 }
+	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3 }
 
 	public struct Touch
 	{
 		public Vector2 position { get; set; }
+		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -33,6 +34,7 @@ namespace UnityEngine
 
 		public static int touchCount { get { return frameTouches.Length; } }
 		public static Touch GetTouch(int index) { return frameTouches[index]; }
+		public static Touch[] touches { get { return (Touch[])frameTouches.Clone(); } }
 
 		internal static void Reset()
 		{

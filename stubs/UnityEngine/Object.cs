@@ -67,6 +67,8 @@ namespace UnityEngine
 			return (T)Engine.Clone(original, position, rotation);
 		}
 
+		public static Object FindObjectOfType(Type type) { return Engine.Find(type).FirstOrDefault(); }
+
 		// Objects on active GameObjects only; the array has the asked type.
 		public static Object[] FindObjectsOfType(Type type)
 		{

@@ -14,6 +14,30 @@ namespace UnityEngine
 			distance = 0f;
 			return false;
 		}
+
+		// As in Unity, only a mesh gives the texture coordinate of a hit.
+		internal virtual Vector2 TextureCoord(Vector3 point) { return new Vector2(0, 0); }
+	}
+
+	// A mesh of one unit quad in the object's xy plane, facing -z: the quad that a renderer is
+	// drawn as. Its texture runs from (0, 0) at the bottom left corner to (1, 1) at the top right.
+	public sealed class MeshCollider : Collider
+	{
+		internal override bool Intersect(Ray ray, out float distance)
+		{
+			Vector3 o = transform.InverseTransformPoint(ray.origin);
+			Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
+			distance = Math.Abs(d.z) < 1E-09f ? -1f : -o.z / d.z;
+			if (distance < 0f) return false;
+			Vector3 p = o + d * distance;
+			return Math.Abs(p.x) <= 0.5f && Math.Abs(p.y) <= 0.5f;
+		}
+
+		internal override Vector2 TextureCoord(Vector3 point)
+		{
+			Vector3 p = transform.InverseTransformPoint(point);
+			return new Vector2(p.x + 0.5f, p.y + 0.5f);
+		}
 	}
 
 	// A unit box around the object's origin, under its transform's position, rotation and scale.
@@ -63,6 +87,7 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 		public Vector3 point { get; internal set; }
 		public float distance { get; internal set; }
+		public Vector2 textureCoord { get; internal set; }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
@@ -82,7 +107,8 @@ namespace UnityEngine
 				if (!c.enabled || !c.Intersect(ray, out distance) || distance > maxDistance) continue;
 				if (found && distance >= hitInfo.distance) continue;
 				found = true;
-				hitInfo = new RaycastHit { collider = c, point = ray.GetPoint(distance), distance = distance };
+				Vector3 point = ray.GetPoint(distance);
+				hitInfo = new RaycastHit { collider = c, point = point, distance = distance, textureCoord = c.TextureCoord(point) };
 			}
 			return found;
 		}

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: textures, renderers and the camera. Nothing is rendered; the host
 // reads what would be drawn.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -10,36 +11,108 @@ namespace UnityEngine
 		public int height { get; set; }
 	}
 
+	public enum TextureFormat { ARGB32 = 5, RGBA32 = 4 }
+
+	// Pixels start clear. Coordinates outside the texture repeat, as with the default wrap mode.
 	public class Texture2D : Texture
 	{
+		Color[] pixels;
+
 		public Texture2D(int width, int height)
 		{
 			this.width = width;
 			this.height = height;
 		}
+
+		public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
+
+		int Index(int x, int y)
+		{
+			if (pixels == null) pixels = new Color[width * height];
+			return ((y % height + height) % height) * width + (x % width + width) % width;
+		}
+
+		public Color GetPixel(int x, int y) { return pixels == null ? default(Color) : pixels[Index(x, y)]; }
+		public void SetPixel(int x, int y, Color color)
+		{
+			int i = Index(x, y);
+			pixels[i] = color;
+		}
+
+		// Uploads to the GPU in Unity; nothing is drawn here.
+		public void Apply() { }
+
+		// For the host: whether pixels were set, and their mean.
+		internal bool Painted { get { return pixels != null; } }
+
+		internal Color Mean()
+		{
+			var sum = new Color(0, 0, 0, 0);
+			foreach (Color c in pixels) sum = sum + c;
+			return sum / pixels.Length;
+		}
 	}
 
+	public sealed class Shader : Object { }
+
+	public sealed class ReflectionProbe : Behaviour { }
+
+	public static class SystemInfo
+	{
+		public static int graphicsShaderLevel { get; set; } = 50;
+	}
+
+	// A material keeps the values set on it by name; its shader is not run. color is "_Color" and
+	// a property is there once it is set.
 	public class Material : Object
 	{
-		public Material(Material source) { name = source.name; }
+		internal readonly Dictionary<string, object> properties = new Dictionary<string, object>();
+
+		public Material(Shader shader) { this.shader = shader; }
+
+		public Material(Material source)
+		{
+			name = source.name;
+			shader = source.shader;
+			properties = new Dictionary<string, object>(source.properties);
+		}
 
 		internal Material(string name) { this.name = name; }
+
+		public Shader shader { get; set; }
+
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+
+		public bool HasProperty(string name) { return properties.ContainsKey(name); }
+
+		T Get<T>(string name)
+		{
+			object value;
+			return properties.TryGetValue(name, out value) && value is T ? (T)value : default(T);
+		}
+
+		public Color GetColor(string name) { return Get<Color>(name); }
+		public void SetColor(string name, Color value) { properties[name] = value; }
+		public float GetFloat(string name) { return Get<float>(name); }
+		public void SetFloat(string name, float value) { properties[name] = value; }
+		public void SetTexture(string name, Texture value) { properties[name] = value; }
 	}
 
 	// Drawn as a unit quad under its transform.
 	public class Renderer : Component
 	{
-		Material shared;
+		// The shared materials; the first is sharedMaterial.
+		internal Material[] shared = new Material[1];
 		bool ownMaterial;
 
 		public bool enabled { get; set; } = true;
 
 		public Material sharedMaterial
 		{
-			get { return shared; }
+			get { return shared[0]; }
 			set
 			{
-				shared = value;
+				shared[0] = value;
 				ownMaterial = false;
 			}
 		}
@@ -49,14 +122,33 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (!ownMaterial && shared != null)
-				{
-					shared = new Material(shared) { name = shared.name + " (Instance)" };
-					ownMaterial = true;
-				}
-				return shared;
+				Own();
+				return shared[0];
 			}
 			set { sharedMaterial = value; }
+		}
+
+		// Like material, for every material of the renderer; the array is a copy.
+		public Material[] materials
+		{
+			get
+			{
+				Own();
+				return (Material[])shared.Clone();
+			}
+			set
+			{
+				shared = (Material[])value.Clone();
+				ownMaterial = false;
+			}
+		}
+
+		void Own()
+		{
+			if (ownMaterial) return;
+			for (int i = 0; i < shared.Length; i++)
+				if (shared[i] != null) shared[i] = new Material(shared[i]) { name = shared[i].name + " (Instance)" };
+			ownMaterial = true;
 		}
 	}
 
