@@ -26,10 +26,10 @@ namespace Game.Tests
 
 			player.Run("tap 320 100");
 			Assert.Contains("Application.OpenURL: market://search?q=examplestudio", output.ToString());
-			Assert.DoesNotContain("build index 1", output.ToString());
+			Assert.DoesNotContain("Loaded scene 1", output.ToString());
 
 			player.Run("tap 320 800");
-			Assert.Contains("Scene with build index 1 couldn't be loaded", output.ToString());
+			Assert.Contains("Loaded scene 1", output.ToString());
 		}
 
 		// A quit leaves "FromEnrty" at 99; on the next start the back key goes on from the pre-ad.
@@ -40,7 +40,7 @@ namespace Game.Tests
 			player.Start("0");
 
 			player.Run("key Escape");
-			Assert.Contains("Scene with build index 1 couldn't be loaded", output.ToString());
+			Assert.Contains("Loaded scene 1", output.ToString());
 		}
 	}
 }
