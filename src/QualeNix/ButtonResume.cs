@@ -4,7 +4,7 @@ namespace QualeNix
 {	
 	public class ButtonResume : MonoBehaviour {
 
-		public string onlyLoadThisScene = "Game";
+		public string onlyLoadThisScene = "TapBox_InApp_Game";
 		public string buttonLabel = "Resume";
 		public bool activateTextTool;
 		Vector3 initScaleSize;

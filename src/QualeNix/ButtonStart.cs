@@ -6,7 +6,7 @@ namespace QualeNix
 	public class ButtonStart : MonoBehaviour {
 
 		public bool forceLoadScene = false;
-		public string sceneName = "Level_Manager";
+		public string sceneName = "TapBox_InApp_Level_Manager";
 		public string activatePrefabInScene = "LEVEL_MANAGER"; //to set TILE SCREENSIZE TOOL etc. to avtiv which will cleary create in start in awake, this button must not
 															   //deactiate them - just let them fade out, they will deactivate themselfs
 		public bool activateTextTool;

@@ -21,7 +21,7 @@ namespace QualeNix
 		private Rect windowRect = new Rect(0, 0, 333, 40);
 
 		public float updateInterval = 0.5f;
-		public string sceneName = "Level_Manager";
+		public string sceneName = "TapBox_InApp_Level_Manager";
 		public bool forceLoadScene = false;
 		public string activatePrefabInScene = "LEVEL_MANAGER";
 

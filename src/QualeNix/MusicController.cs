@@ -33,7 +33,7 @@ namespace QualeNix
 			DontDestroyOnLoad (transform.gameObject);
 			
 			// look in the PlayerPrefs if there's an instruction to play the music or not
-			musicActive = PlayerPrefs.GetInt ("MusicActive", 1);
+			musicActive = UnityEngine.PlayerPrefs.GetInt ("MusicActive", 1);
 			
 			if (musicActive == 1) {
 				stopPrefabFromOptions = false;

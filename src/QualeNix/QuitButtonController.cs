@@ -15,8 +15,8 @@ namespace QualeNix
         private bool dieApp = false;
         public bool isScenesGame = false;
      
-        public string sceneName = "InApp_Entry_Page";
-        public string sceneNameLevelManager = "InApp_Level_Manager";
+        public string sceneName = "TapBox_Entry_Page";
+        public string sceneNameLevelManager = "TapBox_InApp_Level_Manager";
         public string activatePrefabInScene = "ENTRY_PAGE";
         public int nextLevel = 0;
         private int sceneGameWithEntryManagerInSameScene = 0;
@@ -58,7 +58,7 @@ namespace QualeNix
             }
             // Resets the shared "FromEnrty" flag that quitMenuTest reads. The key spelling must
             // match in both files.
-            PlayerPrefs.SetInt("FromEnrty", 0);
+            UnityEngine.PlayerPrefs.SetInt("FromEnrty", 0);
         }
 
         void Update()
@@ -169,7 +169,7 @@ namespace QualeNix
                         {
                             // Value 1 tells quitMenuTest the menu was opened from the entry page,
                             // so its quit button exits the app rather than loading a scene.
-                            PlayerPrefs.SetInt("FromEnrty", 1);
+                            UnityEngine.PlayerPrefs.SetInt("FromEnrty", 1);
                             go.SetActive(true);
                             go.GetComponent<quitMenuTest>().quitActive = true;
                         }
@@ -312,7 +312,7 @@ namespace QualeNix
                             {
                                 if ("Quit Menu" == go.name || "Quit Menu Test" == go.name)
                                 {
-                                    PlayerPrefs.SetInt("FromEnrty", 1);
+                                    UnityEngine.PlayerPrefs.SetInt("FromEnrty", 1);
                                     go.SetActive(true);
                                     go.GetComponent<quitMenuTest>().quitActive = true;
                                 }
@@ -326,7 +326,7 @@ namespace QualeNix
                     // reloaded instead of re-paging in place.
                     if (sceneGameWithEntryManagerInSameScene == 1)
                     {
-                        PlayerPrefs.SetInt("HomeButtonPressedInGame", 1);
+                        UnityEngine.PlayerPrefs.SetInt("HomeButtonPressedInGame", 1);
                         Application.LoadLevelAsync(sceneNameLevelManager);
                         return;
                     }

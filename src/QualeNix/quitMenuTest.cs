@@ -64,7 +64,7 @@ namespace QualeNix
 
             // Values seen across both scripts: 0 means reset, 1 means opened from the entry page,
             // 2 means a quit is pending, and 99 means neutral or cancelled.
-            fromEntryValue = PlayerPrefs.GetInt("FromEnrty");
+            fromEntryValue = UnityEngine.PlayerPrefs.GetInt("FromEnrty");
             sWidth = Screen.width;
             sHeigth = Screen.height;
             placingx = sWidth / 2f;
@@ -172,7 +172,7 @@ namespace QualeNix
         {
             if (quitActive == false)
             {
-                fromEntryValue = PlayerPrefs.GetInt("FromEnrty");
+                fromEntryValue = UnityEngine.PlayerPrefs.GetInt("FromEnrty");
                 resumeActive = true;
                 if (rayban == true)
                 {
@@ -210,8 +210,8 @@ namespace QualeNix
         {
             if (printDebug) Debug.Log("void OnApplicationQuit()");
 
-            PlayerPrefs.SetInt("FromEnrty", 99);
-            fromEntryValue = PlayerPrefs.GetInt("FromEnrty");
+            UnityEngine.PlayerPrefs.SetInt("FromEnrty", 99);
+            fromEntryValue = UnityEngine.PlayerPrefs.GetInt("FromEnrty");
             // Kills the process after saving the neutral flag, so nothing runs after quitting.
             System.Diagnostics.Process.GetCurrentProcess().Kill();
         }
@@ -280,7 +280,7 @@ namespace QualeNix
                         if (Application.loadedLevel == 0 && fromEntryValue == 1)
                         {
                             if (printDebug) Debug.Log("FromEntryValue = " + fromEntryValue + " -- QuitWait");
-                            PlayerPrefs.SetInt("FromEnrty", 2);
+                            UnityEngine.PlayerPrefs.SetInt("FromEnrty", 2);
                             fromEntryValue = 2;
                             StartCoroutine(QuitWait());
 
@@ -299,7 +299,7 @@ namespace QualeNix
                         {
 
                             if (printDebug) Debug.Log("ELSE FromEntryValue = " + fromEntryValue + " -- QuitWait");
-                            PlayerPrefs.SetInt("FromEnrty", 2);
+                            UnityEngine.PlayerPrefs.SetInt("FromEnrty", 2);
                             fromEntryValue = 2;
                             StartCoroutine(QuitWait());
                         }
@@ -341,12 +341,12 @@ namespace QualeNix
                         quitActive = false;
                         if (Application.loadedLevel == 0 && fromEntryValue == 1)
                         {
-                            PlayerPrefs.SetInt("FromEnrty", 99);
+                            UnityEngine.PlayerPrefs.SetInt("FromEnrty", 99);
 
                         }
                         else
                         {
-                            PlayerPrefs.SetInt("FromEnrty", 99);
+                            UnityEngine.PlayerPrefs.SetInt("FromEnrty", 99);
                             // Inside the scene-based flow (QuitController present), this dialog
                             // hides itself instead of staying alive.
                             if (GameObject.Find("QuitController"))
@@ -439,7 +439,7 @@ namespace QualeNix
                         setTimeFreeze = true;
                     }
                 }
-                fromEntryValue = PlayerPrefs.GetInt("FromEnrty");
+                fromEntryValue = UnityEngine.PlayerPrefs.GetInt("FromEnrty");
                 // A second Escape while a quit is pending, or from the entry scene, quits
                 // immediately. The flag is reset first so later presses do nothing.
                 if (fromEntryValue == 2 || (Application.loadedLevel == 0 && fromEntryValue == 1))
@@ -448,7 +448,7 @@ namespace QualeNix
                     if (fromEntryValue != 99)
                     {
                         if (printDebug) Debug.Log("Update ----- Quit Pressed");
-                        PlayerPrefs.SetInt("FromEnrty", 99);
+                        UnityEngine.PlayerPrefs.SetInt("FromEnrty", 99);
                         StartCoroutine(QuitWait());
                     }
 

@@ -16,6 +16,8 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 		public static string persistentDataPath { get; set; } = "";
 		public static string dataPath { get; set; } = "";
+		// Frames are stepped by the host; the cap is only kept.
+		public static int targetFrameRate { get; set; } = -1;
 
 		public static int loadedLevel { get { return Scenes.current; } }
 		public static string loadedLevelName { get { return Scenes.currentName; } }
