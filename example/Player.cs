@@ -103,7 +103,8 @@ namespace Example
 
 		static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-		// What OnGUI drew in the last frame, then every shown renderer with its rect on screen.
+		// What OnGUI drew in the last frame, every shown renderer with its material and its rect on
+		// screen, and the sounds playing.
 		void Show()
 		{
 			output.WriteLine("Drawn by OnGUI:");
@@ -116,6 +117,9 @@ namespace Example
 				Camera cam = Seeing(cams, r.transform);
 				output.WriteLine("  " + r.gameObject.name + " at " + (cam == null ? "no camera" : ScreenRect(cam, r.transform)) + Details(r));
 			}
+			output.WriteLine("Playing:");
+			foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+				if (a.isPlaying) output.WriteLine("  " + a.gameObject.name + " '" + a.clip.name + "'");
 		}
 
 		// The camera that has the object nearest the middle of its view.
