@@ -188,7 +188,7 @@ public class CallJavaBridge : MonoBehaviour
 		System.IntPtr userParams = getUserParams ();
 		string userParamsTest = System.Runtime.InteropServices.Marshal.PtrToStringAnsi (userParams);
 
-		userParamsTest = myAppName+"&"+userParamsTest;
+		userParamsTest = "&"+userParamsTest;
 		
 		
 		myQuery="own_apps="+ownAppsTest+"&app_ver="+myBundleIdentifierAndroid+"&app_name="+myAppName+userParamsTest;
@@ -569,7 +569,7 @@ public class CallJavaBridge : MonoBehaviour
 				
 				GUI.color = new Color(1, 1, 1, 0); //alpha
 				
-				if(GUI.Button(new Rect(0, Screen.height/2, Screen.width, calculatePosition-Screen.height/2+(375+40)*myProportion), "1 Button") ) {
+				if(GUI.Button(new Rect(0, 0, Screen.width, calculatePosition+(375+40)*myProportion), "1 Button") ) {
 						StartCoroutine(getRedirect(myRedirectURL,myPictureName));
 				}
 
@@ -585,6 +585,8 @@ public class CallJavaBridge : MonoBehaviour
 				return;
 		}
 
+		// The loading spinner, in a block of its own, since its locals share the ad's names.
+		{
 			float newProportionHigh = (float)Screen.height/(float)loadingImage.height;
 			float newProportionWidth = (float)Screen.width/(float)loadingImage.width;
 		
@@ -616,6 +618,7 @@ public class CallJavaBridge : MonoBehaviour
 				                         (float)loadingImage.height*myProportion/5), loadingImage);
 				
 			GUI.matrix = backupMatrix;
+		}
 		
 	}
 

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Buffers.Binary;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
@@ -9,7 +10,15 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { WindowsEditor = 7, LinuxPlayer = 13 }
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13,
+		WSAPlayerX86 = 18, WSAPlayerX64 = 19, WSAPlayerARM = 20, WP8Player = 21
+	}
+
+	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+
+	public enum SystemLanguage { English = 10, German = 14, Unknown = 42 }
 
 	public static class Application
 	{
@@ -18,6 +27,17 @@ namespace UnityEngine
 		public static string dataPath { get; set; } = "";
 		// Frames are stepped by the host; the cap is only kept.
 		public static int targetFrameRate { get; set; } = -1;
+		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+		// The language of the user's culture, if the enum names it.
+		public static SystemLanguage systemLanguage
+		{
+			get
+			{
+				SystemLanguage language;
+				return Enum.TryParse(CultureInfo.CurrentUICulture.EnglishName.Split(' ')[0], out language) ? language : SystemLanguage.Unknown;
+			}
+		}
 
 		public static int loadedLevel { get { return Scenes.current; } }
 		public static string loadedLevelName { get { return Scenes.currentName; } }
@@ -80,13 +100,15 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3 }
+	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3 }
 
 	public static class Screen
 	{
 		public static int width { get; internal set; } = 640;
 		public static int height { get; internal set; } = 960;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+		// Unknown, as Unity reports it when the device doesn't tell.
+		public static float dpi { get { return 0f; } }
 		public static bool autorotateToPortrait { get; set; } = true;
 		public static bool autorotateToPortraitUpsideDown { get; set; } = true;
 		public static bool autorotateToLandscapeLeft { get; set; } = true;
@@ -108,12 +130,16 @@ namespace UnityEngine
 		internal static int frameCount;
 
 		public static float deltaTime { get; internal set; }
+		public static float smoothDeltaTime { get; internal set; }
+		// The host's unscaled clock.
+		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static float timeScale { get; set; } = 1f;
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Host.Print(message == null ? "Null" : message.ToString()); }
+		public static void LogWarning(object message) { Host.Print("Warning: " + message); }
 		internal static void LogError(object message) { Host.Print("Error: " + message); }
 
 		internal static void LogException(Exception exception)

@@ -34,6 +34,9 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
+
+		// A scene load set to false stays held, loaded in the background, until this is set again.
+		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	static class Coroutines
@@ -105,6 +108,7 @@ namespace UnityEngine
 				float until = Time.time + w.seconds;
 				c.waiting = () => Time.time >= until;
 			}
+			else if (y is WWW www) c.waiting = () => www.isDone;
 		}
 
 		static void Finish(Coroutine c)

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: particle systems, lights and WWWForm. They keep only the state
-// that scripts set.
+// Stand-in for the Unity engine: particle systems and lights. They keep only the state that scripts
+// set.
 namespace UnityEngine
 {
 	public sealed class ParticleSystem : Component
@@ -15,6 +15,4 @@ namespace UnityEngine
 	{
 		public float range { get; set; } = 10f;
 	}
-
-	public sealed class WWWForm { }
 }

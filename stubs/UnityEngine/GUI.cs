@@ -22,6 +22,8 @@ namespace UnityEngine
 		public GUIStyleState normal = new GUIStyleState();
 		public TextAnchor alignment;
 		public int fontSize;
+
+		public static GUIStyle none { get { return new GUIStyle(); } }
 	}
 
 	// One thing that OnGUI drew, in screen points from the top left.
@@ -51,6 +53,7 @@ namespace UnityEngine
 
 		public static int depth { get; set; }
 		public static Color color { get; set; } = Color.white;
+		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
 		// The event that the current OnGUI call handles.
 		internal static GuiEventType eventType;
@@ -83,6 +86,7 @@ namespace UnityEngine
 			controlCount = 0;
 			depth = behaviourDepth;
 			color = Color.white;
+			matrix = Matrix4x4.identity;
 		}
 
 		internal static void EndMouseUp()
@@ -122,9 +126,13 @@ namespace UnityEngine
 
 		// A press inside the rect takes the button; it fires when the release comes back to it
 		// inside the rect. The first button to take an event uses it up.
-		public static bool Button(Rect position, string text)
+		public static bool Button(Rect position, string text) { return ButtonControl(position, text, null); }
+
+		public static bool Button(Rect position, Texture image, GUIStyle style) { return ButtonControl(position, null, image); }
+
+		static bool ButtonControl(Rect position, string text, Texture image)
 		{
-			Record("Button", position, text, null);
+			Record("Button", position, text, image);
 			return Click(position);
 		}
 
@@ -166,6 +174,17 @@ namespace UnityEngine
 				GUILayout.window.y = eventMouse.y - dragOffset.y;
 				eventType = GuiEventType.Used;
 			}
+		}
+	}
+
+	public static class GUIUtility
+	{
+		// Turns what is drawn after it by the angle in degrees, clockwise on screen, about the point.
+		public static void RotateAroundPivot(float angle, Vector2 pivotPoint)
+		{
+			double r = angle * Math.PI / 180.0;
+			float c = (float)Math.Cos(r), s = (float)Math.Sin(r), x = pivotPoint.x, y = pivotPoint.y;
+			GUI.matrix = Matrix4x4.Rows(c, -s, 0, x - c * x + s * y, s, c, 0, y - s * x - c * y, 0, 0, 1, 0, 0, 0, 0, 1) * GUI.matrix;
 		}
 	}
 }

@@ -49,13 +49,16 @@ namespace UnityEngine
 			Input.Reset();
 			GUI.Reset();
 			PlayerPrefs.Reset();
+			WWW.Reset();
+			Application.platform = RuntimePlatform.LinuxPlayer;
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Array.Clear(heldButtons, 0, heldButtons.Length);
 			heldKeys.Clear();
 			nextTouches = new Touch[0];
 			guiDepths.Clear();
 			quitRequested = false;
 			HasQuit = false;
-			Time.time = Time.deltaTime = Time.unscaledTime = 0f;
+			Time.time = Time.deltaTime = Time.unscaledTime = Time.smoothDeltaTime = 0f;
 			Time.timeScale = 1f;
 			Time.frameCount = 0;
 		}
@@ -125,14 +128,16 @@ namespace UnityEngine
 				if (!b.destroyed && b.isActiveAndEnabled && when(b)) Messages.Call(b, message);
 		}
 
-		// One frame: clock, input, Start, Update, coroutines, LateUpdate, OnGUI, destroys, loads
+		// One frame: web answers, clock, input, Start, Update, coroutines, LateUpdate, OnGUI, destroys, loads
 		// and a requested quit.
 		public static void Step(float seconds)
 		{
+			WWW.AwaitInFlight(seconds);
 			Time.frameCount++;
 			Time.unscaledDeltaTime = seconds;
 			Time.unscaledTime += seconds;
 			Time.deltaTime = seconds * Time.timeScale;
+			Time.smoothDeltaTime += (Time.deltaTime - Time.smoothDeltaTime) * 0.2f;
 			Time.time += Time.deltaTime;
 
 			for (int i = 0; i < 3; i++)

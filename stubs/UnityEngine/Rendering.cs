@@ -2,6 +2,8 @@
 // reads what would be drawn.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Runtime.InteropServices;
 
 namespace UnityEngine
 {
@@ -11,7 +13,7 @@ namespace UnityEngine
 		public int height { get; set; }
 	}
 
-	public enum TextureFormat { ARGB32 = 5, RGBA32 = 4 }
+	public enum TextureFormat { ARGB32 = 5, RGBA32 = 4, DXT1 = 10 }
 
 	// Pixels start clear. Coordinates outside the texture repeat, as with the default wrap mode.
 	public class Texture2D : Texture
@@ -51,15 +53,58 @@ namespace UnityEngine
 			foreach (Color c in pixels) sum = sum + c;
 			return sum / pixels.Length;
 		}
+
+		// Takes the size of a PNG or JPEG image (its pixels are not kept: nothing is drawn); other
+		// data leaves an 8x8 texture, as in Unity.
+		public bool LoadImage(byte[] data)
+		{
+			width = height = 8;
+			pixels = null;
+			if (data.Length > 24 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
+			{
+				width = BigEndian(data, 16, 4);
+				height = BigEndian(data, 20, 4);
+				return true;
+			}
+			if (data.Length < 4 || data[0] != 0xFF || data[1] != 0xD8) return false;
+			for (int i = 2; i + 9 < data.Length && data[i] == 0xFF; i += 2 + BigEndian(data, i + 2, 2))
+			{
+				int marker = data[i + 1];
+				if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
+				{
+					height = BigEndian(data, i + 5, 2);
+					width = BigEndian(data, i + 7, 2);
+					return true;
+				}
+			}
+			return false;
+		}
+
+		static int BigEndian(byte[] data, int at, int count)
+		{
+			int value = 0;
+			for (int i = 0; i < count; i++) value = value << 8 | data[at + i];
+			return value;
+		}
 	}
 
 	public sealed class Shader : Object { }
 
 	public sealed class ReflectionProbe : Behaviour { }
 
+	// The device: this machine.
 	public static class SystemInfo
 	{
 		public static int graphicsShaderLevel { get; set; } = 50;
+		public static string deviceName { get { return Environment.MachineName; } }
+		public static string deviceModel { get { return RuntimeInformation.OSArchitecture.ToString(); } }
+		public static DeviceType deviceType { get { return DeviceType.Desktop; } }
+		public static string operatingSystem { get { return RuntimeInformation.OSDescription; } }
+
+		public static string deviceUniqueIdentifier
+		{
+			get { return File.Exists("/etc/machine-id") ? File.ReadAllText("/etc/machine-id").Trim() : "n/a"; }
+		}
 	}
 
 	// A material keeps the values set on it by name; its shader is not run. color is "_Color" and

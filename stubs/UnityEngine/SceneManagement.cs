@@ -38,7 +38,7 @@ namespace UnityEngine
 			currentName = "";
 		}
 
-		// A load waits for the end of the frame. A scene missing from the table is reported at
+		// A load waits for the end of the frame, or while it is held. A scene missing from the table is reported at
 		// once and gives no operation, as in Unity.
 		internal static AsyncOperation Request(int index, string name)
 		{
@@ -57,8 +57,8 @@ namespace UnityEngine
 
 		internal static void LoadPending()
 		{
-			List<KeyValuePair<int, AsyncOperation>> due = pending;
-			pending = new List<KeyValuePair<int, AsyncOperation>>();
+			List<KeyValuePair<int, AsyncOperation>> due = pending.Where(p => p.Value.allowSceneActivation).ToList();
+			pending = pending.Except(due).ToList();
 			foreach (var load in due)
 			{
 				Load(load.Key);
