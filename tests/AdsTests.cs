@@ -1,0 +1,240 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using Example;
+using GoogleMobileAds.Api;
+using QualeNix;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// The Android start-up and exit ads, the banners and the level logs, against the ad server
+	// stand-in on a free loopback port, which the proxy setting points the ad hosts at.
+	public class AdsTests : IDisposable
+	{
+		const string Global = "_KC Global Variable - do not destroy";
+		readonly StringWriter output = new StringWriter();
+		readonly StringWriter served = new StringWriter();
+		readonly string data = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+		readonly IWebProxy proxy = HttpClient.DefaultProxy;
+		readonly AdServer server;
+		Player player;
+
+		public AdsTests()
+		{
+			server = new AdServer(0, served);
+			ProxyTo(server.Port);
+			player = NewPlayer();
+		}
+
+		public void Dispose()
+		{
+			server.Dispose();
+			HttpClient.DefaultProxy = proxy;
+			BannerView.FailLoadsWith = null;
+		}
+
+		Player NewPlayer()
+		{
+			var p = new Player(output, data);
+			Application.platform = RuntimePlatform.Android;
+			return p;
+		}
+
+		static void ProxyTo(int port) { HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port); }
+
+		// A loopback port that nothing listens on: the ad server is down.
+		static int ClosedPort()
+		{
+			var l = new TcpListener(IPAddress.Loopback, 0);
+			l.Start();
+			int port = ((IPEndPoint)l.LocalEndpoint).Port;
+			l.Stop();
+			return port;
+		}
+
+		// What the player printed while the commands ran.
+		string Run(params string[] commands)
+		{
+			int from = output.ToString().Length;
+			foreach (string c in commands) player.Run(c);
+			return output.ToString().Substring(from);
+		}
+
+		static bool AsksForSceneOne(string printed)
+		{
+			return printed.Contains("Loaded scene 1") || printed.Contains("Scene with build index 1 couldn't be loaded");
+		}
+
+		const string AdDrawn = "Texture '' at x=50 y=0 w=540 h=960";
+
+		[Fact]
+		public void TheStartUpAdCarriesTheAboutQueryIsCachedAndDrawnAndItsUpperBandOpensTheRedirectLink()
+		{
+			player.Start("0");
+			Assert.Contains(AdDrawn, Run("wait 1", "show"));
+			Assert.Contains("POST http://prilaren.android.ads.example/android/ad/pread/pread.pl gps_adid=&gps_adlt=false&own_apps=&app_ver=com.example.promoapp&app_name=prilaren&sysos=", served.ToString());
+			Assert.Contains("&vakc=47&vaam=65and6122GoogleADv221&vaac=20140919&vaym=10059&vaap=104&vakcva=121&vawa=20141206&vagps=6587000&r_adtype=p&pl=y", served.ToString());
+			Assert.True(File.Exists(Path.Combine(data, "prepostad", "com.example.adapp.jpg")));
+
+			string printed = Run("tap 320 100", "wait 0.5");
+			Assert.Contains("POST http://prilaren.android.ads.example/android/ad/pread/redirect.pl?com.example.adapp ", served.ToString());
+			Assert.Contains("Application.OpenURL: market://details?id=com.example.adapp", printed);
+			Assert.True(AsksForSceneOne(printed));
+		}
+
+		[Fact]
+		public void TheCloseButtonLoadsTheNextScene()
+		{
+			player.Start("0");
+			Run("wait 1");
+			string printed = Run("tap 631 8");
+			Assert.True(AsksForSceneOne(printed));
+			Assert.DoesNotContain("OpenURL", printed);
+			Assert.DoesNotContain("redirect.pl", served.ToString());
+		}
+
+		// A picture cached on an earlier start is shown; with none the next scene comes at once.
+		[Fact]
+		public void WithTheServerDownACachedAdIsShownOrTheNextSceneLoadsAtOnce()
+		{
+			player.Start("0");
+			Run("wait 1");
+			ProxyTo(ClosedPort());
+			player = NewPlayer();
+			player.Start("0");
+			Assert.Contains(AdDrawn, Run("wait 1", "show"));
+
+			Directory.Delete(Path.Combine(data, "prepostad"), true);
+			player = NewPlayer();
+			int from = output.ToString().Length;
+			player.Start("0");
+			string printed = output.ToString().Substring(from) + Run("wait 1", "show");
+			Assert.True(AsksForSceneOne(printed));
+			Assert.DoesNotContain(AdDrawn, printed);
+		}
+
+		[Fact]
+		public void APremiumAppSkipsTheAd()
+		{
+			var optimizer = new GameObject("Optimize Screen Resolution");
+			optimizer.AddComponent<OptimizeScreen>();
+			var go = new GameObject("Call Java Bridge");
+			go.SetActive(false);
+			var bridge = go.AddComponent<CallJavaBridge>();
+			bridge.GlobalVariables = Host.Prefab(new GameObject("GlobalVariables"));
+			bridge.GlobalVariables.AddComponent<GlobalVariables>();
+			bridge.nextLevel = 1;
+			bridge.premiumApp = true;
+			go.SetActive(true);
+
+			string printed = Run("wait 0.5");
+			Assert.True(GameObject.Find(Global).GetComponent<GlobalVariables>().premiumApp);
+			Assert.True(AsksForSceneOne(printed));
+			Assert.Equal("", served.ToString());
+		}
+
+		// On a second visit to scene 0 the global object is there: the exit ad, and closing quits.
+		[Fact]
+		public void TheSecondVisitShowsTheExitAdAndClosingItQuits()
+		{
+			player.Start("0");
+			Run("wait 1", "key Escape");
+			player.Start("0");
+			Assert.Contains(AdDrawn, Run("wait 1", "show"));
+			Assert.Contains("POST http://prilaren.android.ads.example/android/ad/postad/postad.pl ", served.ToString());
+			Assert.Equal("postad", GameObject.Find(Global).GetComponent<GlobalVariables>().global_postpread);
+
+			Assert.Contains("Application.Quit", Run("tap 631 8", "wait 0.1"));
+		}
+
+		// The AdMob adapter takes the build id's store unit; a failed load reports an error, the
+		// next ShowAd builds a new banner whose load gives adOK, and a removed banner is not OK.
+		[Fact]
+		public void TheAdMobBannerUsesTheStoreUnitAndReportsLoadsAndFailures()
+		{
+			var global = new GameObject(Global).AddComponent<GlobalVariables>();
+			global.global_app_build_id = "com.example.promoapp.amazon";
+			var admob = new GameObject("AdMob").AddComponent<QualatraAdMobAndroidIOSAdapter>();
+			admob.adMobPublisherIdAmazon = "amazon-unit";
+			Run("wait 0");
+
+			BannerView.FailLoadsWith = "No fill";
+			admob.ShowAd();
+			Assert.Contains("Banner amazon-unit (SmartBanner, Bottom): failed to load: No fill", output.ToString());
+			Assert.Equal("error", admob.CheckAd());
+
+			BannerView.FailLoadsWith = null;
+			admob.ShowAd();
+			Assert.Contains("Banner amazon-unit (SmartBanner, Bottom): loaded (no targeting)", output.ToString());
+			Assert.Equal("adOK", admob.CheckAd());
+			admob.RemoveAd();
+			Assert.Contains("Banner amazon-unit (SmartBanner, Bottom): hidden", output.ToString());
+			Assert.Equal("adNotOK", admob.CheckAd());
+		}
+
+		// On iPhone the Adx adapter takes the iOS unit; a 640x960 screen at the assumed 96 dpi is
+		// a tablet, so the banner is a leaderboard.
+		[Fact]
+		public void TheAdxBannerUsesThePlatformUnitAndTheScreenSize()
+		{
+			Application.platform = RuntimePlatform.IPhonePlayer;
+			var go = new GameObject("Adx");
+			go.SetActive(false);
+			var adx = go.AddComponent<QualatraAdxAdapter>();
+			adx.adxPublisherIdIOS = "ios-unit";
+			go.SetActive(true);
+
+			adx.ShowAd();
+			Assert.Contains("Banner ios-unit (Leaderboard, Bottom): loaded", output.ToString());
+			Assert.Equal("adOK", adx.CheckAd());
+			BannerView.FailLoadsWith = "No fill";
+			adx.RefreshAd();
+			Assert.Equal("error", adx.CheckAd());
+		}
+
+		// Without the global object's type in the engine's assembly, the built-in app query goes
+		// to the built-in app's host; offline nothing is sent.
+		[Fact]
+		public void AFinishedLevelIsLoggedWithTheAppQueryUnlessOffline()
+		{
+			var logs = new GameObject("Level Logs").AddComponent<QualatraLevelLogs>();
+			new GameObject(Global).AddComponent<GlobalVariables>().global_app_name = "prilaren";
+			Run("wait 0");
+			logs.makeLog(3, 2);
+			Run("wait 0.5");
+			Assert.Contains("POST http://qualatragameessentials.android.adserver.example/android/ad/pread/a.pl a=3&g=2&own_apps=com.example.Guns|com.example.OrbWarsStarBattle&app_ver=com.example.test&r_adtype=l&app_name=test&", served.ToString());
+
+			Application.internetReachability = NetworkReachability.NotReachable;
+			logs.makeLog(4, 2);
+			Run("wait 0.5");
+			Assert.DoesNotContain("a=4", served.ToString());
+		}
+
+		// On Windows Phone the set-up fills the global values: the app name lower-cased and cut to
+		// letters and digits, the bundle id without spaces.
+		[Fact]
+		public void OnWindowsPhoneThePreAdSetUpFillsTheGlobalValues()
+		{
+			Application.platform = RuntimePlatform.WP8Player;
+			var go = new GameObject("Post Pre Ad");
+			go.SetActive(false);
+			var setup = go.AddComponent<PostPreAdWindowsPhone>();
+			setup.GlobalVariables = Host.Prefab(new GameObject("GlobalVariables"));
+			setup.GlobalVariables.AddComponent<GlobalVariables>();
+			setup.myAppName = "My Game 2!";
+			setup.myBundleIdentifier = "com.example.my game";
+			setup.premiumApp = true;
+			go.SetActive(true);
+
+			GlobalVariables global = GameObject.Find(Global).GetComponent<GlobalVariables>();
+			Assert.Equal("pread", global.global_postpread);
+			Assert.True(global.premiumApp);
+			Assert.Equal("mygame2", global.global_app_name);
+			Assert.Equal("com.example.mygame", global.global_app_build_id);
+		}
+	}
+}
