@@ -31,6 +31,35 @@ namespace Game.Tests
 			return go;
 		}
 
+		// The level rules, the clamp past level 1200, and the example's Rotator scene starting the
+		// saved level through Worlds and DataManager.
+		[Fact]
+		public void LevelsFollowTheirRulesAndWorldsStartsTheSavedLevel()
+		{
+			var first = new Level(1);
+			Assert.Equal((3, 0, 9f, Ease.Linear, LoopType.Incremental), (first.numberDotsToCreate, first.numberDotsOnCircle, first.rotateDelay, first.rotateEase, first.rotateLoopType));
+			Assert.Equal(1f, first.sizeRayonRation, 3);
+
+			// Every third level above 10 shrinks further; levels 21 to 29 swing around 8, and an
+			// Elastic ease is skipped.
+			Assert.Equal(0.7f, new Level(12).sizeRayonRation, 3);
+			var level23 = new Level(23);
+			Assert.Equal((11, 9, 6f, Ease.InBack), (level23.numberDotsToCreate, level23.numberDotsOnCircle, level23.rotateDelay, level23.rotateEase));
+			Assert.Equal(0.7f, level23.sizeRayonRation, 3);
+
+			var level700 = new Level(700);
+			Assert.Equal((11f, Ease.InOutQuint, LoopType.Yoyo), (level700.rotateDelay, level700.rotateEase, level700.rotateLoopType));
+			Assert.False(PlayerPrefs.HasKey("RotatorLEVEL"));
+
+			Assert.Equal(1201, new Level(1201).levelNumber);
+			Assert.Equal(1200, PlayerPrefs.GetInt("RotatorLEVEL"));
+			Assert.Equal(1200, PlayerPrefs.GetInt("RotatorLEVEL_PLAYED"));
+
+			player.Start("Rotator");
+			Assert.Equal(1200, DataManager.instance.level.levelNumber);
+			Assert.Contains("levelNumber = 1200 - numberDotsToCreate = 8 - numberDotsOnCircle = 12", output.ToString());
+		}
+
 		// The saved position comes back on a later Start, from player prefs and from the file, the
 		// file under a decimal-comma culture and read twice.
 		[Fact]
@@ -75,6 +104,58 @@ namespace Game.Tests
 			}
 		}
 
+		// In the Rotator scene the back key opens the exit prompt, whose buttons close it or quit;
+		// an EscapeEvent with a scene name loads that scene instead.
+		[Fact]
+		public void EscapeOpensTheExitPromptOrLoadsItsScene()
+		{
+			player.Start("Rotator");
+			Assert.Empty(Host.Drawn);
+
+			player.Run("key Escape");
+			Assert.Contains(Host.Drawn, d => d.Kind == "Label" && d.Text == "Quit the game?");
+			player.Run("tap 400 470");
+			Assert.Empty(Host.Drawn);
+			Assert.False(player.HasQuit);
+
+			player.Run("key Escape");
+			player.Run("tap 200 470");
+			Assert.True(player.HasQuit);
+
+			GameObject.Find("Escape").SetActive(false);
+			new GameObject("Back").AddComponent<EscapeEvent>().sceneName = "PreAd";
+			player.Run("key Escape");
+			Assert.Contains("Loaded scene 0 'PreAd'", output.ToString());
+			Assert.Null(GameObject.Find("Back"));
+		}
+
+		// Each orientation script turns the screen once; the side panels show on a listed level in
+		// landscape only, and hide again on a scene that is not listed.
+		[Fact]
+		public void OrientationTurnsTheScreenAndSidePanelsShowOnListedLevelsInLandscape()
+		{
+			player.Start("Rotator");
+			var side = new GameObject("Side Planes");
+			GameObject left = Child("Left", side), right = Child("Right", side);
+			side.AddComponent<SidePlanesUI>().ActivatesOnLevel = new[] { Application.loadedLevel };
+			Frame();
+			Assert.False(left.activeInHierarchy || right.activeInHierarchy);
+
+			new GameObject("Landscape").AddComponent<LandscapeOrientation>();
+			Assert.Equal((ScreenOrientation.LandscapeLeft, 960, 640), (Screen.orientation, Screen.width, Screen.height));
+			Assert.False(Screen.autorotateToLandscapeLeft || Screen.autorotateToLandscapeRight || Screen.autorotateToPortrait || Screen.autorotateToPortraitUpsideDown);
+			Frame();
+			Assert.True(left.activeInHierarchy && right.activeInHierarchy);
+
+			player.Start("PreAd");
+			Assert.True(side);
+			Assert.False(left.activeInHierarchy || right.activeInHierarchy);
+
+			new GameObject("Portrait").AddComponent<PortraitOrientation>();
+			new GameObject("Portrait again").AddComponent<PortraitOrientation>();
+			Assert.Equal((ScreenOrientation.Portrait, 640, 960), (Screen.orientation, Screen.width, Screen.height));
+		}
+
 		// CameraFollow, Destroy, DisableGameObject, StarsEffect and DWGForcePosition.
 		[Fact]
 		public void ObjectHelpersFollowExpireHideSpawnAndStick()
@@ -112,6 +193,46 @@ namespace Game.Tests
 
 			holder.AddComponent<DisableGameObject>().DisableThis();
 			Assert.False(holder.activeInHierarchy);
+		}
+
+		// UpdateColorEqualCamColor in the Rotator scene follows the camera while enabled;
+		// DWGAnimateColors steps through its list, wraps, and snaps while paused.
+		[Fact]
+		public void ColourHelpersFollowTheCameraAndStepThroughTheirList()
+		{
+			player.Start("Rotator");
+			Text title = GameObject.Find("Title").GetComponent<Text>();
+			Assert.Equal(Camera.main.backgroundColor, title.color);
+			Camera.main.backgroundColor = new Color(0, 0.5f, 0, 1);
+			Frame();
+			Assert.Equal(new Color(0, 0.5f, 0, 1), title.color);
+
+			var follower = title.GetComponent<UpdateColorEqualCamColor>();
+			follower.enabled = false;
+			Camera.main.backgroundColor = Color.blue;
+			Frame();
+			Assert.Equal(new Color(0, 0.5f, 0, 1), title.color);
+			follower.enabled = true;
+			Frame();
+			Assert.Equal(Color.blue, title.color);
+
+			var sprite = new GameObject("Sprite").AddComponent<SpriteRenderer>();
+			var colours = sprite.gameObject.AddComponent<DWGAnimateColors>();
+			colours.startRandom = false;
+			colours.changeTime = 0.5f;
+			colours.colorList = new[] { new Color(1, 0, 0, 1), Color.blue };
+			Frame();
+			Assert.Equal(0, colours.colorIndex);
+			player.Run("wait 0.6");
+			Assert.Equal(1, colours.colorIndex);
+			Assert.NotEqual(new Color(1, 0, 0, 1), sprite.color);
+			Assert.NotEqual(Color.blue, sprite.color);
+			player.Run("wait 0.6");
+			Assert.Equal(0, colours.colorIndex);
+
+			colours.isPaused = true;
+			Frame();
+			Assert.Equal(new Color(1, 0, 0, 1), sprite.color);
 		}
 
 		// UIExtension.SetSize grows around the pivot, Dot finds neighbours by ID, and Shape's
