@@ -13,8 +13,14 @@ namespace UnityEngine
 		// While a scene is built, Awake and OnEnable wait until the whole scene exists.
 		internal static List<GameObject> loading;
 
+		// The old objects count as destroyed, so scripts' static references to them read as null.
 		internal static void Reset()
 		{
+			foreach (GameObject g in objects)
+			{
+				g.destroyed = true;
+				foreach (Component c in g.components) c.destroyed = true;
+			}
 			objects = new List<GameObject>();
 			pendingDestroys = new List<KeyValuePair<Object, float>>();
 			loading = null;
