@@ -1171,7 +1171,7 @@ public class MenuManager : MonoBehaviour
 				lastRender [ID] = render;
 			} else {
 				lastRender [ID].enabled = false;
-				if (render == cucumberRender) {
+				if (lastRender [ID] == cucumberRender) {
 					cucumberRender.transform.GetChild (0).GetComponent<Renderer> ().enabled = false;
 				}
 				render.enabled = true;

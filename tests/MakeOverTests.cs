@@ -108,11 +108,18 @@ namespace Game.Tests
 			Assert.True(lips.r > 0.8f && lips.g < 0.45f && lips.b < 0.45f, lips.ToString());
 		}
 
-		// One item a slot: a second dress replaces the first and the remove button takes it off;
-		// a tattoo goes onto the face material.
+		// One item a slot: a second dress replaces the first and the remove button takes it off, a
+		// cream replaces the cucumber with its slice, and a tattoo goes onto the face material.
 		[Fact]
 		public void DressesGoOnReplaceEachOtherAndComeOffAndTattoosGoOnTheFace()
 		{
+			Run(Option(1, 0), "wait 1", Sub(0));
+			Assert.True(Item("Cucumber slice").enabled);
+			Run(Sub(1));
+			Assert.True(Item("Cream 1").enabled);
+			Assert.False(Item("Cucumber").enabled);
+			Assert.False(Item("Cucumber slice").enabled);
+
 			Next(3);
 			Run(Option(0, 0), "wait 1", Sub(0));
 			Assert.True(Item("Dress 1").enabled);
