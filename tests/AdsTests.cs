@@ -35,6 +35,7 @@ namespace Game.Tests
 			server.Dispose();
 			HttpClient.DefaultProxy = proxy;
 			BannerView.FailLoadsWith = null;
+			QualatraLevelLogs.instance = null;
 		}
 
 		Player NewPlayer()
@@ -115,6 +116,20 @@ namespace Game.Tests
 			string printed = output.ToString().Substring(from) + Run("wait 1", "show");
 			Assert.True(AsksForSceneOne(printed));
 			Assert.DoesNotContain(AdDrawn, printed);
+		}
+
+		// A server that takes the request and never answers: after the two seconds allowed for an
+		// answer the request counts as failed, and with nothing cached the next scene loads.
+		[Fact]
+		public void AnUnansweredAdRequestTimesOutAndTheNextSceneLoads()
+		{
+			var silent = new TcpListener(IPAddress.Loopback, 0);
+			silent.Start();
+			ProxyTo(((IPEndPoint)silent.LocalEndpoint).Port);
+			player.Start("0");
+			Assert.False(AsksForSceneOne(Run("wait 1.5")));
+			Assert.True(AsksForSceneOne(Run("wait 1")));
+			silent.Stop();
 		}
 
 		[Fact]
