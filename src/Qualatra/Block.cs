@@ -323,7 +323,7 @@ namespace Qualatra
                         exitAnimStep = 3;
                         // Shows the completion screen only when no completion screen exists yet
                         // and this was not a hand tutorial.
-                        if (null == PrilaRen.LevelCompleted.instance && !wasHandTutorial)
+                        if (null == QualeNix.LevelCompleted.instance && !wasHandTutorial)
                         {
                             Grid.LevelCompleted(true);
                         }
@@ -346,14 +346,14 @@ namespace Qualatra
                         _finishedTime = Time.time;
                         if (!Constructor.instance.isEnabled && !wasHandTutorial)
                         {
-                            int _currentGroup = PrilaRen.LevelManager.GetCurrentGroup();
-                            int _currentLevel = PrilaRen.LevelManager.GetCurrentLevelInCurrentGroup();
+                            int _currentGroup = QualeNix.LevelManager.GetCurrentGroup();
+                            int _currentLevel = QualeNix.LevelManager.GetCurrentLevelInCurrentGroup();
                             // Difference between the solver counter and its top limit; when it is
                             // zero the score is not reduced and three stars stay possible.
                             int _moves = Mathf.Abs(SolverButton.instance.limitTopCounterForAnyLevel - SolverButton.instance.limitSolverCounter);
 
                             ///> Calc stars
-                            int _stars = PrilaRen.LevelManager.GetStars(_currentGroup, _currentLevel);
+                            int _stars = QualeNix.LevelManager.GetStars(_currentGroup, _currentLevel);
                             // Three stars need both a fast time and a zero counter difference;
                             // with any difference a fast time falls through to two stars.
                             if (Grid.instance.gameTimeDuration <= Grid.instance.SECONDS_FOR_THREE_STARS
@@ -386,25 +386,25 @@ namespace Qualatra
                             // result can go negative.
                             _floatScore -= Mathf.Clamp(_moves, 0, SolverButton.instance.limitTopCounterForAnyLevel) * 100.0f;
 
-                            PrilaRen.LevelCompleted.needToCheckNewRecord = false;
-                            PrilaRen.LevelCompleted.eventListener = Constructor.instance.gameObject;
-                            PrilaRen.LevelCompleted.secondsCountPoints = 2.7f;
-                            PrilaRen.LevelCompleted.stars = _stars;
-                            PrilaRen.LevelCompleted.score = (int)_floatScore;
-                            PrilaRen.LevelCompleted.backgroundTexture = Seasons.instance.GetLevelCompletedSeasonBackground();
-                            PrilaRen.LevelCompleted.hasNewRecord = false;
+                            QualeNix.LevelCompleted.needToCheckNewRecord = false;
+                            QualeNix.LevelCompleted.eventListener = Constructor.instance.gameObject;
+                            QualeNix.LevelCompleted.secondsCountPoints = 2.7f;
+                            QualeNix.LevelCompleted.stars = _stars;
+                            QualeNix.LevelCompleted.score = (int)_floatScore;
+                            QualeNix.LevelCompleted.backgroundTexture = Seasons.instance.GetLevelCompletedSeasonBackground();
+                            QualeNix.LevelCompleted.hasNewRecord = false;
 
-                            int _levelGroup = PrilaRen.LevelManager.GetCurrentGroup();
+                            int _levelGroup = QualeNix.LevelManager.GetCurrentGroup();
                             // A hidden best-score panel is read as "no record yet", so the first
                             // finish always counts as a new record and shows the panel.
                             if (!Grid.instance.bestScorePanel.GetComponent<Renderer>().enabled)
                             { //> setup new best score
-                                PrilaRen.LevelCompleted.hasNewRecord = true;
+                                QualeNix.LevelCompleted.hasNewRecord = true;
                                 Grid.instance.bestScoreMoves = Grid.instance.moves.Count;
                                 Grid.instance.bestScoreTimeDuration = Grid.instance.gameTimeDuration;
-                                PrilaRen.LevelManager.SetInt(
+                                QualeNix.LevelManager.SetInt(
                                     Grid.BEST_SCORE_TAG + "_Group_" + _levelGroup + "_Level_" + _currentLevel + "_MOVES", Grid.instance.moves.Count);
-                                PrilaRen.LevelManager.SetFloat(
+                                QualeNix.LevelManager.SetFloat(
                                     Grid.BEST_SCORE_TAG + "_Group_" + _levelGroup + "_Level_" + _currentLevel + "_TIME", Grid.instance.gameTimeDuration);
 
                                 Grid.instance.bestScorePanel.GetComponent<Renderer>().enabled = true;
@@ -412,12 +412,12 @@ namespace Qualatra
                             }
                             else if (Grid.instance.moves.Count * Grid.instance.gameTimeDuration < Grid.instance.bestScoreMoves * Grid.instance.bestScoreTimeDuration)
                             { //> New best score?
-                                PrilaRen.LevelCompleted.hasNewRecord = true;
+                                QualeNix.LevelCompleted.hasNewRecord = true;
                                 Grid.instance.bestScoreMoves = Grid.instance.moves.Count;
                                 Grid.instance.bestScoreTimeDuration = Grid.instance.gameTimeDuration;
-                                PrilaRen.LevelManager.SetInt(
+                                QualeNix.LevelManager.SetInt(
                                     Grid.BEST_SCORE_TAG + "_Group_" + _levelGroup + "_Level_" + _currentLevel + "_MOVES", Grid.instance.moves.Count);
-                                PrilaRen.LevelManager.SetFloat(
+                                QualeNix.LevelManager.SetFloat(
                                     Grid.BEST_SCORE_TAG + "_Group_" + _levelGroup + "_Level_" + _currentLevel + "_TIME", Grid.instance.gameTimeDuration);
                             }
                         }

@@ -87,8 +87,8 @@ namespace Qualatra
                 else if(block.direction == Block.DIRECTION.Horizontal)
                 {
                     // Horizontal blocks choose their offset by board row: for example ij[0] = 7
-                    // with 6 rows gives index 1. The index must stay below offsetsView.Count.
-                    vec3 = offsetsView[block.ij[0] / Grid.instance.rows].offsetVec3;
+                    // with 6 cols gives index 1. The index must stay below offsetsView.Count.
+                    vec3 = offsetsView[block.ij[0] / Grid.instance.cols].offsetVec3;
                 }
                 else if(block.direction == Block.DIRECTION.Vertical)
                 {

@@ -1,7 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using PrilaRen;
+using QualeNix;
+using Vectrosity;
 
 using DG.Tweening;
 

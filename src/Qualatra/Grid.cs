@@ -252,7 +252,7 @@ namespace Qualatra
             if (STATE.Finished == state)
             {
                 // While the level-completed screen exists, the counters are not redrawn.
-                if (null != PrilaRen.LevelCompleted.instance)
+                if (null != QualeNix.LevelCompleted.instance)
                     return;
             }
             else if (STATE.Running == state)

@@ -55,7 +55,7 @@ namespace Qualatra {
                 return false;
             }
 
-            if((PrilaRen.LevelManager.GetGlobalLevelNumber(PrilaRen.LevelManager.GetCurrentGroup(), PrilaRen.LevelManager.GetCurrentLevelInCurrentGroup()
+            if((QualeNix.LevelManager.GetGlobalLevelNumber(QualeNix.LevelManager.GetCurrentGroup(), QualeNix.LevelManager.GetCurrentLevelInCurrentGroup()
                 )) != 1
                 ) 
             {

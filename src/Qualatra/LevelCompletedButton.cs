@@ -85,7 +85,7 @@ namespace Qualatra
         {
             SendMessage("ButtonActionStart", SendMessageOptions.DontRequireReceiver);
 
-            if(null == PrilaRen.LevelCompleted.instance && !Block.wasHandTutorial)
+            if(null == QualeNix.LevelCompleted.instance && !Block.wasHandTutorial)
             {
                 Grid.LevelCompleted(true);
             }

@@ -187,7 +187,7 @@ namespace Qualatra
 						}
 					}
 
-					Block b = Constructor.instance.CreateNewObject (false, !isVert, len);
+					Block b = Constructor.instance.CreateNewObject (false, !isVert, len, -1);
 
 					b.ij.Sort();
 					if (isVert)

@@ -58,9 +58,9 @@ namespace Qualatra {
             yield return new WaitForSeconds (waitingSeconds);
 
             // Flags are set before LoadLevel because the next scene reads them as it starts.
-            PrilaRen.LevelManager.SetReturnedFromGame (true);
+            QualeNix.LevelManager.SetReturnedFromGame (true);
             Constructor.handStateMode = 3;
-            SceneManager.LoadScene ("InApp_Level_Manager");
+            SceneManager.LoadScene ("TapBox_InApp_Level_Manager");
 
         }
 

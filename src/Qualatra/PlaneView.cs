@@ -25,8 +25,8 @@ namespace Qualatra
             }
             else if(block.direction == Block.DIRECTION.Horizontal)
             {
-                // The index is ij[0] divided by rows and must stay below offsetsView.Count.
-                transform.localPosition = offsetsView[block.ij[0] / Grid.instance.rows].offsetVec3;
+                // The index is ij[0] divided by cols (the board row) and must stay below offsetsView.Count.
+                transform.localPosition = offsetsView[block.ij[0] / Grid.instance.cols].offsetVec3;
             }
             else if(block.direction == Block.DIRECTION.Vertical)
             {

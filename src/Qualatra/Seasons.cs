@@ -1,5 +1,5 @@
 using UnityEngine;
-using PrilaRen;
+using QualeNix;
 
 namespace Qualatra {
     /// <summary>

@@ -103,7 +103,7 @@ namespace Qualatra {
             //fill in the vehicles ID into board
             foreach (Block block in list) {
 
-                if (block.direction == Direction.VERTICAL) {
+                if (block.direction == Block.DIRECTION.Vertical) {
                     verticalsList.Add (block.id);
                     // For a vertical block the first cell gives the column; 13 on a 6-wide grid
                     // gives column 1.
@@ -292,7 +292,7 @@ namespace Qualatra {
 
                             //3://fill move details
                             Move move = new Move ();
-                            if (block.direction == Direction.VERTICAL) {
+                            if (block.direction == Block.DIRECTION.Vertical) {
                                 // Only the sign of the stored direction is used; up is +1 and
                                 // right is +2, so both become positive one-cell steps.
                                 move.vector = Mathf.Sign (prevMovesDirection [index]) * Grid.instance.cellHeight;

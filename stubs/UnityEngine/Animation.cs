@@ -7,9 +7,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
+	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
+
 	public sealed class AnimationClip : Object
 	{
 		public float length { get; set; } = 1f;
+		public WrapMode wrapMode { get; set; }
 	}
 
 	// Copied with its Animation by Instantiate.
@@ -27,6 +30,7 @@ namespace UnityEngine
 	public sealed class Animation : Behaviour, IEnumerable
 	{
 		readonly List<AnimationState> states = new List<AnimationState>();
+		readonly List<string> queued = new List<string>();
 
 		// The clip that Play() plays.
 		public AnimationClip clip { get; set; }
@@ -48,6 +52,14 @@ namespace UnityEngine
 			return state != null && state.enabled;
 		}
 
+		public AnimationClip GetClip(string name)
+		{
+			AnimationState state = states.FirstOrDefault(s => s.name == name);
+			return state == null ? null : state.clip;
+		}
+
+		public bool isPlaying { get { return states.Any(s => s.enabled); } }
+
 		public bool Play()
 		{
 			if (clip == null) return false;
@@ -59,7 +71,7 @@ namespace UnityEngine
 		{
 			AnimationState state = states.FirstOrDefault(s => s.name == animation);
 			if (state == null) return false;
-			Stop();
+			foreach (AnimationState s in states) s.enabled = false;
 			state.time = 0f;
 			state.enabled = true;
 			return true;
@@ -69,8 +81,28 @@ namespace UnityEngine
 		public void CrossFade(string animation) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
 
+		// The clip plays once the playing ones have ended.
+		public AnimationState CrossFadeQueued(string animation, float fadeLength)
+		{
+			AnimationState state = states.FirstOrDefault(s => s.name == animation);
+			if (state == null) return null;
+			if (isPlaying) queued.Add(animation);
+			else Play(animation);
+			return state;
+		}
+
+		// Blends the clip in beside the playing ones.
+		public void Blend(string animation)
+		{
+			AnimationState state = states.FirstOrDefault(s => s.name == animation);
+			if (state == null || state.enabled) return;
+			state.time = 0f;
+			state.enabled = true;
+		}
+
 		public void Stop()
 		{
+			queued.Clear();
 			foreach (AnimationState s in states) s.enabled = false;
 		}
 
@@ -81,7 +113,13 @@ namespace UnityEngine
 			foreach (AnimationState s in states.Where(s => s.enabled))
 			{
 				s.time += Time.deltaTime;
-				if (s.time >= s.clip.length) s.enabled = false;
+				if (s.time >= s.clip.length && s.clip.wrapMode != WrapMode.Loop) s.enabled = false;
+			}
+			if (!isPlaying && queued.Count > 0)
+			{
+				string next = queued[0];
+				queued.RemoveAt(0);
+				Play(next);
 			}
 		}
 	}

@@ -124,7 +124,7 @@ namespace UnityEngine
 	public static class Time
 	{
 		// The scaled clock, which WaitForSeconds and delayed destroys follow.
-		internal static float time;
+		public static float time { get; internal set; }
 		internal static float unscaledDeltaTime;
 		internal static float unscaledTime;
 		internal static int frameCount;

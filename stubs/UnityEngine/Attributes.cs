@@ -22,6 +22,12 @@ namespace UnityEngine
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class HeaderAttribute : Attribute
+	{
+		public HeaderAttribute(string header) { }
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class MultilineAttribute : Attribute { }
 
 	// A second one of these on an object is refused.

@@ -20,6 +20,7 @@ namespace UnityEngine
 
 		public AudioClip clip { get; set; }
 		public bool loop { get; set; }
+		public float volume { get; set; } = 1f;
 		public bool playOnAwake { get; set; } = true;
 
 		public bool isPlaying { get { return playing; } }

@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine: Component, Behaviour and MonoBehaviour with coroutines.
+using System;
 using System.Collections;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -24,6 +26,29 @@ namespace UnityEngine
 		public override string name { get { return owner.name; } set { owner.name = value; } }
 
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
+		public Component GetComponent(Type type) { return owner.GetComponent(type); }
+
+		// This object first, then its parents.
+		public T GetComponentInParent<T>()
+		{
+			for (Transform t = transform; t != null; t = t.parent)
+			{
+				T c = t.gameObject.GetComponent<T>();
+				if (c != null) return c;
+			}
+			return default(T);
+		}
+
+		// This object and its children, depth first; inactive ones only when asked.
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			return Engine.Hierarchy(owner).Where(g => includeInactive || g.activeInHierarchy)
+				.SelectMany(g => g.components).Where(c => !c.destroyed).OfType<T>().ToArray();
+		}
+
+		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
+
+		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
@@ -64,8 +89,13 @@ namespace UnityEngine
 				return null;
 			}
 			object[] args = method.GetParameters().Length == 0 ? new object[0] : new[] { value };
-			return Coroutines.Start(this, (IEnumerator)method.Invoke(this, args));
+			Coroutine c = Coroutines.Start(this, (IEnumerator)method.Invoke(this, args));
+			if (c != null) c.methodName = methodName;
+			return c;
 		}
+
+		// Stops only the coroutines started by that name, as in Unity.
+		public void StopCoroutine(string methodName) { Coroutines.Stop(this, methodName); }
 
 		public void StopAllCoroutines() { Coroutines.Stop(this); }
 	}

@@ -22,6 +22,7 @@ namespace UnityEngine
 		internal Func<bool> waiting;
 		internal int yieldFrame;
 		internal bool finished;
+		internal string methodName;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
@@ -63,6 +64,11 @@ namespace UnityEngine
 		internal static void Stop(MonoBehaviour owner)
 		{
 			foreach (Coroutine c in running.Where(c => c.owner == owner).ToList()) Finish(c);
+		}
+
+		internal static void Stop(MonoBehaviour owner, string methodName)
+		{
+			foreach (Coroutine c in running.Where(c => c.owner == owner && c.methodName == methodName).ToList()) Finish(c);
 		}
 
 		// After Update: every coroutine whose wait is over goes on to its next yield.

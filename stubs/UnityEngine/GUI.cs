@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
 
-	public enum TextAnchor { MiddleCenter = 4, MiddleRight = 5 }
+	public enum TextAnchor { MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5 }
 
 	[Serializable]
 	public class GUIStyleState

@@ -64,6 +64,8 @@ namespace UnityEngine
 			return c;
 		}
 
+		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			Engine.SendMessage(this, methodName, value, options);

@@ -83,6 +83,37 @@ namespace UnityEngine
 
 		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 
+		static Quaternion Axis(Vector3 axis, float degrees)
+		{
+			float half = (float)(degrees * Math.PI / 360.0), s = (float)Math.Sin(half);
+			return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(half));
+		}
+
+		// Degrees about z, then x, then y, as in Unity.
+		public static Quaternion Euler(Vector3 euler)
+		{
+			return Axis(Vector3.up, euler.y) * Axis(new Vector3(1, 0, 0), euler.x) * Axis(new Vector3(0, 0, 1), euler.z);
+		}
+
+		// The angles that Euler turns back into this rotation, each in 0..360.
+		public Vector3 eulerAngles
+		{
+			get
+			{
+				double sinX = Math.Clamp(2.0 * (w * x - y * z), -1.0, 1.0);
+				double ex = Math.Asin(sinX);
+				double ey = Math.Atan2(2.0 * (w * y + x * z), 1.0 - 2.0 * (x * x + y * y));
+				double ez = Math.Atan2(2.0 * (w * z + x * y), 1.0 - 2.0 * (x * x + z * z));
+				return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
+			}
+		}
+
+		static float Degrees(double radians)
+		{
+			double d = radians * 180.0 / Math.PI % 360.0;
+			return (float)(d < 0 ? d + 360.0 : d);
+		}
+
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
 			return new Quaternion(
@@ -205,6 +236,14 @@ namespace UnityEngine
 		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+		public static int Abs(int i) { return Math.Abs(i); }
+		public static float Max(float a, float b) { return Math.Max(a, b); }
+
+		// Zero counts as positive, as in Unity.
+		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
+
+		// Halves round to the even number, as in Unity.
+		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 	}
 
 	public static class Random

@@ -141,6 +141,7 @@ namespace UnityEngine
 		public float GetFloat(string name) { return Get<float>(name); }
 		public void SetFloat(string name, float value) { properties[name] = value; }
 		public void SetTexture(string name, Texture value) { properties[name] = value; }
+		public Texture GetTexture(string name) { return Get<Texture>(name); }
 	}
 
 	// Drawn as a unit quad under its transform.
@@ -213,6 +214,7 @@ namespace UnityEngine
 		public float orthographicSize { get; set; } = 5f;
 		public float fieldOfView { get; set; } = 60f;
 		public float nearClipPlane { get; set; } = 0.3f;
+		public float depth { get; set; }
 		public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0.019607844f);
 
 		// The first enabled camera tagged MainCamera on an active object.

@@ -20,6 +20,9 @@ namespace UnityEngine
 			set { localPos = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
 		}
 
+		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
+
 		public Quaternion rotation
 		{
 			get { return parentTransform == null ? localRot : parentTransform.rotation * localRot; }
