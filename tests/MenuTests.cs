@@ -130,6 +130,7 @@ namespace Game.Tests
 			Run("tap 320 826", "wait 1");
 			Assert.Equal(QualeNix.LevelManager.Mode.ShowGroups, manager.mode);
 			Assert.False(manager.levelPage.activeSelf);
+			Assert.Contains("Loaded scene 1 'TapBox_Entry_Page'", Run("tap 70 77", "wait 0.5"));
 		}
 
 		[Fact]
@@ -145,6 +146,17 @@ namespace Game.Tests
 			Assert.DoesNotContain("Loaded scene", Run("key Escape", "wait 1"));
 			Assert.False(QualeNix.LevelManager.instance.levelPage.activeSelf);
 			Assert.Contains("Loaded scene 1 'TapBox_Entry_Page'", Run("key Escape", "wait 1"));
+		}
+
+		// PrilaRen's copy of the router, alone in a game scene, goes back to its level manager.
+		[Fact]
+		public void PrilaRensRouterSendsEscapeInAGameToItsLevelManager()
+		{
+			Host.AddScene("InApp_Level_Manager", () => { });
+			Host.AddScene("Game alone", () => new GameObject("QuitController").AddComponent<PrilaRen.QuitButtonController>());
+			player.Start("Game alone");
+			Assert.DoesNotContain("Loaded scene", Run("key Escape", "wait 0.3"));
+			Assert.Contains("'InApp_Level_Manager'", Run("wait 0.3"));
 		}
 
 		// Quit (220, 520), more (320, 520) and cancel (420, 520) on the quit menu.
