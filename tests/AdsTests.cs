@@ -72,11 +72,14 @@ namespace Game.Tests
 
 		const string AdDrawn = "Texture '' at x=50 y=0 w=540 h=960";
 
+		// Frames wait for the ad server's answers only up to their real time; three seconds leave
+		// room for a slow first request.
+
 		[Fact]
 		public void TheStartUpAdCarriesTheAboutQueryIsCachedAndDrawnAndItsUpperBandOpensTheRedirectLink()
 		{
 			player.Start("0");
-			Assert.Contains(AdDrawn, Run("wait 1", "show"));
+			Assert.Contains(AdDrawn, Run("wait 3", "show"));
 			Assert.Contains("POST http://prilaren.android.ads.example/android/ad/pread/pread.pl gps_adid=&gps_adlt=false&own_apps=&app_ver=com.example.promoapp&app_name=prilaren&sysos=", served.ToString());
 			Assert.Contains("&vakc=47&vaam=65and6122GoogleADv221&vaac=20140919&vaym=10059&vaap=104&vakcva=121&vawa=20141206&vagps=6587000&r_adtype=p&pl=y", served.ToString());
 			Assert.True(File.Exists(Path.Combine(data, "prepostad", "com.example.adapp.jpg")));
@@ -91,7 +94,7 @@ namespace Game.Tests
 		public void TheCloseButtonLoadsTheNextScene()
 		{
 			player.Start("0");
-			Run("wait 1");
+			Run("wait 3");
 			string printed = Run("tap 631 8");
 			Assert.True(AsksForSceneOne(printed));
 			Assert.DoesNotContain("OpenURL", printed);
@@ -103,11 +106,11 @@ namespace Game.Tests
 		public void WithTheServerDownACachedAdIsShownOrTheNextSceneLoadsAtOnce()
 		{
 			player.Start("0");
-			Run("wait 1");
+			Run("wait 3");
 			ProxyTo(ClosedPort());
 			player = NewPlayer();
 			player.Start("0");
-			Assert.Contains(AdDrawn, Run("wait 1", "show"));
+			Assert.Contains(AdDrawn, Run("wait 3", "show"));
 
 			Directory.Delete(Path.Combine(data, "prepostad"), true);
 			player = NewPlayer();
@@ -157,9 +160,9 @@ namespace Game.Tests
 		public void TheSecondVisitShowsTheExitAdAndClosingItQuits()
 		{
 			player.Start("0");
-			Run("wait 1", "key Escape");
+			Run("wait 3", "key Escape");
 			player.Start("0");
-			Assert.Contains(AdDrawn, Run("wait 1", "show"));
+			Assert.Contains(AdDrawn, Run("wait 3", "show"));
 			Assert.Contains("POST http://prilaren.android.ads.example/android/ad/postad/postad.pl ", served.ToString());
 			Assert.Equal("postad", GameObject.Find(Global).GetComponent<GlobalVariables>().global_postpread);
 
