@@ -130,6 +130,7 @@ namespace Game.Tests
 			Assert.Equal(Grid.instance.moves.Count, QualeNix.LevelManager.GetInt("LevelManager_BestScore_Group_1_Level_2_MOVES", -1));
 			Assert.Equal(3, QualeNix.LevelManager.GetLastUnlockedLevelInGroup(1));
 			Assert.Equal(2, QualeNix.LevelManager.GetStars(1, 2));
+			Assert.True(QualeNix.QualatraLevelLogs.instance);
 
 			string shown = Run("tap 120 640", "wait 0.5", "show");
 			Assert.Equal(3, Constructor.instance.levelNumber);
