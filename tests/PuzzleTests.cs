@@ -320,6 +320,26 @@ namespace Game.Tests
 			Assert.Equal(5, QualeNix.PlayerPrefs.GetInt("LastLevelPlayed", 0));
 		}
 
+		// ExampleScript's trigger completes the level when the ball falls in: the next level is
+		// unlocked and made current, its button shown, the stars stored and the ball gone.
+		[Fact]
+		public void TheExampleTriggerCompletesTheLevel()
+		{
+			QualeNix.PlayerPrefs.SetInt("LevelManager_LastUnlockedLevel_Group_1", 2);
+			Open(1, 2);
+			GameObject ball = GameObject.Find("Ball");
+			Run("wait 0.1");
+			Assert.False(GameObject.Find("Next Level"));
+
+			ball.transform.position = GameObject.Find("Example Trigger").transform.position;
+			Run("wait 0.1");
+			Assert.True(GameObject.Find("Next Level"));
+			Assert.False(ball);
+			Assert.Equal(3, QualeNix.LevelManager.GetLastUnlockedLevelInGroup(1));
+			Assert.Equal(3, QualeNix.LevelManager.GetCurrentLevelInCurrentGroup());
+			Assert.Equal(3, QualeNix.LevelManager.GetStars(1, 2));
+		}
+
 		// Winning a group's last level unlocks the next group and moves on to its first level.
 		[Fact]
 		public void TheLastLevelOfAGroupUnlocksTheNextGroup()

@@ -45,6 +45,7 @@ namespace UnityEngine
 		{
 			Engine.Reset();
 			Coroutines.Reset();
+			Physics.Reset();
 			Scenes.Reset();
 			Input.Reset();
 			GUI.Reset();
@@ -153,6 +154,7 @@ namespace UnityEngine
 			Input.frameTouches = nextTouches;
 			nextTouches = new Touch[0];
 
+			Physics.Step();
 			foreach (MonoBehaviour b in Running())
 				if (!b.started && !b.destroyed && b.isActiveAndEnabled)
 				{

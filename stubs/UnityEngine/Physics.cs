@@ -1,12 +1,29 @@
-// Stand-in for the Unity engine: colliders, rays and Physics.Raycast. Nothing collides or moves by
-// physics; a ray finds the nearest enabled collider on an active object.
+// Stand-in for the Unity engine: colliders, rays, Physics.Raycast and triggers. Nothing moves by
+// physics; a ray finds the nearest enabled collider on an active object, and a collider that comes
+// to overlap a trigger sends OnTriggerEnter.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
+
+		// The world box around the unit box under the transform.
+		internal void Bounds(out Vector3 min, out Vector3 max)
+		{
+			min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+			max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
+			for (int i = 0; i < 8; i++)
+			{
+				Vector3 p = transform.TransformPoint(new Vector3((i & 1) - 0.5f, (i >> 1 & 1) - 0.5f, (i >> 2 & 1) - 0.5f));
+				min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
+				max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
+			}
+		}
 
 		// The distance along the ray to where it enters the collider, if it does.
 		internal virtual bool Intersect(Ray ray, out float distance)
@@ -93,6 +110,34 @@ namespace UnityEngine
 
 	public static class Physics
 	{
+		static HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
+
+		internal static void Reset() { touching = new HashSet<KeyValuePair<Collider, Collider>>(); }
+
+		// The physics step before Update: each pair with a trigger that has come to overlap since
+		// the last step sends OnTriggerEnter to both objects, each with the other's collider.
+		internal static void Step()
+		{
+			List<Collider> colliders = Engine.Find(typeof(Collider)).Cast<Collider>().Where(c => c.enabled).ToList();
+			var now = new HashSet<KeyValuePair<Collider, Collider>>();
+			for (int i = 0; i < colliders.Count; i++)
+				for (int j = i + 1; j < colliders.Count; j++)
+				{
+					Collider a = colliders[i], b = colliders[j];
+					if (!a.isTrigger && !b.isTrigger) continue;
+					Vector3 amin, amax, bmin, bmax;
+					a.Bounds(out amin, out amax);
+					b.Bounds(out bmin, out bmax);
+					if (amin.x > bmax.x || bmin.x > amax.x || amin.y > bmax.y || bmin.y > amax.y || amin.z > bmax.z || bmin.z > amax.z) continue;
+					var pair = new KeyValuePair<Collider, Collider>(a, b);
+					now.Add(pair);
+					if (touching.Contains(pair)) continue;
+					Engine.SendMessage(a.gameObject, "OnTriggerEnter", b, SendMessageOptions.DontRequireReceiver);
+					Engine.SendMessage(b.gameObject, "OnTriggerEnter", a, SendMessageOptions.DontRequireReceiver);
+				}
+			touching = now;
+		}
+
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity); }
 
 		// A ray without a direction hits nothing.

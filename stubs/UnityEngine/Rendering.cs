@@ -198,6 +198,9 @@ namespace UnityEngine
 		}
 	}
 
+	// A legacy screen picture, which scripts switch on and off.
+	public sealed class GUITexture : Behaviour { }
+
 	public sealed class SpriteRenderer : Renderer
 	{
 		public Color color { get; set; } = Color.white;
