@@ -509,6 +509,10 @@ namespace Qualatra {
 				}
 			}
 			Grid.instance.blocks.Clear ();
+			// An empty board numbers its blocks from 0 again, as a load does, so a main car drawn
+			// first gets id 0, which the solver takes for the main car, and the ids that a target
+			// stores are the ids that the saved level loads with.
+			Block.lastID = 0;
 			ClearCarsView();
 		}
 		
