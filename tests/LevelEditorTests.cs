@@ -182,13 +182,15 @@ namespace Game.Tests
 		{
 			Open();
 			Tap("GENERATE BLOCKS");
-			Assert.True(Blocks.Count > 2);
+			Assert.NotEmpty(Blocks);
 			AssertNoOverlaps();
 			Tap("CLEAR TARGETs for SOLVER");
 			Solver.instance.SolveBoard(Blocks);
 			Assert.True(Solver.isSolved);
 
-			// Shuffled, each car keeps its row or column but the board changes.
+			// Shuffled, each car keeps its row or column but the board changes (on a board of five
+			// cars or more, which a shuffle cannot leave as it was by chance).
+			while (Blocks.Count < 5) Tap("GENERATE BLOCKS");
 			Func<string> lines = () => string.Join(" ", Blocks.Select(b => b.direction == Block.DIRECTION.Horizontal ? "row " + b.ij[0] / 6 : "col " + b.ij[0] % 6));
 			string generated = Board(), generatedLines = lines();
 			Tap("SHUFFLE BLOCKS");
@@ -297,13 +299,21 @@ namespace Game.Tests
 		public void TheGeneratorsRandomBoardsHaveNoOverlapsAndCanBeSolved()
 		{
 			Open();
+			var rows = new SortedSet<int>();
+			var cols = new SortedSet<int>();
 			for (int i = 0; i < 10; i++)
 			{
 				LevelGenerator.GenerateBlocks(false);
 				AssertNoOverlaps();
 				Solver.instance.SolveBoard(Blocks);
 				Assert.True(Solver.isSolved, Board());
+				foreach (Block b in Blocks.Where(b => !b.isMain))
+					if (b.direction == Block.DIRECTION.Horizontal) rows.Add(b.ij[0] / 6);
+					else cols.Add(b.ij[0] % 6);
 			}
+			// Cars stand on every row but the exit row (2) and on every column.
+			Assert.Equal(new[] { 0, 1, 3, 4, 5 }, rows);
+			Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, cols);
 		}
 	}
 }

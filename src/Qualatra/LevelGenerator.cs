@@ -147,7 +147,8 @@ namespace Qualatra
 					if (isVert)
 					{
 						int index = Random.Range (0, emptyVerticals.Count);
-						Constructor.instance.ij = emptyVerticals [index];
+						// Constructor.ij counts columns (and rows) from 1; the lists count them from 0.
+						Constructor.instance.ij = emptyVerticals [index] + 1;
 						// A 3-cell block is kept only when the line still has its full budget of
 						// 2. In every other case it is shrunk to 2 cells.
 						if (3 == len && 2 == emptyVerticalsCount [index]) 
@@ -169,7 +170,7 @@ namespace Qualatra
 					else
 					{
 						int index = Random.Range (0, emptyHorizonts.Count);
-						Constructor.instance.ij = emptyHorizonts [index];
+						Constructor.instance.ij = emptyHorizonts [index] + 1;
 						if (3 == len && 2 == emptyHorizontsCount[index])
 						{
 							emptyHorizonts.RemoveAt (index);
