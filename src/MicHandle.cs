@@ -31,7 +31,10 @@ public class MicHandle : MonoBehaviour
 			Microphone.End (null);
 			recording = false;
 			enableRecording = false;
+			float[] data = new float[samples];
+			voice.clip.GetData (data, 0);
 			voice.clip = AudioClip.Create ("Voice", samples, 1, frequency, false);
+			voice.clip.SetData (data, 0);
 			voice.Play ();
 		}
 		state = voice.isPlaying ? VoiceStates.playing : VoiceStates.idle;

@@ -5,10 +5,24 @@ namespace UnityEngine
 	public sealed class AudioClip : Object
 	{
 		public float length { get; private set; }
+		float[] samples;
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			return new AudioClip { name = name, length = (float)lengthSamples / frequency };
+			return new AudioClip { name = name, length = (float)lengthSamples / frequency, samples = new float[lengthSamples * channels] };
+		}
+
+		// Copies the samples from offsetSamples on into data, as many as both hold.
+		public bool GetData(float[] data, int offsetSamples)
+		{
+			System.Array.Copy(samples, offsetSamples, data, 0, System.Math.Min(data.Length, samples.Length - offsetSamples));
+			return true;
+		}
+
+		public bool SetData(float[] data, int offsetSamples)
+		{
+			System.Array.Copy(data, 0, samples, offsetSamples, System.Math.Min(data.Length, samples.Length - offsetSamples));
+			return true;
 		}
 
 	}
