@@ -7,9 +7,9 @@ using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
-	public enum AdPosition { Top = 0, Bottom = 1 }
+	public enum AdPosition { Bottom = 1 }
 
-	public enum Gender { Unknown = 0, Male = 1, Female = 2 }
+	public enum Gender { Male = 1 }
 
 	public class AdSize
 	{

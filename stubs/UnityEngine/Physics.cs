@@ -103,7 +103,6 @@ namespace UnityEngine
 	{
 		public Collider collider { get; internal set; }
 		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
 		public Vector2 textureCoord { get; internal set; }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
@@ -146,14 +145,16 @@ namespace UnityEngine
 			hitInfo = new RaycastHit();
 			if (ray.direction.magnitude < 1E-05f) return false;
 			bool found = false;
+			float nearest = 0f;
 			foreach (Collider c in Engine.Find(typeof(Collider)))
 			{
 				float distance;
 				if (!c.enabled || !c.Intersect(ray, out distance) || distance > maxDistance) continue;
-				if (found && distance >= hitInfo.distance) continue;
+				if (found && distance >= nearest) continue;
 				found = true;
+				nearest = distance;
 				Vector3 point = ray.GetPoint(distance);
-				hitInfo = new RaycastHit { collider = c, point = point, distance = distance, textureCoord = c.TextureCoord(point) };
+				hitInfo = new RaycastHit { collider = c, point = point, textureCoord = c.TextureCoord(point) };
 			}
 			return found;
 		}

@@ -13,7 +13,7 @@ namespace UnityEngine
 		public int height { get; set; }
 	}
 
-	public enum TextureFormat { ARGB32 = 5, RGBA32 = 4, DXT1 = 10 }
+	public enum TextureFormat { ARGB32 = 5, DXT1 = 10 }
 
 	// Pixels start clear. Coordinates outside the texture repeat, as with the default wrap mode.
 	public class Texture2D : Texture

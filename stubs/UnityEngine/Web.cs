@@ -31,13 +31,11 @@ namespace UnityEngine
 
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
 			responseHeaders = new Dictionary<string, string>();
 			request = Fetch(url, form);
 			lock (inFlight) inFlight.Add(this);
 		}
 
-		public string url { get; private set; }
 		public bool isDone { get { return request.IsCompleted; } }
 		// Null on success; the failure, or the HTTP status past 2xx, otherwise.
 		public string error { get; private set; }

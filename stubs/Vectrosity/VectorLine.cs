@@ -1,9 +1,10 @@
 // Stand-in for Vectrosity: a line through points in the world, drawn by the camera that SetCamera
-// names. Nothing is rendered; a drawn line is a GameObject under its name that holds its points.
+// names. Nothing is rendered; a drawn line is a GameObject under its name.
 using UnityEngine;
 
 namespace Vectrosity
 {
+	// Continuous joins each point to the next; Discrete draws each pair of points as a segment.
 	public enum LineType { Continuous, Discrete }
 
 	public class VectorLine
@@ -11,13 +12,9 @@ namespace Vectrosity
 		readonly string name;
 		GameObject drawn;
 
-		// Continuous joins each point to the next; Discrete draws each pair of points as a segment.
-		public Vector3[] points3 { get; private set; }
-
 		public VectorLine(string name, Vector3[] points, Material material, float width, LineType lineType)
 		{
 			this.name = name;
-			points3 = points;
 		}
 
 		// As in Vectrosity, a "VectorCam" object carries the lines' own camera.

@@ -39,7 +39,7 @@ public class tk2dTextMesh : MonoBehaviour
 public class tk2dUIScrollableArea : MonoBehaviour
 {
 	public Transform contentContainer;
-	public float VisibleAreaLength = 640f;
+	const float VisibleAreaLength = 640f;
 
 	public float ContentLength { get; set; }
 
