@@ -119,7 +119,7 @@ namespace Example
 			}
 			output.WriteLine("Playing:");
 			foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>())
-				if (a.isPlaying) output.WriteLine("  " + a.gameObject.name + " '" + a.clip.name + "'");
+				foreach (AudioClip c in Host.Playing(a)) output.WriteLine("  " + a.gameObject.name + " '" + c.name + "'");
 		}
 
 		// The camera that has the object nearest the middle of its view.

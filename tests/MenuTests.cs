@@ -306,6 +306,26 @@ namespace Game.Tests
 			Assert.Contains("Loaded scene 4 'TapBox_InApp_Game'", Run("tap 320 432", "wait 0.5"));
 		}
 
+		// A press on start clicks at once and plays its pressed animation 0.1 s on; with the
+		// sounds off only the animation plays.
+		[Fact]
+		public void PressingStartPlaysItsClickAndAnimationAndTheClickObeysSoundsActive()
+		{
+			player.Start("TapBox_Entry_Page");
+			Animation start = GameObject.Find("BUTTON_START").GetComponent<Animation>();
+			Assert.Contains("BUTTON_START 'Click'", Run("tap 320 288", "show"));
+			Assert.False(start.isPlaying);
+			Run("wait 0.1");
+			Assert.True(start.IsPlaying("Pressed"));
+
+			UnityEngine.PlayerPrefs.SetInt("SoundsActive", 0);
+			player.Start("TapBox_Entry_Page");
+			start = GameObject.Find("BUTTON_START").GetComponent<Animation>();
+			Assert.DoesNotContain("'Click'", Run("tap 320 288", "show"));
+			Run("wait 0.1");
+			Assert.True(start.IsPlaying("Pressed"));
+		}
+
 		[Fact]
 		public void DeveloperWindowsSwitchTheLayoutAndShowTheFps()
 		{

@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine: audio clips and sources. Nothing is heard; a source keeps its
-// play state and clock.
+// play state and clock, and those of its one-shots.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public sealed class AudioClip : Object
@@ -31,6 +33,8 @@ namespace UnityEngine
 	{
 		float playedFor;
 		bool playing;
+		// Each one-shot playing, with how long it has played.
+		readonly List<KeyValuePair<AudioClip, float>> oneShots = new List<KeyValuePair<AudioClip, float>>();
 
 		public AudioClip clip { get; set; }
 		public bool loop { get; set; }
@@ -54,18 +58,35 @@ namespace UnityEngine
 
 		public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
 
-		public void PlayOneShot(AudioClip oneShot, float volumeScale) { }
+		public void PlayOneShot(AudioClip oneShot, float volumeScale)
+		{
+			if (oneShot != null && isActiveAndEnabled) oneShots.Add(new KeyValuePair<AudioClip, float>(oneShot, 0f));
+		}
+
+		// The source's own clip while it plays, then its one-shots.
+		internal IEnumerable<AudioClip> Playing()
+		{
+			if (playing) yield return clip;
+			foreach (KeyValuePair<AudioClip, float> s in oneShots) yield return s.Key;
+		}
 
 		internal override void OnEngineEnable()
 		{
 			if (playOnAwake) Play();
 		}
 
-		internal override void OnEngineDisable() { playing = false; }
+		internal override void OnEngineDisable()
+		{
+			playing = false;
+			oneShots.Clear();
+		}
 
 		// Audio runs on the real clock, whatever the time scale.
 		internal override void EngineUpdate()
 		{
+			for (int i = 0; i < oneShots.Count; i++)
+				oneShots[i] = new KeyValuePair<AudioClip, float>(oneShots[i].Key, oneShots[i].Value + Time.unscaledDeltaTime);
+			oneShots.RemoveAll(s => s.Value >= s.Key.length);
 			if (!playing) return;
 			playedFor += Time.unscaledDeltaTime;
 			if (!loop && playedFor >= clip.length) playing = false;

@@ -33,6 +33,9 @@ namespace UnityEngine
 			return string.Join(" ", r.shared.Where(m => m != null).Select(m => m.name + "(" + string.Join(", ", m.properties.Select(p => p.Key + "=" + Value(p.Value))) + ")"));
 		}
 
+		// The clips a source plays, its own and its one-shots, for the host's show.
+		public static IEnumerable<AudioClip> Playing(AudioSource source) { return source.Playing(); }
+
 		static string Value(object v)
 		{
 			if (v is Texture2D t && t.Painted) return (t.name + " mean ").TrimStart() + t.Mean();
