@@ -54,7 +54,7 @@ namespace UnityEngine
 
 		public AnimationClip GetClip(string name)
 		{
-			AnimationState state = states.FirstOrDefault(s => s.name == name);
+			AnimationState state = this[name];
 			return state == null ? null : state.clip;
 		}
 
@@ -69,7 +69,7 @@ namespace UnityEngine
 
 		public bool Play(string animation)
 		{
-			AnimationState state = states.FirstOrDefault(s => s.name == animation);
+			AnimationState state = this[animation];
 			if (state == null) return false;
 			foreach (AnimationState s in states) s.enabled = false;
 			state.time = 0f;
@@ -84,7 +84,7 @@ namespace UnityEngine
 		// The clip plays once the playing ones have ended.
 		public AnimationState CrossFadeQueued(string animation, float fadeLength)
 		{
-			AnimationState state = states.FirstOrDefault(s => s.name == animation);
+			AnimationState state = this[animation];
 			if (state == null) return null;
 			if (isPlaying) queued.Add(animation);
 			else Play(animation);
@@ -94,7 +94,7 @@ namespace UnityEngine
 		// Blends the clip in beside the playing ones.
 		public void Blend(string animation)
 		{
-			AnimationState state = states.FirstOrDefault(s => s.name == animation);
+			AnimationState state = this[animation];
 			if (state == null || state.enabled) return;
 			state.time = 0f;
 			state.enabled = true;

@@ -46,7 +46,7 @@ namespace UnityEngine
 				.SelectMany(g => g.components).Where(c => !c.destroyed).OfType<T>().ToArray();
 		}
 
-		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
+		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
 
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 

@@ -82,9 +82,6 @@ namespace UnityEngine
 			return go;
 		}
 
-		// A material asset, as a scene's inspector names it.
-		public static Material Material(string name) { return new Material(name); }
-
 		// Scenes get build indexes in the order they are added.
 		public static void AddScene(string name, Action build) { Scenes.table.Add(new KeyValuePair<string, Action>(name, build)); }
 

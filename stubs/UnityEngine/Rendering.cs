@@ -122,8 +122,6 @@ namespace UnityEngine
 			properties = new Dictionary<string, object>(source.properties);
 		}
 
-		internal Material(string name) { this.name = name; }
-
 		public Shader shader { get; set; }
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
