@@ -59,22 +59,12 @@ namespace UnityEngine
 				if (!mb.destroyed && mb.gameObject.activeInHierarchy) Messages.CallWith(mb, name, value);
 		}
 
-		internal static IEnumerable<Object> Find(Type type)
+		// Objects on active GameObjects, or with inactiveToo inactive objects and prefabs too.
+		internal static IEnumerable<Object> Find(Type type, bool inactiveToo = false)
 		{
 			foreach (GameObject g in Objects())
 			{
-				if (!g.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(g)) yield return g;
-				foreach (Component c in g.components.ToList())
-					if (!c.destroyed && type.IsInstanceOfType(c)) yield return c;
-			}
-		}
-
-		// Inactive objects and prefabs too.
-		internal static IEnumerable<Object> FindAll(Type type)
-		{
-			foreach (GameObject g in Objects())
-			{
+				if (!inactiveToo && !g.activeInHierarchy) continue;
 				if (type.IsInstanceOfType(g)) yield return g;
 				foreach (Component c in g.components.ToList())
 					if (!c.destroyed && type.IsInstanceOfType(c)) yield return c;

@@ -87,12 +87,12 @@ namespace UnityEngine
 		// asked type.
 		public static Object[] FindObjectsOfTypeAll(Type type)
 		{
-			return Engine.ToArray(type, Engine.FindAll(type));
+			return Engine.ToArray(type, Engine.Find(type, true));
 		}
 
 		public static T[] FindObjectsOfTypeAll<T>() where T : Object
 		{
-			return Engine.FindAll(typeof(T)).Cast<T>().ToArray();
+			return Engine.Find(typeof(T), true).Cast<T>().ToArray();
 		}
 	}
 }
