@@ -53,7 +53,7 @@ namespace UnityEngine
 
 		public static int depth { get; set; }
 		public static Color color { get; set; } = Color.white;
-		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+		public static Matrix4x4 matrix { get; set; }
 
 		// The event that the current OnGUI call handles.
 		internal static GuiEventType eventType;
@@ -86,7 +86,6 @@ namespace UnityEngine
 			controlCount = 0;
 			depth = behaviourDepth;
 			color = Color.white;
-			matrix = Matrix4x4.identity;
 		}
 
 		internal static void EndMouseUp()
@@ -179,12 +178,7 @@ namespace UnityEngine
 
 	public static class GUIUtility
 	{
-		// Turns what is drawn after it by the angle in degrees, clockwise on screen, about the point.
-		public static void RotateAroundPivot(float angle, Vector2 pivotPoint)
-		{
-			double r = angle * Math.PI / 180.0;
-			float c = (float)Math.Cos(r), s = (float)Math.Sin(r), x = pivotPoint.x, y = pivotPoint.y;
-			GUI.matrix = Matrix4x4.Rows(c, -s, 0, x - c * x + s * y, s, c, 0, y - s * x - c * y, 0, 0, 1, 0, 0, 0, 0, 1) * GUI.matrix;
-		}
+		// Turns what is drawn after it about the point; the draw calls are recorded unturned.
+		public static void RotateAroundPivot(float angle, Vector2 pivotPoint) { }
 	}
 }

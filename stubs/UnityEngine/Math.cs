@@ -264,27 +264,6 @@ namespace UnityEngine
 		public static float value { get { return (float)generator.Next(0, 0x1000001) / 0x1000000; } }
 	}
 
-	public struct Matrix4x4
-	{
-		// Row by row; null is the zero matrix.
-		readonly float[] m;
-
-		Matrix4x4(float[] m) { this.m = m; }
-
-		internal static Matrix4x4 Rows(params float[] values) { return new Matrix4x4(values); }
-
-		public static Matrix4x4 identity { get { return Rows(1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1); } }
-
-		public float this[int row, int column] { get { return m == null ? 0f : m[row * 4 + column]; } }
-
-		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
-		{
-			var r = new float[16];
-			for (int i = 0; i < 4; i++)
-				for (int j = 0; j < 4; j++)
-					for (int k = 0; k < 4; k++)
-						r[i * 4 + j] += a[i, k] * b[k, j];
-			return new Matrix4x4(r);
-		}
-	}
+	// GUI.matrix's type. Nothing is drawn, so no transform is kept in it.
+	public struct Matrix4x4 { }
 }
