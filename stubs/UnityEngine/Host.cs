@@ -129,8 +129,8 @@ namespace UnityEngine
 				if (!b.destroyed && b.isActiveAndEnabled && when(b)) Messages.Call(b, message);
 		}
 
-		// One frame: web answers, clock, input, Start, Update, coroutines, LateUpdate, OnGUI, destroys, loads
-		// and a requested quit.
+		// One frame: web answers, clock, input, triggers, Start, Update, coroutines, LateUpdate, OnGUI,
+		// destroys, loads and a requested quit.
 		public static void Step(float seconds)
 		{
 			WWW.AwaitInFlight(seconds);

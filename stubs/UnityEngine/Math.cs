@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: vectors, quaternions, rects, colours, Mathf and Random.
+// Stand-in for the Unity engine: vectors, quaternions, rects, colours, Mathf, Random and Matrix4x4.
 using System;
 using System.Globalization;
 

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: UnityEngine.Object, with Unity's null rules, Destroy and Instantiate.
+// Stand-in for the Unity engine: UnityEngine.Object, with Unity's null rules, Destroy and Instantiate,
+// and Resources.
 using System;
 using System.Linq;
 

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: textures, renderers and the camera. Nothing is rendered; the host
-// reads what would be drawn.
+// Stand-in for the Unity engine: textures, shaders, materials, renderers, the camera and SystemInfo.
+// Nothing is rendered; the host reads what would be drawn.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -38,8 +38,8 @@ namespace UnityEngine
 			currentName = "";
 		}
 
-		// A load waits for the end of the frame, or while it is held. A scene missing from the table is reported at
-		// once and gives no operation, as in Unity.
+		// A load waits for the end of the frame, and longer while it is held. A scene missing from the
+		// table is reported at once and gives no operation, as in Unity.
 		internal static AsyncOperation Request(int index, string name)
 		{
 			if (name != null) index = table.FindIndex(s => s.Key == name);
