@@ -27,12 +27,14 @@ namespace Game.Tests
 		{
 			server = new AdServer(0, served);
 			ProxyTo(server.Port);
+			Host.RequestWait = 20f;
 			player = NewPlayer();
 		}
 
 		public void Dispose()
 		{
 			server.Dispose();
+			Host.RequestWait = 0f;
 			HttpClient.DefaultProxy = proxy;
 			BannerView.FailLoadsWith = null;
 			QualatraLevelLogs.instance = null;
@@ -72,8 +74,8 @@ namespace Game.Tests
 
 		const string AdDrawn = "Texture '' at x=50 y=0 w=540 h=960";
 
-		// Frames wait for the ad server's answers only up to their real time; three seconds leave
-		// room for a slow first request.
+		// The game's time limits for an answer run on frames, and a frame waits for the ad server's
+		// answers up to twenty real seconds, so a loaded machine's slow answer is still in time.
 
 		[Fact]
 		public void TheStartUpAdCarriesTheAboutQueryIsCachedAndDrawnAndItsUpperBandOpensTheRedirectLink()
@@ -122,10 +124,12 @@ namespace Game.Tests
 		}
 
 		// A server that takes the request and never answers: after the two seconds allowed for an
-		// answer the request counts as failed, and with nothing cached the next scene loads.
+		// answer the request counts as failed, and with nothing cached the next scene loads. Here
+		// a frame waits only its own time, as in the player.
 		[Fact]
 		public void AnUnansweredAdRequestTimesOutAndTheNextSceneLoads()
 		{
+			Host.RequestWait = 0f;
 			var silent = new TcpListener(IPAddress.Loopback, 0);
 			silent.Start();
 			ProxyTo(((IPEndPoint)silent.LocalEndpoint).Port);

@@ -21,6 +21,10 @@ namespace UnityEngine
 
 		public static bool HasQuit { get; private set; }
 
+		// The real seconds that a frame waits at most for web requests in flight; at 0 it waits
+		// its own time, as the player does. On a loaded machine tests give real I/O longer.
+		public static float RequestWait { get; set; }
+
 		// What OnGUI drew in the last frame.
 		public static IReadOnlyList<DrawCall> Drawn { get { return GUI.drawn; } }
 
@@ -133,7 +137,7 @@ namespace UnityEngine
 		// destroys, loads and a requested quit.
 		public static void Step(float seconds)
 		{
-			WWW.AwaitInFlight(seconds);
+			WWW.AwaitInFlight(Math.Max(seconds, RequestWait));
 			Time.frameCount++;
 			Time.unscaledDeltaTime = seconds;
 			Time.unscaledTime += seconds;
