@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Example;
@@ -44,7 +43,7 @@ namespace Game.Tests
 		[Fact]
 		public void OptionsTurnMusicAndSoundOffAndTheMusicObeys()
 		{
-			player.Start("TapBox_Entry_Page");
+			player.Start("TapBox_InApp_Entry_Page");
 			Assert.Contains("Qualatra Music 'Menu music'", Run("show"));
 
 			string shown = Run("tap 320 432", "wait 1", "tap 464 432", "wait 1", "tap 464 288", "wait 1", "show");
@@ -60,7 +59,7 @@ namespace Game.Tests
 
 			// The next start keeps the music off.
 			player = new Player(output, data);
-			player.Start("TapBox_Entry_Page");
+			player.Start("TapBox_InApp_Entry_Page");
 			Assert.DoesNotContain("Qualatra Music", Run("show"));
 		}
 
@@ -130,13 +129,13 @@ namespace Game.Tests
 			Run("tap 320 826", "wait 1");
 			Assert.Equal(QualeNix.LevelManager.Mode.ShowGroups, manager.mode);
 			Assert.False(manager.levelPage.activeSelf);
-			Assert.Contains("Loaded scene 1 'TapBox_Entry_Page'", Run("tap 70 77", "wait 0.5"));
+			Assert.Contains("Loaded scene 1 'TapBox_InApp_Entry_Page'", Run("tap 70 77", "wait 0.5"));
 		}
 
 		[Fact]
 		public void EscapeWalksBackFromTheGameToTheLevelsGroupsAndEntryPage()
 		{
-			player.Start("TapBox_Entry_Page");
+			player.Start("TapBox_InApp_Entry_Page");
 			Run("tap 320 288", "wait 1", "tap 176 432", "wait 0.5", "tap 128 288", "wait 0.5", "tap 320 480", "wait 0.5");
 			Assert.Contains("Loaded scene 4 'TapBox_InApp_Game'", Out);
 
@@ -145,7 +144,7 @@ namespace Game.Tests
 			Assert.True(QualeNix.LevelManager.instance.levelPage.activeSelf);
 			Assert.DoesNotContain("Loaded scene", Run("key Escape", "wait 1"));
 			Assert.False(QualeNix.LevelManager.instance.levelPage.activeSelf);
-			Assert.Contains("Loaded scene 1 'TapBox_Entry_Page'", Run("key Escape", "wait 1"));
+			Assert.Contains("Loaded scene 1 'TapBox_InApp_Entry_Page'", Run("key Escape", "wait 1"));
 		}
 
 		// PrilaRen's copy of the router, alone in a game scene, goes back to its level manager.
@@ -159,58 +158,54 @@ namespace Game.Tests
 			Assert.Contains("'InApp_Level_Manager'", Run("wait 0.3"));
 		}
 
-		// Quit (220, 520), more (320, 520) and cancel (420, 520) on the quit menu.
+		// Quit (220, 520), more (320, 520) and cancel (420, 520) on the quit menu. The router
+		// removes itself on the entry page, whose own quit menu takes the back key.
 		[Fact]
 		public void OnTheEntryPageEscapeOpensTheQuitMenuWhoseButtonsWork()
 		{
-			player.Start("TapBox_Entry_Page");
-			Assert.Contains("Texture 'Quit menu'", Run("key Escape", "wait 1", "show"));
-			Assert.DoesNotContain("Quit menu", Run("tap 420 520", "wait 0.2", "show"));
-			Assert.False(GameObject.Find("Quit Menu Test"));
+			player.Start("TapBox_InApp_Entry_Page");
+			Run("wait 0.1");
+			Assert.False(GameObject.Find("QuitController"));
+			Assert.Contains("Texture 'Quit menu'", Run("key Escape", "show"));
+			Assert.DoesNotContain("Quit menu", Run("tap 420 520", "show"));
+			Assert.Equal(99, UnityEngine.PlayerPrefs.GetInt("FromEnrty"));
 
-			Assert.Contains("Texture 'Quit menu'", Run("key Escape", "wait 1", "show"));
-			Assert.Contains("Application.OpenURL: market://details?id=com.example.moregames", Run("tap 320 520", "wait 0.2"));
+			Assert.Contains("Texture 'Quit menu'", Run("key Escape", "show"));
+			Assert.Contains("Application.OpenURL: market://details?id=com.example.moregames", Run("tap 320 520"));
 
-			Run("key Escape", "tap 220 520", "wait 0.2");
-			Assert.Contains("Loaded scene 0 'PreAd'", Out);
-			// The pre-ad now stands as the exit screen: its tap quits.
-			Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("FromEnrty"));
+			// Quit goes to the post-ad, scene 0; after the cancel's 99 its tap goes on again.
+			Assert.Contains("Loaded scene 0 'PreAd'", Run("key Escape", "tap 220 520", "wait 0.2"));
+			Assert.Contains("Loaded scene 1", Run("tap 320 800", "wait 0.2"));
 		}
 
-		// The closing run, in a process of its own since the quit kills the process.
+		// The closing run, as the README gives it.
 		[Fact]
-		public void TheDoneWhenRunEndsInAQuit()
+		public void TheDoneWhenRunGoesFromThePreAdToTheQuitMenusQuit()
 		{
-			string example = typeof(Player).Assembly.Location;
-			string data = Path.Combine(Path.GetDirectoryName(example), "data");
-			if (Directory.Exists(data)) Directory.Delete(data, true);
-			var start = new ProcessStartInfo("dotnet", "\"" + example + "\"") { RedirectStandardInput = true, RedirectStandardOutput = true };
-			using (Process run = Process.Start(start))
+			player.Start("0");
+			string text = Run(DoneWhenInputs);
+			string[] steps =
 			{
-				run.StandardInput.Write(string.Join("\n", DoneWhenInputs) + "\n");
-				run.StandardInput.Close();
-				string text = run.StandardOutput.ReadToEnd();
-				run.WaitForExit();
-				string[] steps =
-				{
-					"Loaded scene 1 'TapBox_Entry_Page'", "Loaded scene 2", "Loaded scene 3", "Loaded scene 4",
-					"Loaded scene 2", "Loaded scene 1", "Texture 'Quit menu'", "Loaded scene 0", "Application.Quit"
-				};
-				int at = 0;
-				foreach (string step in steps)
-				{
-					at = text.IndexOf(step, at, StringComparison.Ordinal);
-					Assert.True(at >= 0, step + " missing in:\n" + text);
-				}
+				"Texture 'PreAd portrait'", "Loaded scene 1 'TapBox_InApp_Entry_Page'", "Qualatra Music", "Loaded scene 2",
+				"Loaded scene 3", "Loaded scene 4", "Loaded scene 2", "Loaded scene 1", "Texture 'Quit menu'",
+				"Texture 'Quit menu'", "Loaded scene 0"
+			};
+			int at = 0;
+			foreach (string step in steps)
+			{
+				at = text.IndexOf(step, at, StringComparison.Ordinal);
+				Assert.True(at >= 0, step + " missing in:\n" + text);
 			}
+			Assert.Equal(1, text.Split("Qualatra Music").Length - 1);
+			Assert.Equal(0, UnityEngine.PlayerPrefs.GetInt("MusicActive", 1));
 		}
 
 		public static readonly string[] DoneWhenInputs =
 		{
-			"tap 320 800", "wait 0.5", "tap 320 432", "wait 1", "tap 464 432", "wait 1", "tap 320 720", "wait 1",
-			"tap 320 288", "wait 1", "tap 176 432", "wait 0.5", "tap 128 288", "wait 0.5", "tap 320 480", "wait 0.5",
-			"key Escape", "wait 1", "key Escape", "wait 1", "key Escape", "wait 1", "show", "tap 420 520", "wait 0.5",
-			"key Escape", "wait 1", "tap 220 520", "wait 0.5", "tap 320 800", "wait 0.5"
+			"wait 3", "show", "tap 320 800", "wait 0.5", "show", "tap 320 432", "wait 1", "tap 464 432", "wait 1", "show",
+			"tap 320 720", "wait 1", "tap 320 288", "wait 1", "show", "tap 176 432", "wait 0.5", "show",
+			"tap 128 288", "wait 0.5", "show", "tap 320 480", "wait 0.5", "key Escape", "wait 1", "key Escape", "wait 1",
+			"key Escape", "show", "tap 420 520", "show", "key Escape", "show", "tap 220 520", "wait 3", "show"
 		};
 
 		static readonly Type[] QuitMenus =
@@ -294,7 +289,7 @@ namespace Game.Tests
 		public void ResumeAndUrlButtonsAndTheSliderDoTheirJobs()
 		{
 			Progress(2);
-			player.Start("TapBox_Entry_Page");
+			player.Start("TapBox_InApp_Entry_Page");
 			Assert.Contains("Application.OpenURL: https://www.elbera.example/games", Run("tap 320 720", "wait 0.5"));
 			Assert.Contains("Application.OpenURL: https://play.google.com/store/apps/details?id=com.example.gingerbreadrun", Run("tap 320 864"));
 
@@ -329,7 +324,7 @@ namespace Game.Tests
 		[Fact]
 		public void DeveloperWindowsSwitchTheLayoutAndShowTheFps()
 		{
-			player.Start("TapBox_Entry_Page");
+			player.Start("TapBox_InApp_Entry_Page");
 			string shown = Run("wait 0.6", "show");
 			Assert.Contains("Window \"Entry Page Tool\"", shown);
 			Assert.Contains("Label \"FPS: 60\"", shown);
@@ -347,7 +342,7 @@ namespace Game.Tests
 		public void BackgroundsAndTheCameraFitAnotherScreen()
 		{
 			Host.SetScreen(1080, 1920);
-			player.Start("TapBox_Entry_Page");
+			player.Start("TapBox_InApp_Entry_Page");
 			Run("wait 0.1");
 			Assert.Equal(6.7f * 0.9375f, GameObject.Find("BACKGROUND").transform.localScale.x, 3);
 

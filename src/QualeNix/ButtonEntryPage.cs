@@ -7,7 +7,7 @@ namespace QualeNix
 	public class ButtonEntryPage : MonoBehaviour
 	{
 		// Scene that has to been loaded
-		public string sceneName = "TapBox_Entry_Page";
+		public string sceneName = "TapBox_InApp_Entry_Page";
 		// Prefab, that is find in the scene to activate
 		public string activatePrefabInScene = "ENTRY_PAGE";
 		

@@ -15,8 +15,8 @@ namespace QualeNix
         private bool dieApp = false;
         public bool isScenesGame = false;
      
-        public string sceneName = "TapBox_Entry_Page";
-        public string sceneNameLevelManager = "TapBox_InApp_Level_Manager";
+        public string sceneName = "InApp_Entry_Page";
+        public string sceneNameLevelManager = "InApp_Level_Manager";
         public string activatePrefabInScene = "ENTRY_PAGE";
         public int nextLevel = 0;
         private int sceneGameWithEntryManagerInSameScene = 0;
