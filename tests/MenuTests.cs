@@ -306,7 +306,7 @@ namespace Game.Tests
 		[Fact]
 		public void PressingStartPlaysItsClickAndAnimationAndTheClickObeysSoundsActive()
 		{
-			player.Start("TapBox_Entry_Page");
+			player.Start("TapBox_InApp_Entry_Page");
 			Animation start = GameObject.Find("BUTTON_START").GetComponent<Animation>();
 			Assert.Contains("BUTTON_START 'Click'", Run("tap 320 288", "show"));
 			Assert.False(start.isPlaying);
@@ -314,7 +314,7 @@ namespace Game.Tests
 			Assert.True(start.IsPlaying("Pressed"));
 
 			UnityEngine.PlayerPrefs.SetInt("SoundsActive", 0);
-			player.Start("TapBox_Entry_Page");
+			player.Start("TapBox_InApp_Entry_Page");
 			start = GameObject.Find("BUTTON_START").GetComponent<Animation>();
 			Assert.DoesNotContain("'Click'", Run("tap 320 288", "show"));
 			Run("wait 0.1");
