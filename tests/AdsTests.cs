@@ -13,22 +13,19 @@ namespace Game.Tests
 {
 	// The Android start-up and exit ads, the banners and the level logs, against the ad server
 	// stand-in on a free loopback port, which the proxy setting points the ad hosts at.
-	public class AdsTests : IDisposable
+	public class AdsTests : PlayerTest, IDisposable
 	{
 		const string Global = "_KC Global Variable - do not destroy";
-		readonly StringWriter output = new StringWriter();
 		readonly StringWriter served = new StringWriter();
-		readonly string data = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
 		readonly IWebProxy proxy = HttpClient.DefaultProxy;
 		readonly AdServer server;
-		Player player;
 
 		public AdsTests()
 		{
 			server = new AdServer(0, served);
 			ProxyTo(server.Port);
 			Host.RequestWait = 20f;
-			player = NewPlayer();
+			Application.platform = RuntimePlatform.Android;
 		}
 
 		public void Dispose()
@@ -57,14 +54,6 @@ namespace Game.Tests
 			int port = ((IPEndPoint)l.LocalEndpoint).Port;
 			l.Stop();
 			return port;
-		}
-
-		// What the player printed while the commands ran.
-		string Run(params string[] commands)
-		{
-			int from = output.ToString().Length;
-			foreach (string c in commands) player.Run(c);
-			return output.ToString().Substring(from);
 		}
 
 		static bool AsksForSceneOne(string printed)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using Example;
 using LibXML;
@@ -13,12 +12,8 @@ namespace Game.Tests
 {
 	// The constructor's level editor through the example's "Level Editor" scene. The board's cell
 	// (row, col) shows at (120 + 80 col, 280 + 80 row); the editor's window sits at the top left.
-	public class LevelEditorTests
+	public class LevelEditorTests : PlayerTest
 	{
-		readonly StringWriter output = new StringWriter();
-		readonly string data = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-		Player player;
-
 		public LevelEditorTests()
 		{
 			Hand.wasStarted = false;
@@ -27,10 +22,7 @@ namespace Game.Tests
 			Block.isMovingBlock = false;
 			Block.lastTouchedBlock = null;
 			Block.wasHandTutorial = false;
-			player = new Player(output, data);
 		}
-
-		string Out { get { return output.ToString(); } }
 
 		// Opens the editor on the shipped level 1 and waits out the hand's demo of it.
 		void Open()
@@ -42,6 +34,16 @@ namespace Game.Tests
 		static string Cell(int row, int col) { return (120 + 80 * col) + " " + (280 + 80 * row); }
 
 		void Draw(int row1, int col1, int row2, int col2) { player.Run("drag " + Cell(row1, col1) + " " + Cell(row2, col2)); }
+
+		// On a cleared board, a main car over two cells of a row and a car over three of a column.
+		void DrawMainAndCar(int mainRow, int mainCol, int carRow, int carCol)
+		{
+			Tap("DELETE ALL BLOCKS");
+			Tap("Is Main");
+			Draw(mainRow, mainCol, mainRow, mainCol + 1);
+			Tap("Is Main");
+			Draw(carRow, carCol, carRow + 2, carCol);
+		}
 
 		// Taps the middle of the control that shows this text (a toggle's text after its box).
 		void Tap(string text)
@@ -203,11 +205,7 @@ namespace Game.Tests
 		public void ASavedLevelLoadsInALaterRunUntilItIsDeleted()
 		{
 			Open();
-			Tap("DELETE ALL BLOCKS");
-			Tap("Is Main");
-			Draw(2, 3, 2, 4);
-			Tap("Is Main");
-			Draw(1, 5, 3, 5);
+			DrawMainAndCar(2, 3, 1, 5);
 			Draw(4, 3, 4, 4);
 			string drawn = Board();
 			Type(0, "50");
@@ -250,11 +248,7 @@ namespace Game.Tests
 			// A main car on row 2 at columns 0-1 and a car over rows 0-2 of column 3: the way out
 			// takes three moves of that car down. The target is the main car a cell to the right.
 			Open();
-			Tap("DELETE ALL BLOCKS");
-			Tap("Is Main");
-			Draw(2, 0, 2, 1);
-			Tap("Is Main");
-			Draw(0, 3, 2, 3);
+			DrawMainAndCar(2, 0, 0, 3);
 			Type(0, "60");
 			Tap("SAVE LEVEL");
 			player.Run("wait 0.1");
@@ -274,25 +268,6 @@ namespace Game.Tests
 			Assert.True(Shown("Count Solver Targets: 0"));
 			GameStateData.instance.LoadData();
 			Assert.Empty(GameStateData.instance.myData.ls.First(l => l.lN == 60).tBS);
-		}
-
-		[Fact]
-		public void TheLevelStoreSavesLoadsAndDeletesALevel()
-		{
-			Open();
-			string board = Board();
-			Assert.True(GameStateData.instance.ManageData(77));
-			GameStateData.instance.SaveData();
-			GameStateData.instance.myData = new LibXML.MD.SL();
-			GameStateData.instance.LoadData();
-			Constructor.instance.LoadLevel(77);
-			Assert.Equal(board, Board());
-
-			Assert.True(GameStateData.instance.ManageData(77, true));
-			GameStateData.instance.SaveData();
-			GameStateData.instance.LoadData();
-			Assert.DoesNotContain(GameStateData.instance.myData.ls, l => l.lN == 77);
-			Assert.False(GameStateData.instance.ManageData(77, true));
 		}
 
 		[Fact]

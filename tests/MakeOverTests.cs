@@ -10,11 +10,8 @@ namespace Game.Tests
 	// The princess make-over through the example's MakeOver scene. Screen points: main option i at
 	// x = 144 + 88 i plus the step's shift, y = 880; sub-option slot k at x = 88 + 88 k, y = 60;
 	// Back (50, 880), Next (590, 880), Share (590, 300), Load (50, 200); the face around (320, 300).
-	public class MakeOverTests
+	public class MakeOverTests : PlayerTest
 	{
-		readonly StringWriter output = new StringWriter();
-		readonly string data = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-		Player player;
 		MenuManager menu;
 
 		public MakeOverTests()
@@ -26,14 +23,8 @@ namespace Game.Tests
 
 		void Start()
 		{
-			player = new Player(output, data);
 			player.Start("MakeOver");
 			menu = UnityEngine.Object.FindObjectsOfType<MenuManager>()[0];
-		}
-
-		void Run(params string[] lines)
-		{
-			foreach (string line in lines) player.Run(line);
 		}
 
 		void Next(int steps)
@@ -211,6 +202,7 @@ namespace Game.Tests
 			Run(Option(0, 176), "wait 1", Sub(2));
 			Next(5);
 
+			player = new Player(output, data);
 			Start();
 			Run("tap 50 200", "wait 1");
 			Assert.Equal(new Color(0f, 0.8f, 0f), menu.character.materials[0].color);

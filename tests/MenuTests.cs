@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Example;
 using QualeNix;
@@ -10,27 +9,12 @@ namespace Game.Tests
 {
 	// The car-park app's menus through the example's scenes: 1 entry page, 2 level manager,
 	// 3 how-to-play, 4 game. One world unit is 96 points; the screen's middle is (320, 480).
-	public class MenuTests
+	public class MenuTests : PlayerTest
 	{
-		readonly StringWriter output = new StringWriter();
-		readonly string data = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-		Player player;
-
 		public MenuTests()
 		{
 			Group.currentGroupNumber = -1;
-			player = new Player(output, data);
 			QualeNix.PlayerPrefs.SetFileName("QualeNix");
-		}
-
-		string Out { get { return output.ToString(); } }
-
-		// Runs the commands and returns what they printed.
-		string Run(params string[] lines)
-		{
-			int from = Out.Length;
-			foreach (string line in lines) player.Run(line);
-			return Out.Substring(from);
 		}
 
 		static void Progress(int lastUnlockedInGroup1)

@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using Example;
 using UnityEngine;
 using Xunit;
 
@@ -8,16 +5,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class PreAdTests
+	public class PreAdTests : PlayerTest
 	{
-		readonly StringWriter output = new StringWriter();
-		readonly Player player;
-
-		public PreAdTests()
-		{
-			player = new Player(output, Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
-		}
-
 		// The example's scene 0 on its portrait screen: the store band runs down to image row 415.
 		[Fact]
 		public void TappingTheStoreBandOpensTheStoreAndTappingBelowItAsksForSceneOne()

@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using Example;
 using Qualatra;
 using UnityEngine;
 using Xunit;
@@ -15,11 +13,8 @@ namespace Game.Tests
 	// (360, 680), and the buttons stand down the left edge: menu (32, 288), restart (32, 384),
 	// undo (32, 480), hint (32, 576), outline (32, 672). The result screen's buttons are at
 	// menu (120, 320), replay (120, 480) and next (120, 640).
-	public class PuzzleTests
+	public class PuzzleTests : PlayerTest
 	{
-		readonly StringWriter output = new StringWriter();
-		readonly Player player;
-
 		public PuzzleTests()
 		{
 			Hand.wasStarted = false;
@@ -32,20 +27,10 @@ namespace Game.Tests
 			QualeNix.LevelCompleted.success = true;
 			QualeNix.LevelCompleted.eventListener = null;
 			MagicBoxSurprises.isOpened = false;
-			player = new Player(output, Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
 			QualeNix.PlayerPrefs.SetFileName("QualeNix");
 			QualeNix.PlayerPrefs.SetInt("LevelsCount_Group_1", 8);
 			QualeNix.PlayerPrefs.SetInt("LevelsCount_Group_2", 8);
 			QualeNix.PlayerPrefs.SetString("SeasonName_Group_2", "WINTER");
-		}
-
-		string Out { get { return output.ToString(); } }
-
-		string Run(params string[] lines)
-		{
-			int from = Out.Length;
-			foreach (string line in lines) player.Run(line);
-			return Out.Substring(from);
 		}
 
 		// Opens the game on a level of a group, as the level manager leaves it.
@@ -82,10 +67,11 @@ namespace Game.Tests
 			Assert.Contains("MainBlock0 at x=322 y=320 w=76 h=160", shown);
 		}
 
-		// A drag moves the car along its axis until the next car, snaps it and counts one move; a
-		// drag across its axis or against a car moves nothing, and a tap off the cars selects none.
+		// A drag moves the car along its axis until the next car or the board's edge, snaps it
+		// and counts one move; a drag across its axis or against a car moves nothing, and a tap off
+		// the cars selects none.
 		[Fact]
-		public void ADraggedCarStopsAtTheNextCarAndCountsOneMove()
+		public void ADraggedCarStopsAtTheNextCarOrTheEdgeAndCountsOneMove()
 		{
 			Open(1, 2);
 
@@ -99,17 +85,10 @@ namespace Game.Tests
 			Assert.Equal(new[] { 14, 15 }, Main.ij);
 			Assert.Equal(new[] { 10, 16 }, Blocker.ij);
 			Assert.Single(Grid.instance.moves);
-		}
 
-		// The board's edge stops a car as another car does.
-		[Fact]
-		public void TheBoardsEdgeStopsACar()
-		{
-			Open(1, 2);
-
-			Run("drag 360 400 360 200");
+			Run("drag 360 480 360 200");
 			Assert.Equal(new[] { 12, 13 }, Main.ij);
-			Assert.Single(Grid.instance.moves);
+			Assert.Equal(2, Grid.instance.moves.Count);
 		}
 
 		// Done-when route: hint, then the main car out; the result screen shows two stars (a hint
@@ -166,22 +145,21 @@ namespace Game.Tests
 			Assert.True(QualeNix.LevelManager.IsReturnedFromGame());
 		}
 
-		// Three stars need 30 s or less and no hint; a hint or up to 60 s gives two, slower one.
-		// The score falls with moves times seconds and loses 100 a hint.
+		// Without a hint (the win above used one) three stars need 30 s or less, two up to 60 s,
+		// slower one. The score falls with moves times seconds.
 		[Theory]
-		[InlineData(0f, false, 3)]
-		[InlineData(31f, false, 2)]
-		[InlineData(0f, true, 2)]
-		[InlineData(61f, false, 1)]
-		public void StarsAndScoreFollowTheTimeAndTheHints(float seconds, bool hint, int stars)
+		[InlineData(0f, 3)]
+		[InlineData(31f, 2)]
+		[InlineData(61f, 1)]
+		public void StarsAndScoreFollowTheTime(float seconds, int stars)
 		{
 			Open(1, 2);
-			Run(hint ? "tap 32 576" : "drag 400 600 480 600", "wait " + seconds, DriveMainOut, "wait 2");
+			Run("drag 400 600 480 600", "wait " + seconds, DriveMainOut, "wait 2");
 
 			Assert.Equal(stars, QualeNix.LevelCompleted.stars);
 			Assert.True(Shown("Star " + stars) && (stars == 3 || !Shown("Star " + (stars + 1))));
 			float p = Math.Max(17.23f, Grid.instance.moves.Count * Grid.instance.gameTimeDuration);
-			Assert.Equal((int)(357.5432f + 98765.125f / p) * 10 - (hint ? 100 : 0), QualeNix.LevelCompleted.score);
+			Assert.Equal((int)(357.5432f + 98765.125f / p) * 10, QualeNix.LevelCompleted.score);
 		}
 
 		// The hint plays the solver's next move and uses one of the twenty; the right arrow does

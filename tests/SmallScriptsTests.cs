@@ -3,7 +3,6 @@ using System.Globalization;
 using System.IO;
 using DG.Tweening;
 using DartWheelGame;
-using Example;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -11,14 +10,10 @@ using Xunit;
 namespace Game.Tests
 {
 	// The smaller scripts: the Rotator level, saved positions, escape, orientation and the helpers.
-	public class SmallScriptsTests
+	public class SmallScriptsTests : PlayerTest
 	{
-		readonly StringWriter output = new StringWriter();
-		readonly Player player;
-
 		public SmallScriptsTests()
 		{
-			player = new Player(output, Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
 			DataManager.instance.level = null;
 		}
 
