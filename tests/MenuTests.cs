@@ -264,7 +264,9 @@ namespace Game.Tests
 			foreach (Type type in PreAds)
 			{
 				player.Start(Alone(type));
-				Assert.Contains("Application.OpenURL: market://search?q=", Run("tap 320 100"));
+				string store = Run("tap 320 100");
+				Assert.Contains("Application.OpenURL: market://search?q=", store);
+				Assert.DoesNotContain("Loaded scene", store);
 				Assert.Contains("Loaded scene 1", Run("tap 320 800"));
 			}
 		}
