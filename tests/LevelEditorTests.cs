@@ -14,15 +14,7 @@ namespace Game.Tests
 	// (row, col) shows at (120 + 80 col, 280 + 80 row); the editor's window sits at the top left.
 	public class LevelEditorTests : PlayerTest
 	{
-		public LevelEditorTests()
-		{
-			Hand.wasStarted = false;
-			Constructor.wasCameraCarsZoomAnimation = false;
-			Constructor.handStateMode = 0;
-			Block.isMovingBlock = false;
-			Block.lastTouchedBlock = null;
-			Block.wasHandTutorial = false;
-		}
+		public LevelEditorTests() { PuzzleTests.ResetStatics(); }
 
 		// Opens the editor on the shipped level 1 and waits out the hand's demo of it.
 		void Open()

@@ -17,6 +17,16 @@ namespace Game.Tests
 	{
 		public PuzzleTests()
 		{
+			ResetStatics();
+			QualeNix.PlayerPrefs.SetFileName("QualeNix");
+			QualeNix.PlayerPrefs.SetInt("LevelsCount_Group_1", 8);
+			QualeNix.PlayerPrefs.SetInt("LevelsCount_Group_2", 8);
+			QualeNix.PlayerPrefs.SetString("SeasonName_Group_2", "WINTER");
+		}
+
+		// The puzzle's statics, which outlive scene loads; the level editor's tests reset them too.
+		internal static void ResetStatics()
+		{
 			Hand.wasStarted = false;
 			Block.isMovingBlock = false;
 			Block.wasHandTutorial = false;
@@ -27,10 +37,6 @@ namespace Game.Tests
 			QualeNix.LevelCompleted.success = true;
 			QualeNix.LevelCompleted.eventListener = null;
 			MagicBoxSurprises.isOpened = false;
-			QualeNix.PlayerPrefs.SetFileName("QualeNix");
-			QualeNix.PlayerPrefs.SetInt("LevelsCount_Group_1", 8);
-			QualeNix.PlayerPrefs.SetInt("LevelsCount_Group_2", 8);
-			QualeNix.PlayerPrefs.SetString("SeasonName_Group_2", "WINTER");
 		}
 
 		// Opens the game on a level of a group, as the level manager leaves it.
