@@ -148,12 +148,13 @@ namespace Game.Tests
 			Assert.Equal("", served.ToString());
 		}
 
-		// On a second visit to scene 0 the global object is there: the exit ad, and closing quits.
+		// Escape closes the start-up ad as its close button does. On a second visit to scene 0 the
+		// global object is there: the exit ad, and closing quits.
 		[Fact]
 		public void TheSecondVisitShowsTheExitAdAndClosingItQuits()
 		{
 			player.Start("0");
-			Run("wait 3", "key Escape");
+			Assert.True(AsksForSceneOne(Run("wait 3", "key Escape")));
 			player.Start("0");
 			Assert.Contains(AdDrawn, Run("wait 3", "show"));
 			Assert.Contains("POST http://prilaren.android.ads.example/android/ad/postad/postad.pl ", served.ToString());

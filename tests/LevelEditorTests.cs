@@ -182,12 +182,12 @@ namespace Game.Tests
 			Solver.instance.SolveBoard(Blocks);
 			Assert.True(Solver.isSolved);
 
-			// Shuffled, each car keeps its row or column but the board changes (on a board of five
-			// cars or more, which a shuffle cannot leave as it was by chance).
+			// Shuffled, each car keeps its row or column but the board changes. A random shuffle
+			// may by chance leave a board as it was, so up to three are tried, on five cars or more.
 			while (Blocks.Count < 5) Tap("GENERATE BLOCKS");
 			Func<string> lines = () => string.Join(" ", Blocks.Select(b => b.direction == Block.DIRECTION.Horizontal ? "row " + b.ij[0] / 6 : "col " + b.ij[0] % 6));
 			string generated = Board(), generatedLines = lines();
-			Tap("SHUFFLE BLOCKS");
+			for (int i = 0; i < 3 && Board() == generated; i++) Tap("SHUFFLE BLOCKS");
 			Assert.NotEqual(generated, Board());
 			Assert.Equal(generatedLines, lines());
 			AssertNoOverlaps();
@@ -268,7 +268,8 @@ namespace Game.Tests
 			Open();
 			var rows = new SortedSet<int>();
 			var cols = new SortedSet<int>();
-			for (int i = 0; i < 10; i++)
+			// Boards are random: generate until cars have stood on eleven rows and columns, or 100.
+			for (int i = 0; i < 100 && rows.Count + cols.Count < 11; i++)
 			{
 				LevelGenerator.GenerateBlocks(false);
 				AssertNoOverlaps();
