@@ -43,7 +43,7 @@ namespace Example
 			for (int i = 0; i < Math.Max(1, (int)Math.Round(seconds / FrameSeconds)); i++) Frame();
 		}
 
-		// Commands: tap X Y, drag X1 Y1 X2 Y2, key NAME, type TEXT, wait SECONDS, show, quit. Points
+		// Commands: tap X Y, drag X1 Y1 X2 Y2, key NAME, type TEXT, wait SECONDS, pause, show, quit. Points
 		// are screen points from the top left, as show prints them.
 		public void Run(string line)
 		{
@@ -81,6 +81,12 @@ namespace Example
 					break;
 				case "wait":
 					Frames(Number(w[1]));
+					break;
+				case "pause":
+					Host.Pause(true);
+					Frame();
+					Host.Pause(false);
+					Frame();
 					break;
 				case "show":
 					Show();
