@@ -314,6 +314,7 @@ namespace Game.Tests
 			string shown = Run("wait 0.6", "show");
 			Assert.Contains("Window \"Entry Page Tool\"", shown);
 			Assert.Contains("Label \"FPS: 60\"", shown);
+			Assert.DoesNotContain("NaN", Run("pause", "tap 317 502", "wait 0.6", "show"));
 			Assert.Contains("Button \"Portrait\"", Run("tap 327 51", "show"));
 			Assert.True(GameObject.Find("ENTRY_PAGE_LANDSCAPE"));
 			Assert.False(GameObject.Find("ENTRY_PAGE_PORTRAIT"));

@@ -61,7 +61,7 @@ namespace QualeNix
 			timeleft -= Time.deltaTime;
 			// Sums instantaneous fps scaled by timeScale, so a paused game (timeScale 0) averages
 			// to 0.
-			accum += Time.timeScale/Time.deltaTime;
+			accum += Time.timeScale == 0 ? 0 : Time.timeScale/Time.deltaTime;
 			++frames;
 			
 			// Interval ended - update GUI text and start new interval

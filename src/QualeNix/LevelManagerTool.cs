@@ -75,7 +75,7 @@ namespace QualeNix
 			timeleft -= Time.deltaTime;
 			// Averages per-frame rates over the interval rather than counting frames, scaled by
 			// timeScale. When timeScale is zero the shown FPS is 0.
-			accum += Time.timeScale/Time.deltaTime;
+			accum += Time.timeScale == 0 ? 0 : Time.timeScale/Time.deltaTime;
 			++frames;
 
 			// Interval ended - update gui text and start new interval
