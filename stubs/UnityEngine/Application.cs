@@ -213,6 +213,9 @@ namespace UnityEngine
 		}
 		public static void SetFloat(string key, float value) { Set(Data.Floats, key, value); }
 
+		// Every change is already written; this writes the file again.
+		public static void Save() { Write(); }
+
 		internal static void Reset() { store = null; }
 	}
 }
