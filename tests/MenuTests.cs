@@ -269,6 +269,15 @@ namespace Game.Tests
 				Assert.DoesNotContain("Loaded scene", store);
 				Assert.Contains("Loaded scene 1", Run("tap 320 800"));
 			}
+
+			// In landscape, reached from the entry page's quit menu, going on quits too (the copy
+			// whose quit leaves the process running).
+			Host.SetScreen(960, 640);
+			UnityEngine.PlayerPrefs.SetInt("FromEnrty", 1);
+			player.Start(Alone(typeof(FenlaFen.ShowPreAd)));
+			string quit = Run("tap 480 500", "wait 0.1");
+			Assert.Contains("Application.Quit", quit);
+			Assert.DoesNotContain("Loaded scene", quit);
 		}
 
 		[Fact]

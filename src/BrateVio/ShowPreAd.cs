@@ -67,7 +67,12 @@ namespace BrateVio
 				if (GUI.Button (new Rect (0, Screen.height / 2, Screen.width, Screen.height / 2), "1 Button")) 
 				{
 					if (printDebug) Debug.Log ("Load Entry Page");
-					Application.LoadLevelAsync (nextLevel);
+					if (PlayerPrefs.GetInt("FromEnrty") == 1)
+					{
+						PlayerPrefs.SetInt("FromEnrty", 99);
+						StartCoroutine(QuitWait());
+					}
+					else Application.LoadLevelAsync (nextLevel);
 				}
 			} 
 		else 
@@ -135,6 +140,7 @@ namespace BrateVio
 			// Stores 99 under "FromEnrty" before the process is killed, so the next launch never
 			// finds 1 left over from this session.
 			PlayerPrefs.SetInt("FromEnrty", 99);
+			PlayerPrefs.Save();
 			System.Diagnostics.Process process = System.Diagnostics.Process.GetCurrentProcess();
 			// Kill ends the process at once, so nothing queued after OnApplicationQuit gets a
 			// chance to run.

@@ -66,7 +66,16 @@ namespace BrineZa
                     if (printDebug)
                         UnityEngine.Debug.Log("Load Entry Page");
 
-                    Application.LoadLevelAsync(nextLevel);
+                    if (PlayerPrefs.GetInt("FromEnrty") == 1)
+                    {
+                        PlayerPrefs.SetInt("FromEnrty", 99);
+
+                        StartCoroutine(QuitWait());
+                    }
+                    else
+                    {
+                        Application.LoadLevelAsync(nextLevel);
+                    }
                 }
 
             } else
@@ -160,6 +169,7 @@ namespace BrineZa
 
             // Stores 99 before the process is killed, so the next launch reads the continue state.
             PlayerPrefs.SetInt("FromEnrty", 99);
+            PlayerPrefs.Save();
 
             Process.GetCurrentProcess().Kill();
         }

@@ -81,7 +81,12 @@ public class ShowPreAd : MonoBehaviour {
 				}
 				
 				// load Level
-				Application.LoadLevelAsync(nextLevel);  				
+				if(PlayerPrefs.GetInt("FromEnrty")== 1) {
+					PlayerPrefs.SetInt("FromEnrty",99);
+					StartCoroutine(QuitWait());
+				}else {
+					Application.LoadLevelAsync(nextLevel);  				
+				}
 				
 				
 			}
@@ -193,6 +198,7 @@ public class ShowPreAd : MonoBehaviour {
 		}
 	      	 // Sets the key before the process is killed, so the next launch does not read 1.
 	      	 PlayerPrefs.SetInt("FromEnrty",99);
+	      	 PlayerPrefs.Save();
 	
 		System.Diagnostics.Process process = System.Diagnostics.Process.GetCurrentProcess();
       	process.Kill();

@@ -64,8 +64,13 @@ public class ShowPreAd : MonoBehaviour {
 					//debug
 					Debug.Log("Load Entry Page");
 				}
-				//spiel abspielen
-				Application.LoadLevelAsync(nextLevel);
+				if(PlayerPrefs.GetInt("FromEnrty")==1){
+					PlayerPrefs.SetInt("FromEnrty",99);
+					StartCoroutine(QuitWait());
+				}else{
+					//spiel abspielen
+					Application.LoadLevelAsync(nextLevel);
+				}
   
 			}
 		} else {

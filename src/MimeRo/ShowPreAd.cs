@@ -90,7 +90,14 @@ namespace MimeRo
 						Debug.Log ("Load Entry Page");
 					}
 
-					Application.LoadLevelAsync (nextLevel);
+					if (PlayerPrefs.GetInt("FromEnrty") == 1)
+					{
+						PlayerPrefs.SetInt("FromEnrty", 99);
+						StartCoroutine(QuitWait());
+					}
+					else{
+						Application.LoadLevelAsync (nextLevel);
+					}
 
 				}
 
@@ -186,6 +193,7 @@ namespace MimeRo
 			
 			// Set on every quit, so the next run does not treat the flag as a home return.
 			PlayerPrefs.SetInt("FromEnrty", 99);
+			PlayerPrefs.Save();
 			
 			Process.GetCurrentProcess().Kill();
 		}

@@ -82,7 +82,12 @@ if( GUI.Button( new Rect( 0, 0, Screen.width, Screen.height/2), "1 Button") ) {
 		Debug.Log ("Load Entry Page");
 		}
 	
-	Application.LoadLevelAsync(nextLevel);
+		if (PlayerPrefs.GetInt ("FromEnrty") == 1) {
+			PlayerPrefs.SetInt ("FromEnrty", 99);
+			StartCoroutine (QuitWait ());
+		} else {
+			Application.LoadLevelAsync(nextLevel);
+		}
 		}
 		
 	
@@ -198,6 +203,7 @@ void OnApplicationQuit() {
 	
 		// Stored before the process is killed so the next launch reads 99.
 		PlayerPrefs.SetInt ("FromEnrty", 99);
+		PlayerPrefs.Save ();
 
 
 	// kill the process to make sure the App is gone

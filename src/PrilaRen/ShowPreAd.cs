@@ -67,7 +67,15 @@ namespace PrilaRen
 						Debug.Log("Load Entry Page");
 					}
 					
-					Application.LoadLevelAsync(nextLevel);
+					if(PlayerPrefs.GetInt("FromEnrty") == 1)
+					{
+						PlayerPrefs.SetInt("FromEnrty", 99);
+						StartCoroutine(QuitWait());
+					}
+					else
+					{
+						Application.LoadLevelAsync(nextLevel);
+					}
 				} 
 			}
 			
@@ -160,6 +168,7 @@ namespace PrilaRen
 			
 			// Set so a later start does not treat the app as still in the entry quit flow.
 			PlayerPrefs.SetInt("FromEnrty", 99); //falls beendet wird (home gedrückt wird) im pre ad
+			PlayerPrefs.Save();
             System.Diagnostics.Process.GetCurrentProcess().Kill(); //beende app komplett vor display Unity logo
 			
 	                   
