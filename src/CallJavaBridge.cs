@@ -395,6 +395,14 @@ public class CallJavaBridge : MonoBehaviour
 				GameObject.Find("Optimize Screen Resolution").GetComponent<OptimizeScreen>().LoadLevel(nextLevel);
 			}
 			
+			if(preAdImage==null){
+				if(prePostAd=="postad"){
+				StartCoroutine(QuitWait());
+				}else{
+				myloadLevel();
+				}
+			}
+			
 		}else{
 			
 			string myPath=KCSave.createdirectories("prepostad");

@@ -154,7 +154,7 @@ public class PostPreAdWindowsPhone : MonoBehaviour {
 		
 		// Every device value goes through the same filter, so none of them can add a stray "&" or
 		// "=" to the query; the unique identifier is inserted without filtering.
-		string addFingerPrint = "&build_fingerprint=device:"+deviceName+".model:"+deviceModel+".type:"+deviceType+"&build_model="+deviceName+"&build_brand="+deviceName+"&app_code="+myBundleVersionCode+"&user_id="+SystemInfo.deviceUniqueIdentifier+"&sysos="+deviceOperatingSystem;
+		string addFingerPrint = "&build_fingerprint=device:"+deviceName+".model:"+deviceModel+".type:"+deviceType+"&build_model="+deviceModel+"&build_brand="+deviceName+"&app_code="+myBundleVersionCode+"&user_id="+SystemInfo.deviceUniqueIdentifier+"&sysos="+deviceOperatingSystem;
 		myQuery = "own_apps="+myBundleIdentifier+"&app_ver="+myAppVersion+"&app_name="+myAppName+"&app_id="+myBundleIdentifier+"&app_la="+Application.systemLanguage+addFingerPrint;
         
 		GameObject.Find("_KC Global Variable - do not destroy").GetComponent<GlobalVariables>().global_app_build_id = myBundleIdentifier;

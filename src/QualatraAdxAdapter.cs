@@ -133,6 +133,7 @@ public class QualatraAdxAdapter : MonoBehaviour
 		if (printDebug) Debug.Log("Adx banner: HandleAdFailedToLoad " + args.Message);
 
         error = true;
+        adOK = false;
 
         // The failed view is destroyed and marked not created, so the next ShowAd or RefreshAd
         // builds a new one via createBanner.

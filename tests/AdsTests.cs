@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Threading.Tasks;
 using Example;
 using GoogleMobileAds.Api;
 using QualeNix;
@@ -114,7 +115,8 @@ namespace Game.Tests
 
 		// A server that takes the request and never answers: after the two seconds allowed for an
 		// answer the request counts as failed, and with nothing cached the next scene loads. Here
-		// a frame waits only its own time, as in the player.
+		// a frame waits only its own time, as in the player. An answer without a picture's address
+		// (no ad to show) goes on to the next scene too.
 		[Fact]
 		public void AnUnansweredAdRequestTimesOutAndTheNextSceneLoads()
 		{
@@ -126,6 +128,27 @@ namespace Game.Tests
 			Assert.False(AsksForSceneOne(Run("wait 1.5")));
 			Assert.True(AsksForSceneOne(Run("wait 1")));
 			silent.Stop();
+
+			var empty = new TcpListener(IPAddress.Loopback, 0);
+			empty.Start();
+			Task.Run(() =>
+			{
+				using (TcpClient c = empty.AcceptTcpClient())
+				using (var r = new StreamReader(c.GetStream()))
+				{
+					int length = 0;
+					for (string line; (line = r.ReadLine()) != "";)
+						if (line.StartsWith("Content-Length:")) length = int.Parse(line.Substring(15));
+					r.ReadBlock(new char[length], 0, length);
+					c.GetStream().Write(System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\n\r\n"));
+				}
+			});
+			ProxyTo(((IPEndPoint)empty.LocalEndpoint).Port);
+			Host.RequestWait = 20f;
+			player = NewPlayer();
+			player.Start("0");
+			Assert.True(AsksForSceneOne(Run("wait 1")));
+			empty.Stop();
 		}
 
 		[Fact]
@@ -198,27 +221,36 @@ namespace Game.Tests
 			go.SetActive(false);
 			var adx = go.AddComponent<QualatraAdxAdapter>();
 			adx.adxPublisherIdIOS = "ios-unit";
+			adx.background = new Texture2D(8, 8) { name = "Backdrop" };
 			go.SetActive(true);
 
 			adx.ShowAd();
 			Assert.Contains("Banner ios-unit (Leaderboard, Bottom): loaded", output.ToString());
 			Assert.Equal("adOK", adx.CheckAd());
+			Assert.Contains("Texture 'Backdrop'", Run("wait 0", "show"));
 			BannerView.FailLoadsWith = "No fill";
 			adx.RefreshAd();
 			Assert.Equal("error", adx.CheckAd());
+			Assert.DoesNotContain("Backdrop", Run("wait 0", "show"));
 		}
 
-		// Without the global object's type in the engine's assembly, the built-in app query goes
-		// to the built-in app's host; offline nothing is sent.
+		// Without the global object the built-in app query goes to the built-in app's host, with
+		// it the app's own name and query; offline nothing is sent.
 		[Fact]
 		public void AFinishedLevelIsLoggedWithTheAppQueryUnlessOffline()
 		{
 			var logs = new GameObject("Level Logs").AddComponent<QualatraLevelLogs>();
-			new GameObject(Global).AddComponent<GlobalVariables>().global_app_name = "prilaren";
 			Run("wait 0");
 			logs.makeLog(3, 2);
 			Run("wait 0.5");
 			Assert.Contains("POST http://qualatragameessentials.android.adserver.example/android/ad/pread/a.pl a=3&g=2&own_apps=com.example.Guns|com.example.OrbWarsStarBattle&app_ver=com.example.test&r_adtype=l&app_name=test&", served.ToString());
+
+			var global = new GameObject(Global).AddComponent<GlobalVariables>();
+			global.global_app_name = "prilaren";
+			global.global_app_query = "app_name=prilaren&r_adtype=p";
+			logs.makeLog(5, 2);
+			Run("wait 0.5");
+			Assert.Contains("POST http://prilaren.android.adserver.example/android/ad/pread/a.pl a=5&g=2&app_name=prilaren&r_adtype=p", served.ToString());
 
 			Application.internetReachability = NetworkReachability.NotReachable;
 			logs.makeLog(4, 2);

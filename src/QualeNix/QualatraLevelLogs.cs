@@ -10,8 +10,10 @@ namespace QualeNix
 		public GameObject GlobalVariables;
 		
 		void Awake(){
-			if(instance)
+			if(instance){
+				Destroy(gameObject);
 				return;
+			}
 			instance = this;
 		}
 		// Use this for initialization
@@ -34,7 +36,7 @@ namespace QualeNix
 				// component.
 				if(GameObject.Find("_KC Global Variable - do not destroy")){
 					GameObject myVar = GameObject.Find("_KC Global Variable - do not destroy");
-					Type myType = Types.GetType("GlobalVariables", "UnityEngine");
+					Type myType = Types.GetType("GlobalVariables", GetType().Assembly.GetName().Name);
 					if (myType != null){
 						GlobalVariables myScript = (GlobalVariables) myVar.GetComponent(typeof(GlobalVariables));
 						global_app_name = myScript.global_app_name;
@@ -60,6 +62,7 @@ namespace QualeNix
 				WWW w = new WWW(myURL, form);
 				// Waits until the request finishes; the reply is not read.
 				yield return w;
+				w.Dispose();
 			}
 		}
 	}
