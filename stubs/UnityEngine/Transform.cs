@@ -29,6 +29,8 @@ namespace UnityEngine
 			set { localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
 		}
 
+		public Vector3 forward { get { return rotation * new Vector3(0, 0, 1); } }
+
 		// Like Unity's, an approximation that ignores skew from rotated, non-uniformly scaled parents.
 		public Vector3 lossyScale
 		{
