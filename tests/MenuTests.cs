@@ -236,9 +236,24 @@ namespace Game.Tests
 				Assert.Contains("Texture 'Quit menu'", Run("key Escape", "show"));
 				Assert.Contains("Application.OpenURL: market://details?id=com.example.", Run("tap 320 520"));
 				Assert.DoesNotContain("Quit menu", Run("key Escape", "tap 420 520", "show"));
+
+				// With rayban on, the blocker stands ahead of the camera and catches its rays.
+				type.GetField("rayban").SetValue(GameObject.Find(type.Name).GetComponent(type), true);
+				Run("key Escape");
+				Assert.True(Physics.Raycast(Camera.main.ScreenPointToRay(new Vector3(320, 480, 0)), out RaycastHit hit));
+				Assert.Equal("RayBan Object (Quit Menu)", hit.collider.name);
+				Run("tap 420 520");
+
 				Assert.Contains("Loaded scene 0 'PreAd'", Run("key Escape", "tap 220 520", "wait 0.1"));
 				Assert.Equal(1f, Time.timeScale);
 			}
+
+			// On the pre-ad, after the router's reset to 0 (or on a first run), the menu shows and
+			// cancel closes it.
+			UnityEngine.PlayerPrefs.SetInt("FromEnrty", 0);
+			player.Start("0");
+			Assert.Contains("Texture 'Quit menu'", Run("key Escape", "show"));
+			Assert.DoesNotContain("Quit menu", Run("tap 420 520", "show"));
 		}
 
 		// The resume button shows once the pause has frozen the clock; it thaws it.
@@ -253,6 +268,13 @@ namespace Game.Tests
 				Assert.Contains("Texture 'Resume menu'", shown);
 				Assert.Contains("Button \" \"", shown);
 				Assert.Equal(0f, Time.timeScale);
+				Assert.DoesNotContain("Resume menu", Run("tap 317 502", "show"));
+				Assert.Equal(1f, Time.timeScale);
+
+				// Without the freeze the button shows with the clock running.
+				type.GetField("timeFreeze").SetValue(GameObject.Find(type.Name).GetComponent(type), false);
+				Host.Pause(true);
+				Assert.Contains("Button \" \"", Run("wait 0.1", "show"));
 				Assert.DoesNotContain("Resume menu", Run("tap 317 502", "show"));
 				Assert.Equal(1f, Time.timeScale);
 			}

@@ -217,6 +217,7 @@ namespace BrateVio
 
 			PlayerPrefs.SetInt("FromEnrty", 99);
 			fromEntryValue = PlayerPrefs.GetInt("FromEnrty");
+			PlayerPrefs.Save();
 			
 			System.Diagnostics.Process process = System.Diagnostics.Process.GetCurrentProcess();
 			process.Kill (); // For those devices requiring Force Stop
@@ -241,9 +242,8 @@ namespace BrateVio
 				myContainer.AddComponent<BoxCollider>();
 				// Set Object near the main camera at a distance w/o clipping the camera's view
 				myContainer.transform.position = m_Camera.transform.position;
-				// Every axis is moved by the near plane plus 5, so the box lies diagonally off the
-				// camera and not straight ahead.
-				myContainer.transform.position -= new Vector3(m_Camera.nearClipPlane + 5.000001f, m_Camera.nearClipPlane + 5.000001f, m_Camera.nearClipPlane + 5.000001f); // + way of doing minus vector3 
+				// Moved straight ahead along the camera's view by the near plane plus raybanDistance.
+				myContainer.transform.position += m_Camera.transform.forward * (m_Camera.nearClipPlane + raybanDistance);
 			}
 		}
 		
@@ -251,9 +251,10 @@ namespace BrateVio
 		{
 			if (quitActive == true)
 			{
-				// The menu draws only when "FromEnrty" was 99 when last read, or outside scene 0.
-				// A value of 1 or 2 in scene 0 draws nothing, and Update handles quitting instead.
-				if(fromEntryValue == 99 || Application.loadedLevel != 0)
+				// The menu draws only when "FromEnrty" was 99 or 0 (reset, or never stored) when last
+				// read, or outside scene 0. A value of 1 or 2 in scene 0 draws nothing, and Update
+				// handles quitting instead.
+				if(fromEntryValue == 99 || fromEntryValue == 0 || Application.loadedLevel != 0)
 				{
 					GUI.depth = setToFront;
 					GUI.DrawTexture(new Rect (adX , adY , imageSizeX * myProportion, imageSizeY * myProportion), imageBackground);
@@ -355,15 +356,15 @@ namespace BrateVio
 				// Alpha 0.7 makes the resume button partly visible, unlike the fully transparent
 				// quit menu buttons.
 				GUI.color = new Color (1f, 1f, 1f, 0.7f);
-				// The resume button appears only once time is stopped. With timeFreeze off,
-				// timeScale never reaches 0, so the button never shows and the overlay stays up.
+				// The resume button appears once time is stopped, or at once when timeFreeze is
+				// off and timeScale never reaches 0.
 				if (Time.timeScale > 0) 
 				{
 					savedTimeScale = Time.timeScale;
 					
 					if (setTimeFreeze)	Time.timeScale = 0;
 				}
-				else
+				if (Time.timeScale <= 0 || !setTimeFreeze)
 				{
 					// Resume button
 					if (GUI.Button (new Rect (adX + (49 * myProportion) * imageSize, adY+ (56 * myProportion) * imageSize, (154 * myProportion) * imageSize, (51 * myProportion) * imageSize), " "))

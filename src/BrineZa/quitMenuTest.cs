@@ -222,6 +222,7 @@ namespace BrineZa
 
             PlayerPrefs.SetInt("FromEnrty", 99);
             fromEntryValue = PlayerPrefs.GetInt("FromEnrty");
+            PlayerPrefs.Save();
 
             Process.GetCurrentProcess().Kill();
         }
@@ -245,7 +246,7 @@ namespace BrineZa
                 myContainer.AddComponent<BoxCollider>();
 
                 myContainer.transform.position = m_Camera.transform.position;
-                myContainer.transform.position -= new Vector3(m_Camera.nearClipPlane + 5.000001f, m_Camera.nearClipPlane + 5.000001f, m_Camera.nearClipPlane + 5.000001f);
+                myContainer.transform.position += m_Camera.transform.forward * (m_Camera.nearClipPlane + raybanDistance);
             }
         }
 
@@ -257,8 +258,8 @@ namespace BrineZa
             {
 
                 // The quit overlay is drawn only outside scene 0, or in scene 0 once FromEnrty is
-                // 99.
-                if (fromEntryValue == 99 || Application.loadedLevel != 0)
+                // 99 or 0 (reset, or never stored).
+                if (fromEntryValue == 99 || fromEntryValue == 0 || Application.loadedLevel != 0)
                 {
                     GUI.depth = setToFront;
                     GUI.DrawTexture(new Rect(adX, adY, imageSizeX * myProportion, imageSizeY * myProportion), imageBackground);
@@ -396,8 +397,8 @@ namespace BrineZa
 
                 GUI.color = new Color(1, 1, 1, 0.7f);
 
-                // The resume button appears only after time reaches 0. If timeFreeze is off, time
-                // never stops, so the button never shows.
+                // The resume button appears once time reaches 0. If timeFreeze is off, time never
+                // stops, so the button shows at once.
                 if (Time.timeScale > 0)
                 {
                     savedTimeScale = Time.timeScale;
@@ -406,7 +407,7 @@ namespace BrineZa
                         Time.timeScale = 0;
 
                 }
-                else
+                if (Time.timeScale <= 0 || !setTimeFreeze)
                 {
                     if (GUI.Button(new Rect(adX + (49 * myProportion * imageSize), adY + (56 * myProportion * imageSize), 154 * myProportion * imageSize, 51 * myProportion * imageSize), " "))
                     {

@@ -232,6 +232,7 @@ public class quitMenuTest : MonoBehaviour
 		// the process is killed outright.
 		PlayerPrefs.SetInt("FromEnrty",99);
 		fromEntryValue = PlayerPrefs.GetInt("FromEnrty");
+		PlayerPrefs.Save();
 		Process.GetCurrentProcess().Kill();
 	}
 	
@@ -250,14 +251,14 @@ public class quitMenuTest : MonoBehaviour
 	    amActive = true;
 	    myContainer = new GameObject();
 	    myContainer.name = "RayBan Object (Quit Menu)";
-	    // This wide, thin box collider sits behind the camera's near plane and catches raycasts so
-	    // clicks do not reach the scene behind the menu.
+	    // This wide, thin box collider sits ahead of the camera past its near plane and catches
+	    // raycasts so clicks do not reach the scene behind the menu.
 	    myContainer.transform.localScale = new Vector3(1000,1000,0.1f);
 	    myContainer.transform.position = transform.position;
 	    myContainer.AddComponent< BoxCollider>();
 	    //container is placed relative to the camera
 		myContainer.transform.position = m_Camera.transform.position;
-		myContainer.transform.position -= new Vector3(m_Camera.nearClipPlane + 5.000001f, m_Camera.nearClipPlane + 5.000001f, m_Camera.nearClipPlane + 5.000001f);
+		myContainer.transform.position += m_Camera.transform.forward * (m_Camera.nearClipPlane + raybanDistance);
 	  }	
 	}
 	#endregion Raycast Object
@@ -270,7 +271,7 @@ public class quitMenuTest : MonoBehaviour
 		if(quitActive)
 		{	
 			//from entry--
-			if(fromEntryValue == 99 || Application.loadedLevel != 0)
+			if(fromEntryValue == 99 || fromEntryValue == 0 || Application.loadedLevel != 0)
 			{
 				GUI.depth = setToFront;
 				GUI.DrawTexture(new Rect(adX,adY,imageSizeX*myProportion,imageSizeY*myProportion),imageBackground);
@@ -404,9 +405,8 @@ public class quitMenuTest : MonoBehaviour
 
 			GUI.color = new Color (1,1,1,0.7f);
 			
-				// While time is still running, the first pass only saves the scale and freezes it.
-				// The resume button is drawn only once Time.timeScale is 0, so with timeFreeze off
-				// and time running it never appears.
+				// While time is still running, the first pass saves the scale and freezes it. The
+				// resume button is drawn once Time.timeScale is 0, or at once with timeFreeze off.
 				if(Time.timeScale > 0)
 				{
 					savedTimeScale = Time.timeScale;
@@ -414,7 +414,8 @@ public class quitMenuTest : MonoBehaviour
 					{
 						Time.timeScale = 0;
 					}
-				}else
+				}
+				if(Time.timeScale <= 0 || !setTimeFreeze)
 			if(GUI.Button(new Rect(adX+(49*myProportion)*imageSize, adY+(56*myProportion)*imageSize, (154*myProportion)*imageSize, (51*myProportion)*imageSize)," "))
 			{
 				if(savedTimeScale > 0)

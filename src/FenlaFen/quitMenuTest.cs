@@ -229,7 +229,7 @@ public class quitMenuTest : MonoBehaviour {
 
             myContainer.AddComponent<BoxCollider>();
             myContainer.transform.position = m_Camera.transform.position;
-            myContainer.transform.position -= new Vector3(m_Camera.nearClipPlane + 5.000001f ,m_Camera.nearClipPlane + 5.000001f, m_Camera.nearClipPlane + 5.000001f);
+            myContainer.transform.position += m_Camera.transform.forward * (m_Camera.nearClipPlane + raybanDistance);
         }
 
 
@@ -237,7 +237,7 @@ public class quitMenuTest : MonoBehaviour {
 	
 	void OnGUI() {
 	if(quitActive){
-		if (fromEntryValue == 99 || Application.loadedLevel != 0){
+		if (fromEntryValue == 99 || fromEntryValue == 0 || Application.loadedLevel != 0){
 		
 			GUI.depth = setToFront;
 			GUI.DrawTexture(new Rect(adX,adY, imageSizeX *myProportion, imageSizeY *myProportion), imageBackground);
@@ -350,15 +350,15 @@ public class quitMenuTest : MonoBehaviour {
 			GUI.DrawTexture(new Rect(adX,adY, imageSizeX *myProportion, imageSizeY *myProportion), imageBackgroundResume);
 			GUI.color = new Color(1f, 1f, 1f, .7f);
 		
-			// On the first resume pass time is still running, so that pass only freezes; the
-			// button is drawn only once timeScale is 0, so resume needs at least a second pass.
+			// On the first resume pass time is still running, so that pass freezes first; the
+			// button is drawn once timeScale is 0, or at once when timeFreeze is off.
 			if(Time.timeScale > 0 ){
 				savedTimeScale = Time.timeScale;
 				if(setTimeFreeze){
 						Time.timeScale = 0;
 				}
 			}
-			else if (GUI.Button(new Rect(adX + (49 *myProportion *imageSize), adY + (56 *myProportion *imageSize), 154*myProportion *imageSize, 51*myProportion *imageSize), " ")) {
+			if ((Time.timeScale <= 0 || !setTimeFreeze) && GUI.Button(new Rect(adX + (49 *myProportion *imageSize), adY + (56 *myProportion *imageSize), 154*myProportion *imageSize, 51*myProportion *imageSize), " ")) {
 				
 					if(savedTimeScale > 0){
 						Time.timeScale = savedTimeScale;

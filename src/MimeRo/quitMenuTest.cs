@@ -197,6 +197,7 @@ public class quitMenuTest : MonoBehaviour {
 		PlayerPrefs.SetInt ("FromEnrty", 99);
 		
         fromEntryValue = PlayerPrefs.GetInt ("FromEnrty");
+		PlayerPrefs.Save ();
 		System.Diagnostics.Process p = System.Diagnostics.Process.GetCurrentProcess();
 		p.Kill();
 	}
@@ -215,15 +216,16 @@ public class quitMenuTest : MonoBehaviour {
 			myContainer.transform.position = transform.position;
 			myContainer.AddComponent<BoxCollider>();
 			myContainer.transform.position = m_Camera.transform.position;
-			myContainer.transform.position -= new Vector3(m_Camera.nearClipPlane + 5.000001f, m_Camera.nearClipPlane + 5.000001f, m_Camera.nearClipPlane + 5.000001f);
+			myContainer.transform.position += m_Camera.transform.forward * (m_Camera.nearClipPlane + raybanDistance);
 		}
 	}
 	
 	void	OnGUI () {
 				
 		if (quitActive) {
-			// In scene 0 the exit panel is only drawn when the stored entry state is 99.
-			if (fromEntryValue == 99 || Application.loadedLevel != 0) {
+			// In scene 0 the exit panel is only drawn when the stored entry state is 99 or 0 (reset,
+			// or never stored).
+			if (fromEntryValue == 99 || fromEntryValue == 0 || Application.loadedLevel != 0) {
 				GUI.depth = setToFront;
 				GUI.DrawTexture(new Rect(adX,adY, imageSizeX * myProportion , imageSizeY * myProportion), imageBackground);
 				
@@ -331,7 +333,8 @@ public class quitMenuTest : MonoBehaviour {
 				if (Time.timeScale > 0) {
 					savedTimeScale = Time.timeScale;
 					if (setTimeFreeze) Time.timeScale = 0f;
-				} else if (GUI.Button (new Rect((adX + (49*myProportion*imageSize)), 
+				}
+				if ((Time.timeScale <= 0 || !setTimeFreeze) && GUI.Button (new Rect((adX + (49*myProportion*imageSize)), 
         								(adY + (56 * myProportion * imageSize)), 
         								(154 * myProportion *imageSize) , 
         								51 * myProportion * imageSize), 

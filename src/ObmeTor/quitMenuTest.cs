@@ -298,6 +298,7 @@ void OnApplicationQuit() {
 
 // update the local fromentry value to make sure it starts the game properly
 	fromEntryValue = PlayerPrefs.GetInt ("FromEnrty");
+	PlayerPrefs.Save ();
 	
 	// kill the process to make sure the App is gone
 	
@@ -332,9 +333,9 @@ if(!GameObject.Find("RayBan Object (Quit Menu)")) {
 		
 
 		myContainer.transform.position = m_Camera.transform.position;
-		// Offset by the near clip plane plus about 5 on every axis; Update turns it to face the
-		// camera.
-		myContainer.transform.position -= new Vector3 (m_Camera.nearClipPlane + 5.000001f, m_Camera.nearClipPlane + 5.000001f, m_Camera.nearClipPlane + 5.000001f);
+		// Moved ahead along the camera's view by the near clip plane plus raybanDistance; Update
+		// turns it to face the camera.
+		myContainer.transform.position += m_Camera.transform.forward * (m_Camera.nearClipPlane + raybanDistance);
 			
 	    	}
 	}
@@ -358,7 +359,7 @@ if (quitActive) {
 // test if we are on the entry page and if yes use image, pause and other calls from the entry page	
 	
 		
-if (fromEntryValue == 99 || Application.loadedLevel != 0) {
+if (fromEntryValue == 99 || fromEntryValue == 0 || Application.loadedLevel != 0) {
 						// Very negative depth draws this GUI above others such as the promo at
 						// depth 0.
 						GUI.depth = setToFront;	
@@ -566,7 +567,8 @@ if (resumeActive) {
 		if (setTimeFreeze) {
 			Time.timeScale = 0;
 		}
-	} else {
+	}
+	if (Time.timeScale <= 0 || !setTimeFreeze) {
 
 
 	if (GUI.Button (new Rect (adX+(49*myProportion)*imageSize,adY+(56*myProportion)*imageSize,(154*myProportion)*imageSize,(51*myProportion)*imageSize), " ")) {

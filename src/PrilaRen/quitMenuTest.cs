@@ -201,6 +201,7 @@ namespace PrilaRen
 			}       
 			PlayerPrefs.SetInt("FromEnrty", 99);
 			fromEntryValue = PlayerPrefs.GetInt("FromEnrty");
+			PlayerPrefs.Save();
             System.Diagnostics.Process.GetCurrentProcess().Kill(); //beende app komplett vor display Unity logo
 			
 		}
@@ -222,7 +223,7 @@ namespace PrilaRen
 	        myContainer.AddComponent<BoxCollider>();
 			
 			 myContainer.transform.position = m_Camera.transform.position;
-            myContainer.transform.position -= new Vector3(m_Camera.nearClipPlane + (5 + 0.000001f), m_Camera.nearClipPlane + (5 + 0.000001f), m_Camera.nearClipPlane + (5 + 0.000001f));
+            myContainer.transform.position += m_Camera.transform.forward * (m_Camera.nearClipPlane + raybanDistance);
 			
 		   }
        }
@@ -231,7 +232,7 @@ namespace PrilaRen
 		{		
 			if(quitActive)
 			{
-				if(fromEntryValue == 99 || Application.loadedLevel != 0) //99 means no Entry_Page (Start_Menu) the scene is loaded!
+				if(fromEntryValue == 99 || fromEntryValue == 0 || Application.loadedLevel != 0) //99 means no Entry_Page (Start_Menu) the scene is loaded! 0: reset or never stored
 				{
 				  float adBackgroundSizeX = imageSizeX * myProportion;
 				  float adBackgroundSizeY = imageSizeY * myProportion;
@@ -368,7 +369,7 @@ namespace PrilaRen
 						Time.timeScale = 0f;
 					}
 				}
-				else	
+				if(Time.timeScale <= 0f || !setTimeFreeze)
 				if (GUI.Button(new Rect(adX + (49 * myProportion * imageSize), adY + (56 * myProportion * imageSize), (154 * myProportion * imageSize), (51 * myProportion * imageSize)), " "))
 				{
 					if(savedTimeScale > 0f)

@@ -212,6 +212,7 @@ namespace QualeNix
 
             UnityEngine.PlayerPrefs.SetInt("FromEnrty", 99);
             fromEntryValue = UnityEngine.PlayerPrefs.GetInt("FromEnrty");
+            UnityEngine.PlayerPrefs.Save();
             // Kills the process after saving the neutral flag, so nothing runs after quitting.
             System.Diagnostics.Process.GetCurrentProcess().Kill();
         }
@@ -228,14 +229,14 @@ namespace QualeNix
                 amActive = true;
                 myContainer = new GameObject();
                 myContainer.name = "RayBan Object (Quit Menu)";
-                // A huge, thin box offset from the camera acts as a blocker that catches raycasts
+                // A huge, thin box ahead of the camera acts as a blocker that catches raycasts
                 // behind the dialog.
                 myContainer.transform.localScale = new Vector3(1000f, 1000f, 0.1f);
                 myContainer.transform.position = transform.position;
                 myContainer.AddComponent<BoxCollider>();
                 myContainer.transform.position = m_Camera.transform.position;
-                myContainer.transform.position = myContainer.transform.position -
-                    new Vector3(m_Camera.nearClipPlane + 5.000001f, m_Camera.nearClipPlane + 5.000001f, m_Camera.nearClipPlane + 5.000001f);
+                myContainer.transform.position = myContainer.transform.position +
+                    m_Camera.transform.forward * (m_Camera.nearClipPlane + raybanDistance);
             }
 
         }
@@ -244,8 +245,9 @@ namespace QualeNix
         {
             if (quitActive == true)
             {
-                // Drawn after a quit or cancel (99), or in any scene other than index 0.
-                if (fromEntryValue == 99 || Application.loadedLevel != 0)
+                // Drawn after a quit or cancel (99), on a reset or unstored flag (0), or in any scene
+                // other than index 0.
+                if (fromEntryValue == 99 || fromEntryValue == 0 || Application.loadedLevel != 0)
                 {
 
                     GUI.depth = setToFront;
@@ -387,11 +389,11 @@ namespace QualeNix
                         Time.timeScale = 0f;
                     }
                 }
-                else
+                if (Time.timeScale <= 0 || setTimeFreeze == false)
                 {
 
-                    // The resume button appears only once time is frozen, one GUI pass after the
-                    // freeze.
+                    // The resume button appears once time is frozen, or at once when time is not
+                    // to be frozen.
                     if (GUI.Button(new Rect(adX + (49f * myProportion) * imageSize, adY + (56f * myProportion) * imageSize, (154f * myProportion) * imageSize, (51f * myProportion) * imageSize), " "))
                     {
                         if (savedTimeScale > 0)
