@@ -1112,9 +1112,9 @@ public class MenuManager : MonoBehaviour
 		// "button_remove" at slot N, so ButtonID == N means "take this item off". The lookup needs
 		// stepNumber 0–8 and optionNumber 0–4; with optionNumber still -1 the array index throws.
 		if (ButtonID == subOptionsNumber [stepNumber, optionNumber]) {
-			// The remove path expects the slot to hold a renderer; an empty slot here dereferences
-			// null.
-			lastRender [ID].enabled = false;
+			if (lastRender [ID] != null) {
+				lastRender [ID].enabled = false;
+			}
 			lastRender [ID] = null;
 		} else {
 			if (lastRender [ID] == null) {
@@ -1136,7 +1136,9 @@ public class MenuManager : MonoBehaviour
 		// The step/option overloads look up the remove index for the given step and option instead
 		// of the current ones, and play no reaction.
 		if (ButtonID == subOptionsNumber [step, option]) {
-			lastRender [ID].enabled = false;
+			if (lastRender [ID] != null) {
+				lastRender [ID].enabled = false;
+			}
 			lastRender [ID] = null;
 		} else {
 			if (lastRender [ID] == null) {
@@ -1154,7 +1156,9 @@ public class MenuManager : MonoBehaviour
 	{
 		CharacterReactions (UnityEngine.Random.Range (3, 24));
 		if (ButtonID == subOptionsNumber [stepNumber, optionNumber]) {
-			lastRender [ID].enabled = false;
+			if (lastRender [ID] != null) {
+				lastRender [ID].enabled = false;
+			}
 
 			// The cucumber has a child renderer that must be shown and hidden together with it.
 			if (lastRender [ID] == cucumberRender) {
@@ -1204,7 +1208,9 @@ public class MenuManager : MonoBehaviour
 	public void SetRender (Renderer render, int ID, int ButtonID, Color color, int step, int option)
 	{
 		if (ButtonID == subOptionsNumber [step, option]) {
-			lastRender [ID].enabled = false;
+			if (lastRender [ID] != null) {
+				lastRender [ID].enabled = false;
+			}
 
 			lastRender [ID] = null;
 		} else {
@@ -1250,7 +1256,9 @@ public class MenuManager : MonoBehaviour
 		CharacterReactions (UnityEngine.Random.Range (3, 24));
 		// Option 4 never removes: a click on its last index still equips the item.
 		if (ButtonID == subOptionsNumber [stepNumber, optionNumber] && optionNumber != 4) {
-			lastRender [ID].enabled = false;
+			if (lastRender [ID] != null) {
+				lastRender [ID].enabled = false;
+			}
 			lastRender [ID] = null;
 		} else {
 			if (lastRender [ID] == null) {
@@ -1270,7 +1278,9 @@ public class MenuManager : MonoBehaviour
 	public void SetRender (Renderer render, Texture2D tex, Texture2D norm, int ID, int ButtonID, int step, int option)
 	{
 		if (ButtonID == subOptionsNumber [step, option] && option != 4) {
-			lastRender [ID].enabled = false;
+			if (lastRender [ID] != null) {
+				lastRender [ID].enabled = false;
+			}
 			lastRender [ID] = null;
 		} else {
 			if (lastRender [ID] == null) {

@@ -99,8 +99,9 @@ namespace Game.Tests
 			Assert.True(lips.r > 0.8f && lips.g < 0.45f && lips.b < 0.45f, lips.ToString());
 		}
 
-		// One item a slot: a second dress replaces the first and the remove button takes it off, a
-		// cream replaces the cucumber with its slice, and a tattoo goes onto the face material.
+		// One item a slot: a second dress replaces the first and the remove button takes it off (with
+		// none on, nothing), a cream replaces the cucumber with its slice, and a tattoo goes onto the
+		// face material.
 		[Fact]
 		public void DressesGoOnReplaceEachOtherAndComeOffAndTattoosGoOnTheFace()
 		{
@@ -112,7 +113,8 @@ namespace Game.Tests
 			Assert.False(Item("Cucumber slice").enabled);
 
 			Next(3);
-			Run(Option(0, 0), "wait 1", Sub(0));
+			Assert.DoesNotContain("Exception", Run(Option(0, 0), "wait 1", Sub(3)));
+			Run(Sub(0));
 			Assert.True(Item("Dress 1").enabled);
 			Run(Sub(1));
 			Assert.False(Item("Dress 1").enabled);
