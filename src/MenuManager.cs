@@ -39,6 +39,7 @@ public class MenuManager : MonoBehaviour
 	private GameObject[] pickles;
 	private GameObject[] lastPickles;
 	public float rollVelocity = 5.0f;
+	private int menuMove;
 	private int bgIndex;
 	private int[,] subOptionsNumber;
 	private Texture2D burnedZone;
@@ -1476,8 +1477,13 @@ public class MenuManager : MonoBehaviour
 			scroll.SetScrollPercentWithoutEvent(actualScrollArea);
 			
 			// The menu slides down by rollVelocity each frame until it reaches y 0, then snaps
-			// exactly there. For example, from 125 at 5 per frame it takes 25 frames.
+			// exactly there. For example, from 125 at 5 per frame it takes 25 frames. A later slide
+			// of the menu (a Show or a Hide) takes over and ends this one.
+			int move = ++menuMove;
 			while (SubOptionsMenu.localPosition.y > 0) {
+				if (move != menuMove) {
+					yield break;
+				}
 				SubOptionsMenu.localPosition -= Vector3.up * rollVelocity;
 				yield return null;
 			}
@@ -1581,8 +1587,9 @@ public class MenuManager : MonoBehaviour
 	public IEnumerator HideSubOptions ()
 	{
 		// This raises the menu until y reaches 125 and does not snap, so it may overshoot by up to
-		// rollVelocity.
-		while (SubOptionsMenu.localPosition.y < 125f) {
+		// rollVelocity. A later slide of the menu takes over and ends this one.
+		int move = ++menuMove;
+		while (SubOptionsMenu.localPosition.y < 125f && move == menuMove) {
 			SubOptionsMenu.localPosition += Vector3.up * rollVelocity;
 			yield return null;
 		}
