@@ -13,8 +13,9 @@ namespace TapBox
 
 		void Update ()
 		{
-			// && binds tighter than ||, so a held mouse button alone triggers this every frame.
-			if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began || Input.GetMouseButton(0)) {
+			// && binds tighter than ||, so a held mouse button alone triggers this, until a load
+			// has started.
+			if (loadscene == false && (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began || Input.GetMouseButton(0))) {
 				int soundActive = PlayerPrefs.GetInt("SoundsActive", 1);
 				if (soundActive == 1 && oneClickSound != null) {
 					StartCoroutine(PlayClickSound(oneClickSound, 0f));
