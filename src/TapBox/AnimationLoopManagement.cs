@@ -7,6 +7,7 @@ namespace TapBox
 	public class AnimationLoopManagement : MonoBehaviour {
 
 		private float Counter;
+		private int LastStart = -1;
 		public bool LightOn = false;
 		public bool ParticleSystemOff = true;
 		public int SecondsInterval = 20;
@@ -17,10 +18,11 @@ namespace TapBox
 		void Update () {
 
 			// The counter advances 10 units per second. With an interval of 20, tempTime is 0 for
-			// 0.1 s every 2 s, so Play and the light coroutine start on several frames in a row.
+			// 0.1 s every 2 s; Play and the light coroutine start on the first of those frames only.
 			Counter = Counter + 10f * Time.deltaTime;
 			int tempTime = ((int)Counter) % SecondsInterval;
-			if (tempTime == 0) {
+			if (tempTime == 0 && (int)Counter != LastStart) {
+				LastStart = (int)Counter;
 				if (ParticleSystemOff == false) {
 					GetComponent<ParticleSystem> ().Play ();
 					GetComponent<ParticleSystem> ().loop = true;
