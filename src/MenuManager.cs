@@ -39,6 +39,7 @@ public class MenuManager : MonoBehaviour
 	private GameObject[] pickles;
 	private GameObject[] lastPickles;
 	public float rollVelocity = 5.0f;
+	private int menuMove;
 	private int bgIndex;
 	private int[,] subOptionsNumber;
 	private Texture2D burnedZone;
@@ -1112,9 +1113,9 @@ public class MenuManager : MonoBehaviour
 		// "button_remove" at slot N, so ButtonID == N means "take this item off". The lookup needs
 		// stepNumber 0–8 and optionNumber 0–4; with optionNumber still -1 the array index throws.
 		if (ButtonID == subOptionsNumber [stepNumber, optionNumber]) {
-			// The remove path expects the slot to hold a renderer; an empty slot here dereferences
-			// null.
-			lastRender [ID].enabled = false;
+			if (lastRender [ID] != null) {
+				lastRender [ID].enabled = false;
+			}
 			lastRender [ID] = null;
 		} else {
 			if (lastRender [ID] == null) {
@@ -1136,7 +1137,9 @@ public class MenuManager : MonoBehaviour
 		// The step/option overloads look up the remove index for the given step and option instead
 		// of the current ones, and play no reaction.
 		if (ButtonID == subOptionsNumber [step, option]) {
-			lastRender [ID].enabled = false;
+			if (lastRender [ID] != null) {
+				lastRender [ID].enabled = false;
+			}
 			lastRender [ID] = null;
 		} else {
 			if (lastRender [ID] == null) {
@@ -1154,7 +1157,9 @@ public class MenuManager : MonoBehaviour
 	{
 		CharacterReactions (UnityEngine.Random.Range (3, 24));
 		if (ButtonID == subOptionsNumber [stepNumber, optionNumber]) {
-			lastRender [ID].enabled = false;
+			if (lastRender [ID] != null) {
+				lastRender [ID].enabled = false;
+			}
 
 			// The cucumber has a child renderer that must be shown and hidden together with it.
 			if (lastRender [ID] == cucumberRender) {
@@ -1204,7 +1209,9 @@ public class MenuManager : MonoBehaviour
 	public void SetRender (Renderer render, int ID, int ButtonID, Color color, int step, int option)
 	{
 		if (ButtonID == subOptionsNumber [step, option]) {
-			lastRender [ID].enabled = false;
+			if (lastRender [ID] != null) {
+				lastRender [ID].enabled = false;
+			}
 
 			lastRender [ID] = null;
 		} else {
@@ -1250,7 +1257,9 @@ public class MenuManager : MonoBehaviour
 		CharacterReactions (UnityEngine.Random.Range (3, 24));
 		// Option 4 never removes: a click on its last index still equips the item.
 		if (ButtonID == subOptionsNumber [stepNumber, optionNumber] && optionNumber != 4) {
-			lastRender [ID].enabled = false;
+			if (lastRender [ID] != null) {
+				lastRender [ID].enabled = false;
+			}
 			lastRender [ID] = null;
 		} else {
 			if (lastRender [ID] == null) {
@@ -1270,7 +1279,9 @@ public class MenuManager : MonoBehaviour
 	public void SetRender (Renderer render, Texture2D tex, Texture2D norm, int ID, int ButtonID, int step, int option)
 	{
 		if (ButtonID == subOptionsNumber [step, option] && option != 4) {
-			lastRender [ID].enabled = false;
+			if (lastRender [ID] != null) {
+				lastRender [ID].enabled = false;
+			}
 			lastRender [ID] = null;
 		} else {
 			if (lastRender [ID] == null) {
@@ -1466,8 +1477,13 @@ public class MenuManager : MonoBehaviour
 			scroll.SetScrollPercentWithoutEvent(actualScrollArea);
 			
 			// The menu slides down by rollVelocity each frame until it reaches y 0, then snaps
-			// exactly there. For example, from 125 at 5 per frame it takes 25 frames.
+			// exactly there. For example, from 125 at 5 per frame it takes 25 frames. A later slide
+			// of the menu (a Show or a Hide) takes over and ends this one.
+			int move = ++menuMove;
 			while (SubOptionsMenu.localPosition.y > 0) {
+				if (move != menuMove) {
+					yield break;
+				}
 				SubOptionsMenu.localPosition -= Vector3.up * rollVelocity;
 				yield return null;
 			}
@@ -1571,8 +1587,9 @@ public class MenuManager : MonoBehaviour
 	public IEnumerator HideSubOptions ()
 	{
 		// This raises the menu until y reaches 125 and does not snap, so it may overshoot by up to
-		// rollVelocity.
-		while (SubOptionsMenu.localPosition.y < 125f) {
+		// rollVelocity. A later slide of the menu takes over and ends this one.
+		int move = ++menuMove;
+		while (SubOptionsMenu.localPosition.y < 125f && move == menuMove) {
 			SubOptionsMenu.localPosition += Vector3.up * rollVelocity;
 			yield return null;
 		}
