@@ -191,6 +191,14 @@ namespace Game.Tests
 			Assert.NotEqual(generated, Board());
 			Assert.Equal(generatedLines, lines());
 			AssertNoOverlaps();
+
+			// With only the current level stored, generate picks it: its targets stay, with the
+			// board the generate saves.
+			GameStateData.instance.myData.ls.RemoveAll(l => l.lN != 1);
+			Tap("CLEAR TARGETs for SOLVER");
+			Tap("SAVE TARGET for SOLVER");
+			Tap("GENERATE BLOCKS");
+			Assert.True(Shown("Count Solver Targets: 2"));
 		}
 
 		[Fact]

@@ -95,6 +95,22 @@ namespace Game.Tests
 			Run("drag 360 480 360 200");
 			Assert.Equal(new[] { 12, 13 }, Main.ij);
 			Assert.Equal(2, Grid.instance.moves.Count);
+
+			// A finger that moves a quarter cell and then rests moves the car no further: on
+			// release it snaps back, with no move.
+			Touch(TouchPhase.Began, 320);
+			Touch(TouchPhase.Moved, 340);
+			for (int i = 0; i < 10; i++) Touch(TouchPhase.Stationary, 340);
+			Touch(TouchPhase.Ended, 340);
+			Assert.Equal(new[] { 12, 13 }, Main.ij);
+			Assert.Equal(2, Grid.instance.moves.Count);
+		}
+
+		// One frame with the first finger at screen point (360, y), in this phase.
+		void Touch(TouchPhase phase, float y)
+		{
+			Host.SetTouches(new UnityEngine.Touch { phase = phase, position = new Vector2(360, 960 - y) });
+			Run("wait 0");
 		}
 
 		// Done-when route: hint, then the main car out; the result screen shows two stars (a hint
@@ -270,6 +286,15 @@ namespace Game.Tests
 			Assert.False(Shown("MagicBox_Top"));
 			Assert.True(Shown("Level Completed Button"));
 			Assert.False(QualeNix.LevelCompleted.instance);
+
+			// A drag across spins the box; a tap elsewhere then leaves it as it is.
+			Transform box = MagicBoxSurprises.Instance.transform;
+			float yaw = box.localRotation.eulerAngles.y;
+			Run("drag 200 700 300 700");
+			float spun = box.localRotation.eulerAngles.y;
+			Assert.NotEqual(yaw, spun, 1);
+			Run("tap 500 700");
+			Assert.Equal(spun, box.localRotation.eulerAngles.y, 1);
 
 			Run("tap 320 320", "wait 0.5");
 			Assert.True(QualeNix.LevelCompleted.instance);

@@ -880,13 +880,13 @@ namespace Qualatra
 
         void CheckTouchInput()
         {
-            // Only the first touch is followed; other phases such as Stationary or Canceled are
-            // ignored.
+            // Only the first touch is followed; a Stationary touch is a drag step of zero, as a
+            // held mouse button is, and other phases such as Canceled are ignored.
             if (Input.GetTouch(0).phase.Equals(TouchPhase.Ended))
             {
                 SetInputUp();
             }
-            else if (Input.GetTouch(0).phase.Equals(TouchPhase.Moved))
+            else if (Input.GetTouch(0).phase.Equals(TouchPhase.Moved) || Input.GetTouch(0).phase.Equals(TouchPhase.Stationary))
             {
                 SetInputDrag(Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position));
             }

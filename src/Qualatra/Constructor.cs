@@ -319,12 +319,14 @@ namespace Qualatra {
 			LibTools.TextGui.instance.fontSizes.Add((int)(LibTools.TextGui.instance.fontSize * 0.65f));
 			LibTools.TextGui.instance.colors.Add(Color.white);
 			
-			// If neither branch adds a label, labels ends up one shorter than the other lists that
-			// were already filled for this entry.
+			// While the level-completed screen exists the entry's label is empty, so the lists stay
+			// aligned.
 			if (isEnabled)
 				LibTools.TextGui.instance.labels.Add(levelNumber.ToString());
 			else if (null == LevelCompleted.instance)
 				LibTools.TextGui.instance.labels.Add(LevelManager.GetCurrentLevelInCurrentGroup().ToString());
+			else
+				LibTools.TextGui.instance.labels.Add(string.Empty);
 			
 			LibTools.TextGui.instance.positions.Add(new Vector2(Grid.instance.levelNumber.position.x, Grid.instance.levelNumber.position.y));
 			

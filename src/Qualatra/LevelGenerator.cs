@@ -86,8 +86,10 @@ namespace Qualatra
 						{
 							if(currLN == ldCurr.lN)
 							{
+								// A copy, since the picked level may be the current one itself.
+								List<int[]> tBS = new List<int[]> (ld.tBS);
 								ldCurr.tBS.Clear ();
-								ldCurr.tBS.AddRange (ld.tBS);
+								ldCurr.tBS.AddRange (tBS);
 								break;
 							}
 						}

@@ -233,6 +233,8 @@ namespace Qualatra
                     {
                         _start = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
                         ReverseStartInputIfNeeded();
+                        // The drag starts at the press, not where the last one ended.
+                        _current = _start;
 
                         _wasTouch = true;
                     }
@@ -269,6 +271,8 @@ namespace Qualatra
                     {
                         _start = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                         ReverseStartInputIfNeeded();
+                        // The drag starts at the press, not where the last one ended.
+                        _current = _start;
 
                         _wasTouch = true;
                     }

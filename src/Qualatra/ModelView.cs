@@ -55,10 +55,9 @@ namespace Qualatra
                 _parentCarView.baby = null;
             }
 
-            // While the Constructor is disabled, a random model is picked. Otherwise carViewIndex
-            // is clamped into range. A null Constructor falls through to the clamp branch and
-            // reads it.
-            _i = ((null != Constructor.instance && !Constructor.instance.isEnabled) ? UnityEngine.Random.Range(0, modelViews.Length) : Mathf.Clamp(Constructor.instance.carViewIndex, 0, modelViews.Length - 1));
+            // Without a Constructor, or while it is disabled, a random model is picked. Otherwise
+            // carViewIndex is clamped into range.
+            _i = ((null == Constructor.instance || !Constructor.instance.isEnabled) ? UnityEngine.Random.Range(0, modelViews.Length) : Mathf.Clamp(Constructor.instance.carViewIndex, 0, modelViews.Length - 1));
 
             _parentCarView.baby = Instantiate(modelViews[_i]).transform;
             _parentCarView.baby.parent = transform;

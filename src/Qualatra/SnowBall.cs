@@ -21,9 +21,9 @@ namespace Qualatra
 
         public void SnowBallStop()
         {
-            if(isEnabled)
+            if(null != snowBall && isEnabled)
             {
-                gameObject.SetActive(false);
+                snowBall.SetActive(false);
             }
         }
     }
