@@ -336,7 +336,7 @@ namespace Qualatra
                 _f = 0.23f;
                 // Exit check uses 0.23 of each size, so only the central part of the block has to
                 // overlap the exit before the level counts as finished.
-                if (LibMath.Rect.RectCollideRect(transform.position.x - scaleWidth * _f, transform.position.y - scaleHeight * _f, scaleWidth * _f * 2, scaleHeight * _f * 2, Exit.instance.transform.position.x - Exit.instance.transform.localScale.x * _f * 2, Exit.instance.transform.position.y - Exit.instance.transform.localScale.y * _f, Exit.instance.transform.localScale.x * _f * 2, Exit.instance.transform.localScale.y * _f * 2))
+                if (LibMath.Rect.RectCollideRect(transform.position.x - scaleWidth * _f, transform.position.y - scaleHeight * _f, scaleWidth * _f * 2, scaleHeight * _f * 2, Exit.instance.transform.position.x - Exit.instance.transform.localScale.x * _f, Exit.instance.transform.position.y - Exit.instance.transform.localScale.y * _f, Exit.instance.transform.localScale.x * _f * 2, Exit.instance.transform.localScale.y * _f * 2))
                 {
                     // Checked so the finish setup below runs only once; later frames take the
                     // Finished branch above instead.
@@ -607,7 +607,7 @@ namespace Qualatra
                  && null != cv.hornPrefab.GetComponent<AudioSource>().clip) {
                     // Stopping by name before restarting keeps the horn to one timer.
                     StopCoroutine("WaitHornSound");
-                    StartCoroutine(WaitHornSound(cv.hornPrefab.GetComponent<AudioSource>().clip.length));
+                    StartCoroutine("WaitHornSound", cv.hornPrefab.GetComponent<AudioSource>().clip.length);
                 }
                 transform.position = _v3;
             }

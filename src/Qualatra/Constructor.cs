@@ -520,9 +520,14 @@ namespace Qualatra {
 		
 		private void DeleteLastTouchedBlock() {
 			if (null != Block.lastTouchedBlock) {
-				// The block leaves the grid list before it is destroyed, so no destroyed reference
-				// stays in Grid.instance.blocks; its CarView is not removed.
+				// The block and its CarView leave their lists before they are destroyed, so no
+				// destroyed reference stays in Grid.instance.blocks or cars.
 				Grid.instance.blocks.Remove(Block.lastTouchedBlock);
+				CarView cv = FindCarByBlock(Block.lastTouchedBlock);
+				if (null != cv) {
+					cars.Remove(cv);
+					Destroy (cv.gameObject);
+				}
 				Destroy (Block.lastTouchedBlock.gameObject);
 				Block.lastTouchedBlock = null;
 				actionString = "Success: block deleted !";

@@ -222,7 +222,8 @@ namespace Qualatra
                     // 3.17 world units.
                     if(Mathf.Abs(_start.x - _v3.x) < Mathf.Abs(_v3.y - _start.y) && Mathf.Abs(_v3.y - _start.y) > 3.17f)
                     {
-                        StartCoroutine(FlyCoRoutine());
+                        StopCoroutine("FlyCoRoutine");
+                        StartCoroutine("FlyCoRoutine");
                     }
 
                     _wasTouch = false;
@@ -260,7 +261,8 @@ namespace Qualatra
 
                     if(Mathf.Abs(_start.x - _v3.x) < Mathf.Abs(_v3.y - _start.y) && Mathf.Abs(_v3.y - _start.y) > 3.17f)
                     {
-                        StartCoroutine(FlyCoRoutine());
+                        StopCoroutine("FlyCoRoutine");
+                        StartCoroutine("FlyCoRoutine");
                     }
 
                     _wasTouch = false;

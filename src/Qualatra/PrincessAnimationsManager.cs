@@ -33,10 +33,9 @@ namespace Qualatra
 		{
 			while(true)
 			{
-				_rand = Random.Range (11, 17);
-				// Only the last draw in the loop is used. Inside the loop, _rand is overwritten by
-				// the clip index, and that can also cut the loop short.
-				for(int num = 1; num <= _rand; num++)
+				int draws = Random.Range (11, 17);
+				// Only the last draw in the loop is used.
+				for(int num = 1; num <= draws; num++)
 				{
 					_rand = Random.Range(0, GetComponent<Animation> ().GetClipCount());
 					_anim = GetClipByIndex (_rand);
