@@ -319,12 +319,14 @@ namespace Qualatra {
 			LibTools.TextGui.instance.fontSizes.Add((int)(LibTools.TextGui.instance.fontSize * 0.65f));
 			LibTools.TextGui.instance.colors.Add(Color.white);
 			
-			// If neither branch adds a label, labels ends up one shorter than the other lists that
-			// were already filled for this entry.
+			// While the level-completed screen exists the entry's label is empty, so the lists stay
+			// aligned.
 			if (isEnabled)
 				LibTools.TextGui.instance.labels.Add(levelNumber.ToString());
 			else if (null == LevelCompleted.instance)
 				LibTools.TextGui.instance.labels.Add(LevelManager.GetCurrentLevelInCurrentGroup().ToString());
+			else
+				LibTools.TextGui.instance.labels.Add(string.Empty);
 			
 			LibTools.TextGui.instance.positions.Add(new Vector2(Grid.instance.levelNumber.position.x, Grid.instance.levelNumber.position.y));
 			
@@ -518,9 +520,14 @@ namespace Qualatra {
 		
 		private void DeleteLastTouchedBlock() {
 			if (null != Block.lastTouchedBlock) {
-				// The block leaves the grid list before it is destroyed, so no destroyed reference
-				// stays in Grid.instance.blocks; its CarView is not removed.
+				// The block and its CarView leave their lists before they are destroyed, so no
+				// destroyed reference stays in Grid.instance.blocks or cars.
 				Grid.instance.blocks.Remove(Block.lastTouchedBlock);
+				CarView cv = FindCarByBlock(Block.lastTouchedBlock);
+				if (null != cv) {
+					cars.Remove(cv);
+					Destroy (cv.gameObject);
+				}
 				Destroy (Block.lastTouchedBlock.gameObject);
 				Block.lastTouchedBlock = null;
 				actionString = "Success: block deleted !";

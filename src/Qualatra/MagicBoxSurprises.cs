@@ -222,7 +222,8 @@ namespace Qualatra
                     // 3.17 world units.
                     if(Mathf.Abs(_start.x - _v3.x) < Mathf.Abs(_v3.y - _start.y) && Mathf.Abs(_v3.y - _start.y) > 3.17f)
                     {
-                        StartCoroutine(FlyCoRoutine());
+                        StopCoroutine("FlyCoRoutine");
+                        StartCoroutine("FlyCoRoutine");
                     }
 
                     _wasTouch = false;
@@ -233,6 +234,8 @@ namespace Qualatra
                     {
                         _start = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
                         ReverseStartInputIfNeeded();
+                        // The drag starts at the press, not where the last one ended.
+                        _current = _start;
 
                         _wasTouch = true;
                     }
@@ -258,7 +261,8 @@ namespace Qualatra
 
                     if(Mathf.Abs(_start.x - _v3.x) < Mathf.Abs(_v3.y - _start.y) && Mathf.Abs(_v3.y - _start.y) > 3.17f)
                     {
-                        StartCoroutine(FlyCoRoutine());
+                        StopCoroutine("FlyCoRoutine");
+                        StartCoroutine("FlyCoRoutine");
                     }
 
                     _wasTouch = false;
@@ -269,6 +273,8 @@ namespace Qualatra
                     {
                         _start = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                         ReverseStartInputIfNeeded();
+                        // The drag starts at the press, not where the last one ended.
+                        _current = _start;
 
                         _wasTouch = true;
                     }
