@@ -160,6 +160,25 @@ namespace Game.Tests
 			// Quit goes to the post-ad, scene 0; after the cancel's 99 its tap goes on again.
 			Assert.Contains("Loaded scene 0 'PreAd'", Run("key Escape", "tap 220 520", "wait 0.2"));
 			Assert.Contains("Loaded scene 1", Run("tap 320 800", "wait 0.2"));
+
+			// In a one-scene-per-screen game both routers open the inactive "Quit Menu" on the
+			// entry page (their sceneName) and on the other menu scenes.
+			foreach (Type router in new[] { typeof(QuitButtonController), typeof(PrilaRen.QuitButtonController) })
+				foreach (string scene in new[] { "Entry_Page " + router.Namespace, "Start_Entry_Page " + router.Namespace })
+				{
+					Host.AddScene(scene, () =>
+					{
+						Component r = new GameObject("QuitController").AddComponent(router);
+						router.GetField("isScenesGame").SetValue(r, true);
+						if (scene.StartsWith("Entry_Page")) router.GetField("sceneName").SetValue(r, scene);
+						var menu = new GameObject("Quit Menu");
+						Type type = router.Assembly.GetType(router.Namespace + ".quitMenuTest");
+						type.GetField("imageBackground").SetValue(menu.AddComponent(type), new Texture2D(512, 256) { name = "Quit menu" });
+						menu.SetActive(false);
+					});
+					player.Start(scene);
+					Assert.Contains("Texture 'Quit menu'", Run("key Escape", "wait 0.6", "show"));
+				}
 		}
 
 		// The closing run, as the README gives it.

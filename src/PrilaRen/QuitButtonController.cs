@@ -441,9 +441,14 @@ namespace PrilaRen
 				{
 					Debug.Log("Scenes Entry_Page -> Start QuitMenu");
 				}
-			 	if(GameObject.Find("Quit Menu"))
+				// GameObject.Find only sees active objects, so the quit menu is looked up among all.
+				foreach (GameObject go in Resources.FindObjectsOfTypeAll(typeof(GameObject)) as GameObject[])
 				{
-					GameObject.Find("Quit Menu").gameObject.SetActive(true);	
+					if ("Quit Menu" == go.name)
+					{
+						go.SetActive(true);
+						go.GetComponent<quitMenuTest>().quitActive = true;
+					}
 				}
 
 			}
@@ -466,9 +471,13 @@ namespace PrilaRen
 				{
 					Debug.Log("All The Rest -> Start QuitMenu");
 				}
-			 	if(GameObject.Find("Quit Menu"))
+				foreach (GameObject go in Resources.FindObjectsOfTypeAll(typeof(GameObject)) as GameObject[])
 				{
-					GameObject.Find("Quit Menu").gameObject.SetActive(true);	
+					if ("Quit Menu" == go.name)
+					{
+						go.SetActive(true);
+						go.GetComponent<quitMenuTest>().quitActive = true;
+					}
 				}
 
 			}

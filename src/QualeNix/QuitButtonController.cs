@@ -359,11 +359,15 @@ namespace QualeNix
                 else if (Application.loadedLevelName == sceneName)
                 {
                     if (printDebug) Debug.Log("Scenes Entry_Page -> Start QuitMenu");
-                    // GameObject.Find only sees active objects, so this finds nothing when the
-                    // quit menu is inactive.
-                    if (GameObject.Find("Quit Menu"))
+                    // GameObject.Find only sees active objects, so the quit menu is looked up
+                    // among all objects.
+                    foreach (GameObject go in (GameObject[])Resources.FindObjectsOfTypeAll(typeof(GameObject)))
                     {
-                        GameObject.Find("Quit Menu").gameObject.SetActive(true);
+                        if ("Quit Menu" == go.name)
+                        {
+                            go.SetActive(true);
+                            go.GetComponent<quitMenuTest>().quitActive = true;
+                        }
                     }
                 }
                 else if (!Application.loadedLevelName.Contains("Level_Manager") && !Application.loadedLevelName.Contains("Entry_Page") && !Application.loadedLevelName.Contains("PreAd") && !Application.loadedLevelName.Contains("PrePostAd") && !Application.loadedLevelName.Contains("PreAdPostAd"))
@@ -379,9 +383,13 @@ namespace QualeNix
                 else
                 {
                     if (printDebug) Debug.Log("All The Rest -> Start QuitMenu");
-                    if (GameObject.Find("Quit Menu"))
+                    foreach (GameObject go in (GameObject[])Resources.FindObjectsOfTypeAll(typeof(GameObject)))
                     {
-                        GameObject.Find("Quit Menu").gameObject.SetActive(true);
+                        if ("Quit Menu" == go.name)
+                        {
+                            go.SetActive(true);
+                            go.GetComponent<quitMenuTest>().quitActive = true;
+                        }
                     }
                 }
             }
