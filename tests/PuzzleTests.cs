@@ -315,10 +315,13 @@ namespace Game.Tests
 			Run("wait 0.1");
 			Assert.False(GameObject.Find("Next Level"));
 
-			ball.transform.position = GameObject.Find("Example Trigger").transform.position;
+			// Two balls fall in together: the level advances once.
+			GameObject second = UnityEngine.Object.Instantiate(ball);
+			ball.transform.position = second.transform.position = GameObject.Find("Example Trigger").transform.position;
 			Run("wait 0.1");
 			Assert.True(GameObject.Find("Next Level"));
 			Assert.False(ball);
+			Assert.False(second);
 			Assert.Equal(3, QualeNix.LevelManager.GetLastUnlockedLevelInGroup(1));
 			Assert.Equal(3, QualeNix.LevelManager.GetCurrentLevelInCurrentGroup());
 			Assert.Equal(3, QualeNix.LevelManager.GetStars(1, 2));

@@ -87,7 +87,7 @@ namespace QualeNix
                 
 
                 LevelManager.UnlockNextLevelInGroup(currentGroup, currentLevel + 1);
-                LevelManager.SetCurrentLevelInCurrentGroup(LevelManager.GetCurrentLevelInCurrentGroup() + 1);
+                LevelManager.SetCurrentLevelInCurrentGroup(currentLevel + 1);
             
                 if (showNextLevelButton)
                 {
@@ -134,7 +134,7 @@ namespace QualeNix
             }
             else
             {
-                LevelManager.SetCurrentLevelInCurrentGroup(LevelManager.GetCurrentLevelInCurrentGroup() + 1);
+                LevelManager.SetCurrentLevelInCurrentGroup(currentLevel + 1);
                 if (showNextLevelButton)
                 {
                     nextlevel.SetActive(true);
