@@ -45,6 +45,12 @@ namespace Game.Tests
 			player = new Player(output, data);
 			player.Start("TapBox_InApp_Entry_Page");
 			Assert.DoesNotContain("Qualatra Music", Run("show"));
+
+			// Without the music object the box still turns the music on and stores it.
+			UnityEngine.Object.DestroyImmediate(GameObject.Find("Qualatra Music"));
+			Run("tap 320 432", "wait 1", "tap 464 432", "wait 1");
+			Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("MusicActive", 0));
+			Assert.True(EntryPage.GetBool("Music", false));
 		}
 
 		[Fact]

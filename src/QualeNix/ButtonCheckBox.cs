@@ -78,9 +78,8 @@ namespace QualeNix
 					_child.gameObject.SetActive (true); 
 
 					UnityEngine.PlayerPrefs.SetInt ("MusicActive", 1);
-					// Find throws a NullReferenceException here if no object named "Qualatra
-					// Music" exists.
-					if (GameObject.Find ("Qualatra Music").activeSelf)
+					// Find returns only active objects, and null in a scene without the music.
+					if (GameObject.Find ("Qualatra Music"))
 						GameObject.Find ("Qualatra Music").GetComponent<MusicController> ().stopPrefabFromOptions = false;
 				}
 				else 
@@ -88,7 +87,7 @@ namespace QualeNix
 					_child.gameObject.SetActive (false); 
 
 					UnityEngine.PlayerPrefs.SetInt ("MusicActive", 0);
-					if (GameObject.Find ("Qualatra Music").activeSelf)
+					if (GameObject.Find ("Qualatra Music"))
 						GameObject.Find ("Qualatra Music").GetComponent<MusicController> ().stopPrefabFromOptions = true;
 				}	
 			}
