@@ -343,6 +343,12 @@ namespace Game.Tests
 			Assert.Contains("Button \"Portrait\"", Run("tap 327 51", "show"));
 			Assert.True(GameObject.Find("ENTRY_PAGE_LANDSCAPE"));
 			Assert.False(GameObject.Find("ENTRY_PAGE_PORTRAIT"));
+			// With the level manager in the scene and home pressed in a game, the switch shows it.
+			new GameObject("LEVEL_MANAGER_PORTRAIT").SetActive(false);
+			UnityEngine.PlayerPrefs.SetInt("HomeButtonPressedInGame", 1);
+			Run("tap 327 51");
+			Assert.True(GameObject.Find("LEVEL_MANAGER_PORTRAIT"));
+			Assert.False(GameObject.Find("ENTRY_PAGE_PORTRAIT"));
 
 			player.Start("TapBox_InApp_Level_Manager");
 			Assert.Contains("Window \"LEVEL MANAGER\"", Run("tap 327 51", "show"));

@@ -94,11 +94,11 @@ namespace QualeNix
 			// Only one button is drawn at a time: the one that switches away from the current
 			// mode.
 			if (!isPortraitMode && GUILayout.Button ("Portrait", GUILayout.Width (200.0f), GUILayout.Height (55.0f))) {
-				InitPortrait();
 				isPortraitMode = true;
+				InitPortrait();
 			} else if (isPortraitMode && GUILayout.Button ("Landscape", GUILayout.Width (200.0f), GUILayout.Height (55.0f))) {
-				InitLandscape();
 				isPortraitMode = false;
+				InitLandscape();
 			}
 
 			GUILayout.FlexibleSpace();
