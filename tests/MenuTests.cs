@@ -303,6 +303,13 @@ namespace Game.Tests
 			player.Start("TapBox_InApp_Entry_Page");
 			Assert.Contains("Application.OpenURL: https://www.elbera.example/games", Run("tap 320 720", "wait 0.5"));
 			Assert.Contains("Application.OpenURL: https://play.google.com/store/apps/details?id=com.example.gingerbreadrun", Run("tap 320 864"));
+			string touched = "";
+			foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Ended })
+			{
+				Host.SetTouches(new Touch { position = new Vector2(320, 960 - 864), phase = phase });
+				touched += Run("wait 0");
+			}
+			Assert.Contains("Application.OpenURL: https://play.google.com/store/apps/details?id=com.example.gingerbreadrun", touched);
 
 			Run("tap 320 576", "wait 1", "drag 320 576 400 576");
 			Assert.InRange(EntryPage.GetFloat("Volume", 50f), 21f, 23.5f);

@@ -43,17 +43,17 @@ namespace QualeNix
 			if (Input.GetTouch(0).phase.Equals(TouchPhase.Began)) { // Touches a button area
 				_t = GetTouchedButton(Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position));
 				if (null != _t) { // if touch is pressed down on a button
-					_t.SendMessage("TouchOnDown", Input.GetTouch(0).position, SendMessageOptions.DontRequireReceiver);
+					_t.SendMessage("TouchOnDown", (Vector3)Input.GetTouch(0).position, SendMessageOptions.DontRequireReceiver);
 				}
 			} else if (Input.GetTouch(0).phase.Equals(TouchPhase.Ended)) { // Touch is released from a button area
 				_t = GetTouchedButton(Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position));
 				if (null != _t) { // if touch is released from a button
-					_t.SendMessage("TouchOnUp", Input.GetTouch(0).position, SendMessageOptions.DontRequireReceiver);
+					_t.SendMessage("TouchOnUp", (Vector3)Input.GetTouch(0).position, SendMessageOptions.DontRequireReceiver);
 				}
 			} else if (Input.GetTouch(0).phase.Equals(TouchPhase.Moved)) { // Touch is being dragged over a button area
 				_t = GetTouchedButton(Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position));
 				if (null != _t) { // if touch is moved around after a touch
-					_t.SendMessage("TouchOnDrag", Input.GetTouch(0).position, SendMessageOptions.DontRequireReceiver);
+					_t.SendMessage("TouchOnDrag", (Vector3)Input.GetTouch(0).position, SendMessageOptions.DontRequireReceiver);
 				}
 			}
 		}
