@@ -60,13 +60,13 @@ namespace QualeNix
 
         void Update()
         {
-            // initial is true only on the press frame (touch Began or mouse down). Touch Moved and
+            // initial is true only on the press frame (touch Began or mouse down). Touch Ended and
             // mouse up count as release and run the button action.
             bool initial = false;
 
             if (Input.touchCount > 0)
             {
-                if (Input.GetTouch(0).phase.Equals(TouchPhase.Moved))
+                if (Input.GetTouch(0).phase.Equals(TouchPhase.Ended))
                 {
                     currTouchPos = LevelCompleted.instance.cam.ScreenToWorldPoint(Input.GetTouch(0).position);
                 }
@@ -77,7 +77,7 @@ namespace QualeNix
                 }
                 else
                 {
-                    // Stationary, Ended and Canceled touches do nothing. While any touch is
+                    // Moved, Stationary and Canceled touches do nothing. While any touch is
                     // present, mouse input is ignored.
                     return;
                 }
@@ -126,7 +126,11 @@ namespace QualeNix
                             PlayerPrefs.SetInt("LastLevelPlayed", 0);
                         }
 
-                        LoadLevel();
+                        // A full reload would come before the scene chosen below.
+                        if (!reloadSceneComplete)
+                        {
+                            LoadLevel();
+                        }
 
                         // With an ad object present, it receives this gameObject and no scene is
                         // chosen here. Without one, the scene is chosen immediately.
