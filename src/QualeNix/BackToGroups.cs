@@ -34,7 +34,7 @@ namespace QualeNix
             bool initial = false;
             if (Input.touchCount > 0)
             {
-                if (Input.GetTouch(0).phase.Equals(TouchPhase.Moved))
+                if (Input.GetTouch(0).phase.Equals(TouchPhase.Ended))
                 {
                     currTouchPos = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
                 }
@@ -70,8 +70,8 @@ namespace QualeNix
                     transform.SendMessage("ButtonActionStart", currTouchPos, SendMessageOptions.DontRequireReceiver);
                 }
 
-                // This starts on press, move and release frames alike, so one tap can schedule
-                // several runs. Each run writes the same values.
+                // This starts on press and release frames alike, so one tap schedules two runs.
+                // Each run writes the same values.
                 StartCoroutine(WaitMe(0.47f));
             }
         }

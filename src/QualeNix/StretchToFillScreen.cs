@@ -35,8 +35,8 @@ namespace QualeNix
 			if(cam.orthographic){
 				startCamSize = cam.orthographicSize;
 			}else{
-				// For a perspective camera the field of view is stored here and scaled the same
-				// way.
+				// For a perspective camera the field of view is stored here; the tangent of its
+				// half angle is scaled the same way.
 				startCamSize = cam.fieldOfView;
 			}
 			
@@ -54,7 +54,7 @@ namespace QualeNix
 			if(cam.orthographic){
 				cam.orthographicSize = startCamSize * f2;
 			}else{
-				cam.fieldOfView = startCamSize * f2;
+				cam.fieldOfView = 2f * Mathf.Atan(Mathf.Tan(startCamSize * 0.5f * Mathf.Deg2Rad) * f2) * Mathf.Rad2Deg;
 			}
 			
 			// adjust scale (very useful for background tiling)

@@ -239,6 +239,10 @@ namespace UnityEngine
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static int Abs(int i) { return Math.Abs(i); }
 		public static float Max(float a, float b) { return Math.Max(a, b); }
+		public const float Deg2Rad = (float)(Math.PI / 180.0);
+		public const float Rad2Deg = (float)(180.0 / Math.PI);
+		public static float Tan(float f) { return (float)Math.Tan(f); }
+		public static float Atan(float f) { return (float)Math.Atan(f); }
 
 		// Zero counts as positive, as in Unity.
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
