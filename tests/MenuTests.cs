@@ -45,6 +45,12 @@ namespace Game.Tests
 			player = new Player(output, data);
 			player.Start("TapBox_InApp_Entry_Page");
 			Assert.DoesNotContain("Qualatra Music", Run("show"));
+
+			// Without the music object the box still turns the music on and stores it.
+			UnityEngine.Object.DestroyImmediate(GameObject.Find("Qualatra Music"));
+			Run("tap 320 432", "wait 1", "tap 464 432", "wait 1");
+			Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("MusicActive", 0));
+			Assert.True(EntryPage.GetBool("Music", false));
 		}
 
 		[Fact]
@@ -160,6 +166,25 @@ namespace Game.Tests
 			// Quit goes to the post-ad, scene 0; after the cancel's 99 its tap goes on again.
 			Assert.Contains("Loaded scene 0 'PreAd'", Run("key Escape", "tap 220 520", "wait 0.2"));
 			Assert.Contains("Loaded scene 1", Run("tap 320 800", "wait 0.2"));
+
+			// In a one-scene-per-screen game both routers open the inactive "Quit Menu" on the
+			// entry page (their sceneName) and on the other menu scenes.
+			foreach (Type router in new[] { typeof(QuitButtonController), typeof(PrilaRen.QuitButtonController) })
+				foreach (string scene in new[] { "Entry_Page " + router.Namespace, "Start_Entry_Page " + router.Namespace })
+				{
+					Host.AddScene(scene, () =>
+					{
+						Component r = new GameObject("QuitController").AddComponent(router);
+						router.GetField("isScenesGame").SetValue(r, true);
+						if (scene.StartsWith("Entry_Page")) router.GetField("sceneName").SetValue(r, scene);
+						var menu = new GameObject("Quit Menu");
+						Type type = router.Assembly.GetType(router.Namespace + ".quitMenuTest");
+						type.GetField("imageBackground").SetValue(menu.AddComponent(type), new Texture2D(512, 256) { name = "Quit menu" });
+						menu.SetActive(false);
+					});
+					player.Start(scene);
+					Assert.Contains("Texture 'Quit menu'", Run("key Escape", "wait 0.6", "show"));
+				}
 		}
 
 		// The closing run, as the README gives it.
@@ -309,6 +334,13 @@ namespace Game.Tests
 			player.Start("TapBox_InApp_Entry_Page");
 			Assert.Contains("Application.OpenURL: https://www.elbera.example/games", Run("tap 320 720", "wait 0.5"));
 			Assert.Contains("Application.OpenURL: https://play.google.com/store/apps/details?id=com.example.gingerbreadrun", Run("tap 320 864"));
+			string touched = "";
+			foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Ended })
+			{
+				Host.SetTouches(new Touch { position = new Vector2(320, 960 - 864), phase = phase });
+				touched += Run("wait 0");
+			}
+			Assert.Contains("Application.OpenURL: https://play.google.com/store/apps/details?id=com.example.gingerbreadrun", touched);
 
 			Run("tap 320 576", "wait 1", "drag 320 576 400 576");
 			Assert.InRange(EntryPage.GetFloat("Volume", 50f), 21f, 23.5f);
@@ -348,6 +380,12 @@ namespace Game.Tests
 			Assert.DoesNotContain("NaN", Run("pause", "tap 317 502", "wait 0.6", "show"));
 			Assert.Contains("Button \"Portrait\"", Run("tap 327 51", "show"));
 			Assert.True(GameObject.Find("ENTRY_PAGE_LANDSCAPE"));
+			Assert.False(GameObject.Find("ENTRY_PAGE_PORTRAIT"));
+			// With the level manager in the scene and home pressed in a game, the switch shows it.
+			new GameObject("LEVEL_MANAGER_PORTRAIT").SetActive(false);
+			UnityEngine.PlayerPrefs.SetInt("HomeButtonPressedInGame", 1);
+			Run("tap 327 51");
+			Assert.True(GameObject.Find("LEVEL_MANAGER_PORTRAIT"));
 			Assert.False(GameObject.Find("ENTRY_PAGE_PORTRAIT"));
 
 			player.Start("TapBox_InApp_Level_Manager");
