@@ -106,10 +106,10 @@ namespace Game.Tests
 			Assert.Equal(2, Grid.instance.moves.Count);
 		}
 
-		// One frame with the first finger at screen point (360, y), in this phase.
-		void Touch(TouchPhase phase, float y)
+		// One frame with the first finger at screen point (x, y), in this phase.
+		void Touch(TouchPhase phase, float y, float x = 360)
 		{
-			Host.SetTouches(new UnityEngine.Touch { phase = phase, position = new Vector2(360, 960 - y) });
+			Host.SetTouches(new UnityEngine.Touch { phase = phase, position = new Vector2(x, 960 - y) });
 			Run("wait 0");
 		}
 
@@ -133,7 +133,15 @@ namespace Game.Tests
 			Assert.Equal(2, QualeNix.LevelManager.GetStars(1, 2));
 			Assert.True(QualeNix.QualatraLevelLogs.instance);
 
-			string shown = Run("tap 120 640", "wait 0.5", "show");
+			// A finger dragged across next does nothing; a finger's tap on it goes on.
+			Touch(TouchPhase.Began, 640, 320);
+			Touch(TouchPhase.Moved, 640, 120);
+			Touch(TouchPhase.Moved, 650, 120);
+			Run("wait 0.5");
+			Assert.Equal(2, Constructor.instance.levelNumber);
+			Touch(TouchPhase.Began, 640, 120);
+			Touch(TouchPhase.Ended, 640, 120);
+			string shown = Run("wait 0.5", "show");
 			Assert.Equal(3, Constructor.instance.levelNumber);
 			Assert.False(QualeNix.LevelCompleted.instance);
 			Assert.Equal(Grid.STATE.Init, Grid.instance.state);
@@ -327,6 +335,12 @@ namespace Game.Tests
 			Assert.False(QualeNix.LevelCompleted.success);
 			Assert.False(Shown("Star 1"));
 			Assert.Equal(5, QualeNix.PlayerPrefs.GetInt("LastLevelPlayed", 0));
+
+			// With no event listener, next loads the chosen scene alone, without reloading this one.
+			GameObject.Find("Next Button").GetComponent<QualeNix.NavigationButtons>().gameSingleSceneName = "TapBox_InApp_Level_Manager";
+			string next = Run("tap 120 640", "wait 0.1");
+			Assert.Contains("Loaded scene 2", next);
+			Assert.DoesNotContain("Loaded scene 4", next);
 		}
 
 		// ExampleScript's trigger completes the level when the ball falls in: the next level is
