@@ -87,6 +87,7 @@ public class CallJavaBridge : MonoBehaviour
 		}
 		if ( FindObjectsOfType( GetType() ).Length > 1 ) {
 			Destroy( gameObject );
+			return;
 		}
 
 		if(!useOptimizer){

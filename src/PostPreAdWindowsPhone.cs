@@ -79,11 +79,12 @@ public class PostPreAdWindowsPhone : MonoBehaviour {
 		}
 		
 		UnityEngine.Object[] objs = FindObjectsOfType(GetType());
-		// When a second copy exists, this object is queued for destruction, but the rest of Awake
-		// still runs for this frame.
+		// When a second copy exists, this object is queued for destruction and the rest of Awake
+		// is skipped.
 		if (objs.Length >= 2)  {
 			
 			Destroy(gameObject);
+			return;
 		}
 
 		form = new WWWForm();

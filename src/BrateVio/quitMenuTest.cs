@@ -179,9 +179,9 @@ namespace BrateVio
 
 
 		// On iPhone/iPad, Application Pause will return true when the iOS Notification Menu is generated
-		public void OnApplicationPause ()
+		public void OnApplicationPause (bool isPaused)
 		{
-			if (!quitActive)
+			if (!quitActive && isPaused)
 			{
 				fromEntryValue = PlayerPrefs.GetInt("FromEnrty");
 

@@ -181,9 +181,9 @@ namespace BrineZa
         /// <summary>
         /// A pause opens the resume overlay, but not while the quit overlay is already showing.
         /// </summary>
-        public void OnApplicationPause()
+        public void OnApplicationPause(bool isPaused)
         {
-            if (!quitActive)
+            if (!quitActive && isPaused)
             {
                 fromEntryValue = PlayerPrefs.GetInt("FromEnrty");
 

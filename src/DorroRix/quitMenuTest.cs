@@ -182,10 +182,10 @@ public class quitMenuTest : MonoBehaviour
 	#region Pause
 	
 	//code for quit() not iOS
-	public void OnApplicationPause ()
+	public void OnApplicationPause (bool isPaused)
 	{
 		// The resume screen is not shown over an open quit menu, so the two never stack.
-		if(!quitActive)
+		if(!quitActive && isPaused)
 		{	
 		   fromEntryValue = PlayerPrefs.GetInt("FromEnrty");
 		   resumeActive = true;

@@ -74,7 +74,7 @@ public class ShowPreAd : MonoBehaviour {
   
 			}
 		} else {
-			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height),preAdImagePortrait,ScaleMode.StretchToFill);		
+			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height),preAdImagePortrait,ScaleMode.ScaleToFit);		
 
 
 

@@ -171,8 +171,8 @@ public class quitMenuTest : MonoBehaviour {
 	/// <summary>
 	/// Pause while the quit menu is open is ignored, so the two screens never show together.
 	/// </summary>
-	public void OnApplicationPause(){
-		if(!quitActive){
+	public void OnApplicationPause(bool isPaused){
+		if(!quitActive && isPaused){
 			fromEntryValue = PlayerPrefs.GetInt("FromEnrty");
 			resumeActive = true;
 			

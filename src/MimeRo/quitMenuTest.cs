@@ -161,8 +161,8 @@ public class quitMenuTest : MonoBehaviour {
 	/// Coming back from the background shows the resume panel, but not while the exit panel is
 	/// open.
 	/// </summary>
-	public	void	OnApplicationPause () {
-		if (!quitActive) {
+	public	void	OnApplicationPause (bool isPaused) {
+		if (!quitActive && isPaused) {
 			fromEntryValue = PlayerPrefs.GetInt ("FromEnrty");
 			resumeActive = true;
 			if(rayban) RayBanObject();

@@ -230,13 +230,13 @@ if (RightBottom) {
 
 
 // OnApplicaitonPause
-public void OnApplicationPause() {
+public void OnApplicationPause(bool isPaused) {
 
 	
 
 	// Only raises the resume panel when the quit panel is not already up, so the two don't show
 	// together.
-	if (!quitActive) {
+	if (!quitActive && isPaused) {
 
 	// this is so that the game can resume after the quit button has been called /////////	
 		fromEntryValue = PlayerPrefs.GetInt ("FromEnrty");

@@ -154,9 +154,9 @@ namespace PrilaRen
 
 		}
 		#if UNITY_ANDROID
-		public void OnApplicationPause()
+		public void OnApplicationPause(bool isPaused)
 		{	
-			if(!quitActive)
+			if(!quitActive && isPaused)
 			{
 				fromEntryValue = PlayerPrefs.GetInt("FromEnrty");
 				resumeActive = true;

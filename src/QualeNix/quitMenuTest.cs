@@ -165,12 +165,12 @@ namespace QualeNix
         }
 
         /// <summary>
-        /// Runs when the app is paused or resumed. Unless the quit dialog is already open, it
-        /// switches to the resume dialog.
+        /// Runs when the app is paused or resumed. On a pause, unless the quit dialog is already
+        /// open, it switches to the resume dialog.
         /// </summary>
-        public void OnApplicationPause()
+        public void OnApplicationPause(bool isPaused)
         {
-            if (quitActive == false)
+            if (quitActive == false && isPaused)
             {
                 fromEntryValue = UnityEngine.PlayerPrefs.GetInt("FromEnrty");
                 resumeActive = true;

@@ -35,7 +35,7 @@ namespace TapBox
 			
 
 			}
-			else if (tempTime == SecondsInterval) {
+			else if (tempTime == SecondsInterval - 1) {
 				if (ParticleSystemOff == false) {
 					GetComponent<ParticleSystem> ().Stop ();
 					GetComponent<Animation> ().Stop ();
