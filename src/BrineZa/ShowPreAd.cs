@@ -88,16 +88,16 @@ namespace BrineZa
                 // The smaller of the two screen-to-texture ratios is the scale that ScaleToFit
                 // uses for the drawn image. For example, a 1080x1920 screen and a 540x960 texture
                 // give ratios of 2 and 2, so the scale is 2.
-                float pr1 = (float) Screen.height / (float) preAdImagePortrait.height;
-                float pr2 = (float) Screen.width / (float) preAdImagePortrait.width;
+                float proportionHeight = (float) Screen.height / (float) preAdImagePortrait.height;
+                float proportionWidth = (float) Screen.width / (float) preAdImagePortrait.width;
 
-                if (pr1 < pr2)
+                if (proportionHeight < proportionWidth)
                 {
-                    myProportion = pr1;
+                    myProportion = proportionHeight;
 
                 } else
                 {
-                    myProportion = pr2;
+                    myProportion = proportionWidth;
                 }
 
                 // This is the top edge of the letterboxed image. With the numbers above it is 960

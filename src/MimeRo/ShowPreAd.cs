@@ -106,12 +106,12 @@ namespace MimeRo
 
 				GUI.DrawTexture (new Rect (0, 0, Screen.width, Screen.height), preAdImagePortrait, ScaleMode.ScaleToFit, false);
 
-				float myDevice = (float)Screen.height / (float)preAdImagePortrait.height;
-				float myGraphics = (float)Screen.width / (float)preAdImagePortrait.width;
-				if (myDevice < myGraphics) {
-					myProportion = myDevice;
+				float proportionHeight = (float)Screen.height / (float)preAdImagePortrait.height;
+				float proportionWidth = (float)Screen.width / (float)preAdImagePortrait.width;
+				if (proportionHeight < proportionWidth) {
+					myProportion = proportionHeight;
 				} else {
-					myProportion = myGraphics;
+					myProportion = proportionWidth;
 				}
 
 
