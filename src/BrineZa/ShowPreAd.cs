@@ -120,9 +120,7 @@ namespace BrineZa
                     if (printDebug)
                         UnityEngine.Debug.Log("Load Entry Page");
 
-                    int fromEntryValue = 0;
-
-                    fromEntryValue = PlayerPrefs.GetInt("FromEnrty");
+                    int fromEntryValue = PlayerPrefs.GetInt("FromEnrty");
                     // A stored FromEnrty of 1 makes this tap quit the app instead of loading the
                     // next scene. The key is set to 99 first, so the next launch continues
                     // normally.

@@ -116,8 +116,8 @@ public class ShowPreAd : MonoBehaviour {
 					//debug
 					Debug.Log("Load Entry Page");
 				}
-				int quit=PlayerPrefs.GetInt("FromEnrty");
-				if(quit==1){
+				int fromEntryValue=PlayerPrefs.GetInt("FromEnrty");
+				if(fromEntryValue==1){
 					// Set to 99 before quitting so a later launch does not quit again from this
 					// screen.
 					PlayerPrefs.SetInt("FromEnrty",99);

@@ -140,9 +140,9 @@ namespace MimeRo
 
 					// A stored value of 1 means the entry flow was left via home; the app then
 					// quits instead of loading nextLevel, and 99 marks it as handled.
-					int iWorkHome = PlayerPrefs.GetInt("FromEnrty");
+					int fromEntryValue = PlayerPrefs.GetInt("FromEnrty");
 					
-					if (iWorkHome == 1)
+					if (fromEntryValue == 1)
 					{
 						PlayerPrefs.SetInt("FromEnrty", 99);
 						StartCoroutine(QuitWait());

@@ -144,11 +144,11 @@ if( GUI.Button( new Rect( 0, 0, Screen.width, calculatePosition+415*myProportion
 		
 		// this goes the normal route at first lauch
 		
-		int myInt = PlayerPrefs.GetInt ("FromEnrty");
+		int fromEntryValue = PlayerPrefs.GetInt ("FromEnrty");
 		
 		// A stored value of 1 quits the app instead of loading the level, and is first set to 99
 		// so the next launch goes the normal route.
-		if (myInt == 1) {
+		if (fromEntryValue == 1) {
 			PlayerPrefs.SetInt ("FromEnrty", 99);
 
 			StartCoroutine (QuitWait ());

@@ -119,10 +119,10 @@ namespace PrilaRen
 					{
 						Debug.Log("Load Entry Page");
 					}
-					int fromEntryButtonConfigEscapeValue = PlayerPrefs.GetInt("FromEnrty");
+					int fromEntryValue = PlayerPrefs.GetInt("FromEnrty");
 					// Reached from the entry page quit menu, so continuing means leaving the app;
 					// 99 marks the flag as spent.
-					if(fromEntryButtonConfigEscapeValue == 1)
+					if(fromEntryValue == 1)
 					{
 						PlayerPrefs.SetInt("FromEnrty", 99);
 						StartCoroutine(QuitWait());	
