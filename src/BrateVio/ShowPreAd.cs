@@ -141,10 +141,9 @@ namespace BrateVio
 			// finds 1 left over from this session.
 			PlayerPrefs.SetInt("FromEnrty", 99);
 			PlayerPrefs.Save();
-			System.Diagnostics.Process process = System.Diagnostics.Process.GetCurrentProcess();
 			// Kill ends the process at once, so nothing queued after OnApplicationQuit gets a
 			// chance to run.
-			process.Kill (); // For those devices requiring Force Stop
+			System.Diagnostics.Process.GetCurrentProcess().Kill (); // For those devices requiring Force Stop
 		}
 
 	}

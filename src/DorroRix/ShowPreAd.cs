@@ -200,8 +200,7 @@ public class ShowPreAd : MonoBehaviour {
 	      	 PlayerPrefs.SetInt("FromEnrty",99);
 	      	 PlayerPrefs.Save();
 	
-		System.Diagnostics.Process process = System.Diagnostics.Process.GetCurrentProcess();
-      	process.Kill();
+		System.Diagnostics.Process.GetCurrentProcess().Kill();
 	
 	}
 	#endregion

@@ -36,7 +36,7 @@ namespace PrilaRen
 			dieApp = false;
     		// Clears the in-game back marker set by the combined-scene branch of the quit
     		// controller.
-    		UnityEngine.PlayerPrefs.SetInt("HomeButtonPressedInGame", 0);
+    		PlayerPrefs.SetInt("HomeButtonPressedInGame", 0);
 		}
 		
 		void OnGUI()
