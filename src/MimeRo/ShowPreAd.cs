@@ -131,8 +131,8 @@ namespace MimeRo
 					Application.OpenURL ("market://search?q=qualatra"); //android
 				}
 				
-				// This full-screen button is drawn after the store button, so it also covers the
-				// store area; both can fire on one tap in the top region.
+				// This full-screen button is drawn after the store button, so it only receives taps
+				// that the store button above did not take.
 				if (GUI.Button (new Rect (0f, 0f, Screen.width, Screen.height), "2 Button")) {
 					if (printDebug) {
 						Debug.Log ("Load Entry Page");

@@ -112,7 +112,8 @@ namespace PrilaRen
 				
 				} 
 			
-				// This covers the whole screen, so it also catches taps inside the store region.
+				// This covers the whole screen, but a tap inside the store region is taken by the
+				// store button above.
 				if (GUI.Button(new Rect(0, 0, Screen.width, Screen.height), "2 Button"))
 		        {
 					if(printDebug)
