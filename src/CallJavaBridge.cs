@@ -149,12 +149,12 @@ public class CallJavaBridge : MonoBehaviour
 		}
 		
 		
-		GameObject TestGameObject = GameObject.Find("_KC Global Variable - do not destroy");
+		GameObject globalObject = GameObject.Find("_KC Global Variable - do not destroy");
 		
-		if (TestGameObject==null) {
-			TestGameObject = (GameObject)Instantiate(GlobalVariables);
-			TestGameObject.name="_KC Global Variable - do not destroy"; 	
-			DontDestroyOnLoad(TestGameObject);
+		if (globalObject==null) {
+			globalObject = (GameObject)Instantiate(GlobalVariables);
+			globalObject.name="_KC Global Variable - do not destroy"; 	
+			DontDestroyOnLoad(globalObject);
 			prePostAd="pread";
 			GameObject.Find("_KC Global Variable - do not destroy").GetComponent<GlobalVariables>().global_postpread="pread";
 		}else{
