@@ -621,10 +621,10 @@ public class CallJavaBridge : MonoBehaviour
 			Vector2 center = new Vector2(Screen.width/2,Screen.height/2);
 			GUIUtility.RotateAroundPivot(rotAngle, center);
 			
-				GUI.DrawTexture(new Rect((float)Screen.width/2-(float)loadingImage.width/2*(float)myProportion/5,
-				                         (float)Screen.height/2-(float)loadingImage.height/2*(float)myProportion/5,
-				                         (float)loadingImage.width*myProportion/5,
-				                         (float)loadingImage.height*myProportion/5), loadingImage);
+				GUI.DrawTexture(new Rect((float)Screen.width/2-(float)loadingImage.width/2*myProportion/5,
+				                         (float)Screen.height/2-(float)loadingImage.height/2*myProportion/5,
+				                         loadingImage.width*myProportion/5,
+				                         loadingImage.height*myProportion/5), loadingImage);
 				
 			GUI.matrix = backupMatrix;
 		}
@@ -665,9 +665,7 @@ public class CallJavaBridge : MonoBehaviour
 		
 		if(myWeb.error==null){
 			
-			string myNewURL=myWeb.textResult;
-			
-			Application.OpenURL(myNewURL.ToString().Replace("/?","?"));
+			Application.OpenURL(myWeb.textResult.Replace("/?","?"));
 			
 		}
 		
