@@ -57,12 +57,12 @@ public class QualatraAdxAdapter : MonoBehaviour
 	/// </summary>
 	private float GetScreenSize()
 	{
-		float num = Screen.dpi;
-		if (num == 0f)
+		float dpi = Screen.dpi;
+		if (dpi == 0f)
 		{
-			num = 96f;
+			dpi = 96f;
 		}	
-		return Mathf.Sqrt((float)(Screen.width * Screen.width + Screen.height * Screen.height)) / num;
+		return Mathf.Sqrt(Screen.width * Screen.width + Screen.height * Screen.height) / dpi;
 	}
 
 	private bool IsTablet()
@@ -178,7 +178,7 @@ public class QualatraAdxAdapter : MonoBehaviour
 			float wFactor = (float)Screen.width/(float)bannerFormat.Width;
 			// In landscape the banner width and height are swapped when computing the scale
 			// factors.
-			if((float)Screen.height < (float)Screen.width)
+			if(Screen.height < Screen.width)
 			{
 				hFactor = (float)Screen.height/(float)bannerFormat.Width;
 				wFactor = (float)Screen.width/(float)bannerFormat.Height;
@@ -194,10 +194,10 @@ public class QualatraAdxAdapter : MonoBehaviour
 			
 			if(placement == AdPosition.Bottom)
 			{
-				GUI.DrawTexture(new Rect(0, Screen.height-(((float)bannerFormat.Height)*dfactor), Screen.width, (((float)bannerFormat.Height)*dfactor)), background);
+				GUI.DrawTexture(new Rect(0, Screen.height-bannerFormat.Height*dfactor, Screen.width, bannerFormat.Height*dfactor), background);
 			}else
 			{
-				GUI.DrawTexture(new Rect(0, 0, Screen.width, (((float)bannerFormat.Height)*dfactor)), background);
+				GUI.DrawTexture(new Rect(0, 0, Screen.width, bannerFormat.Height*dfactor), background);
 			}
 		}
 	}
