@@ -184,15 +184,15 @@ public class CallJavaBridge : MonoBehaviour
 		jc.CallStatic("run");
 		
 		System.IntPtr ownApps = getOwnApps ();
-		string ownAppsTest = System.Runtime.InteropServices.Marshal.PtrToStringAnsi (ownApps);
+		string ownAppsText = System.Runtime.InteropServices.Marshal.PtrToStringAnsi (ownApps);
 		
 		System.IntPtr userParams = getUserParams ();
-		string userParamsTest = System.Runtime.InteropServices.Marshal.PtrToStringAnsi (userParams);
+		string userParamsText = System.Runtime.InteropServices.Marshal.PtrToStringAnsi (userParams);
 
-		userParamsTest = "&"+userParamsTest;
+		userParamsText = "&"+userParamsText;
 		
 		
-		myQuery="own_apps="+ownAppsTest+"&app_ver="+myBundleIdentifierAndroid+"&app_name="+myAppName+userParamsTest;
+		myQuery="own_apps="+ownAppsText+"&app_ver="+myBundleIdentifierAndroid+"&app_name="+myAppName+userParamsText;
 		
 		GameObject.Find("_KC Global Variable - do not destroy").GetComponent<GlobalVariables>().global_app_build_id=myBundleIdentifierAndroid;
 		
