@@ -149,12 +149,12 @@ public class CallJavaBridge : MonoBehaviour
 		}
 		
 		
-		GameObject TestGameObject = GameObject.Find("_KC Global Variable - do not destroy");
+		GameObject globalObject = GameObject.Find("_KC Global Variable - do not destroy");
 		
-		if (TestGameObject==null) {
-			TestGameObject = (GameObject)Instantiate(GlobalVariables);
-			TestGameObject.name="_KC Global Variable - do not destroy"; 	
-			DontDestroyOnLoad(TestGameObject);
+		if (globalObject==null) {
+			globalObject = (GameObject)Instantiate(GlobalVariables);
+			globalObject.name="_KC Global Variable - do not destroy"; 	
+			DontDestroyOnLoad(globalObject);
 			prePostAd="pread";
 			GameObject.Find("_KC Global Variable - do not destroy").GetComponent<GlobalVariables>().global_postpread="pread";
 		}else{
@@ -184,15 +184,15 @@ public class CallJavaBridge : MonoBehaviour
 		jc.CallStatic("run");
 		
 		System.IntPtr ownApps = getOwnApps ();
-		string ownAppsTest = System.Runtime.InteropServices.Marshal.PtrToStringAnsi (ownApps);
+		string ownAppsText = System.Runtime.InteropServices.Marshal.PtrToStringAnsi (ownApps);
 		
 		System.IntPtr userParams = getUserParams ();
-		string userParamsTest = System.Runtime.InteropServices.Marshal.PtrToStringAnsi (userParams);
+		string userParamsText = System.Runtime.InteropServices.Marshal.PtrToStringAnsi (userParams);
 
-		userParamsTest = "&"+userParamsTest;
+		userParamsText = "&"+userParamsText;
 		
 		
-		myQuery="own_apps="+ownAppsTest+"&app_ver="+myBundleIdentifierAndroid+"&app_name="+myAppName+userParamsTest;
+		myQuery="own_apps="+ownAppsText+"&app_ver="+myBundleIdentifierAndroid+"&app_name="+myAppName+userParamsText;
 		
 		GameObject.Find("_KC Global Variable - do not destroy").GetComponent<GlobalVariables>().global_app_build_id=myBundleIdentifierAndroid;
 		
@@ -621,10 +621,10 @@ public class CallJavaBridge : MonoBehaviour
 			Vector2 center = new Vector2(Screen.width/2,Screen.height/2);
 			GUIUtility.RotateAroundPivot(rotAngle, center);
 			
-				GUI.DrawTexture(new Rect((float)Screen.width/2-(float)loadingImage.width/2*(float)myProportion/5,
-				                         (float)Screen.height/2-(float)loadingImage.height/2*(float)myProportion/5,
-				                         (float)loadingImage.width*myProportion/5,
-				                         (float)loadingImage.height*myProportion/5), loadingImage);
+				GUI.DrawTexture(new Rect((float)Screen.width/2-(float)loadingImage.width/2*myProportion/5,
+				                         (float)Screen.height/2-(float)loadingImage.height/2*myProportion/5,
+				                         loadingImage.width*myProportion/5,
+				                         loadingImage.height*myProportion/5), loadingImage);
 				
 			GUI.matrix = backupMatrix;
 		}
@@ -665,9 +665,7 @@ public class CallJavaBridge : MonoBehaviour
 		
 		if(myWeb.error==null){
 			
-			string myNewURL=myWeb.textResult;
-			
-			Application.OpenURL(myNewURL.ToString().Replace("/?","?"));
+			Application.OpenURL(myWeb.textResult.Replace("/?","?"));
 			
 		}
 		

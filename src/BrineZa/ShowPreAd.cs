@@ -88,16 +88,16 @@ namespace BrineZa
                 // The smaller of the two screen-to-texture ratios is the scale that ScaleToFit
                 // uses for the drawn image. For example, a 1080x1920 screen and a 540x960 texture
                 // give ratios of 2 and 2, so the scale is 2.
-                float pr1 = (float) Screen.height / (float) preAdImagePortrait.height;
-                float pr2 = (float) Screen.width / (float) preAdImagePortrait.width;
+                float proportionHeight = (float) Screen.height / (float) preAdImagePortrait.height;
+                float proportionWidth = (float) Screen.width / (float) preAdImagePortrait.width;
 
-                if (pr1 < pr2)
+                if (proportionHeight < proportionWidth)
                 {
-                    myProportion = pr1;
+                    myProportion = proportionHeight;
 
                 } else
                 {
-                    myProportion = pr2;
+                    myProportion = proportionWidth;
                 }
 
                 // This is the top edge of the letterboxed image. With the numbers above it is 960
@@ -120,9 +120,7 @@ namespace BrineZa
                     if (printDebug)
                         UnityEngine.Debug.Log("Load Entry Page");
 
-                    int fromEntryValue = 0;
-
-                    fromEntryValue = PlayerPrefs.GetInt("FromEnrty");
+                    int fromEntryValue = PlayerPrefs.GetInt("FromEnrty");
                     // A stored FromEnrty of 1 makes this tap quit the app instead of loading the
                     // next scene. The key is set to 99 first, so the next launch continues
                     // normally.

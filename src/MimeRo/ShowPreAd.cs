@@ -106,12 +106,12 @@ namespace MimeRo
 
 				GUI.DrawTexture (new Rect (0, 0, Screen.width, Screen.height), preAdImagePortrait, ScaleMode.ScaleToFit, false);
 
-				float myDevice = (float)Screen.height / (float)preAdImagePortrait.height;
-				float myGraphics = (float)Screen.width / (float)preAdImagePortrait.width;
-				if (myDevice < myGraphics) {
-					myProportion = myDevice;
+				float proportionHeight = (float)Screen.height / (float)preAdImagePortrait.height;
+				float proportionWidth = (float)Screen.width / (float)preAdImagePortrait.width;
+				if (proportionHeight < proportionWidth) {
+					myProportion = proportionHeight;
 				} else {
-					myProportion = myGraphics;
+					myProportion = proportionWidth;
 				}
 
 
@@ -131,8 +131,8 @@ namespace MimeRo
 					Application.OpenURL ("market://search?q=qualatra"); //android
 				}
 				
-				// This full-screen button is drawn after the store button, so it also covers the
-				// store area; both can fire on one tap in the top region.
+				// This full-screen button is drawn after the store button, so it only receives taps
+				// that the store button above did not take.
 				if (GUI.Button (new Rect (0f, 0f, Screen.width, Screen.height), "2 Button")) {
 					if (printDebug) {
 						Debug.Log ("Load Entry Page");
@@ -140,9 +140,9 @@ namespace MimeRo
 
 					// A stored value of 1 means the entry flow was left via home; the app then
 					// quits instead of loading nextLevel, and 99 marks it as handled.
-					int iWorkHome = PlayerPrefs.GetInt("FromEnrty");
+					int fromEntryValue = PlayerPrefs.GetInt("FromEnrty");
 					
-					if (iWorkHome == 1)
+					if (fromEntryValue == 1)
 					{
 						PlayerPrefs.SetInt("FromEnrty", 99);
 						StartCoroutine(QuitWait());

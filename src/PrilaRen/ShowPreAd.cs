@@ -36,7 +36,7 @@ namespace PrilaRen
 			dieApp = false;
     		// Clears the in-game back marker set by the combined-scene branch of the quit
     		// controller.
-    		UnityEngine.PlayerPrefs.SetInt("HomeButtonPressedInGame", 0);
+    		PlayerPrefs.SetInt("HomeButtonPressedInGame", 0);
 		}
 		
 		void OnGUI()
@@ -112,17 +112,18 @@ namespace PrilaRen
 				
 				} 
 			
-				// This covers the whole screen, so it also catches taps inside the store region.
+				// This covers the whole screen, but a tap inside the store region is taken by the
+				// store button above.
 				if (GUI.Button(new Rect(0, 0, Screen.width, Screen.height), "2 Button"))
 		        {
 					if(printDebug)
 					{
 						Debug.Log("Load Entry Page");
 					}
-					int fromEntryButtonConfigEscapeValue = PlayerPrefs.GetInt("FromEnrty");
+					int fromEntryValue = PlayerPrefs.GetInt("FromEnrty");
 					// Reached from the entry page quit menu, so continuing means leaving the app;
 					// 99 marks the flag as spent.
-					if(fromEntryButtonConfigEscapeValue == 1)
+					if(fromEntryValue == 1)
 					{
 						PlayerPrefs.SetInt("FromEnrty", 99);
 						StartCoroutine(QuitWait());	
