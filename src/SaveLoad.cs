@@ -88,21 +88,13 @@ public class SaveLoad : MonoBehaviour
 			StreamReader streamReader = new StreamReader(this.Filepath + this.filename);
 			string text = streamReader.ReadToEnd();
 			streamReader.Dispose();
-			string[] array = text.Split(new char[]
-			{
-				"\n"[0]
-			});
+			string[] array = text.Split('\n');
 			this.loadedString = array[0];
-			string[] array2 = this.loadedString.Split(new char[]
-			{
-				','
-			});
-			string[] array3 = array2;
+			string[] array2 = this.loadedString.Split(',');
 			this.pos.Clear();
-			for (int i = 0; i < array3.Length; i++)
+			for (int i = 0; i < array2.Length; i++)
 			{
-				string item = array3[i];
-				this.pos.Add(item);
+				this.pos.Add(array2[i]);
 			}
 			// Only the first three fields are read, so a line with fewer than three fields throws
 			// here and extra fields are ignored.
