@@ -30,9 +30,9 @@ public class SaveLoad : MonoBehaviour
 		{
 			if (PlayerPrefs.HasKey(this.recordstring))
 			{
-				Vector3 vector = new Vector3(PlayerPrefs.GetFloat(this.recordstring + "X"), PlayerPrefs.GetFloat(this.recordstring + "Y"), PlayerPrefs.GetFloat(this.recordstring + "Z"));
-				this.savedposition = vector;
-				UnityEngine.Object.Instantiate(this.RecordPosition, vector, base.transform.rotation);
+				Vector3 recorded = new Vector3(PlayerPrefs.GetFloat(this.recordstring + "X"), PlayerPrefs.GetFloat(this.recordstring + "Y"), PlayerPrefs.GetFloat(this.recordstring + "Z"));
+				this.savedposition = recorded;
+				UnityEngine.Object.Instantiate(this.RecordPosition, recorded, base.transform.rotation);
 			}
 		}
 		else if (Application.platform == RuntimePlatform.WindowsEditor)
@@ -72,10 +72,10 @@ public class SaveLoad : MonoBehaviour
 		{
 			// Written in the invariant culture, so a decimal comma never adds separators that the
 			// later split on ',' cannot tell apart.
-			string text = position.x.ToString(CultureInfo.InvariantCulture) + "," + position.y.ToString(CultureInfo.InvariantCulture) + "," + position.z.ToString(CultureInfo.InvariantCulture);
+			string line = position.x.ToString(CultureInfo.InvariantCulture) + "," + position.y.ToString(CultureInfo.InvariantCulture) + "," + position.z.ToString(CultureInfo.InvariantCulture);
 			string path = this.Filepath + this.filename;
 			StreamWriter streamWriter = new StreamWriter(path);
-			streamWriter.WriteLine(text);
+			streamWriter.WriteLine(line);
 			streamWriter.Flush();
 			streamWriter.Dispose();
 		}
@@ -86,15 +86,15 @@ public class SaveLoad : MonoBehaviour
 		if (File.Exists(this.Filepath + this.filename))
 		{
 			StreamReader streamReader = new StreamReader(this.Filepath + this.filename);
-			string text = streamReader.ReadToEnd();
+			string contents = streamReader.ReadToEnd();
 			streamReader.Dispose();
-			string[] array = text.Split('\n');
-			this.loadedString = array[0];
-			string[] array2 = this.loadedString.Split(',');
+			string[] lines = contents.Split('\n');
+			this.loadedString = lines[0];
+			string[] fields = this.loadedString.Split(',');
 			this.pos.Clear();
-			for (int i = 0; i < array2.Length; i++)
+			for (int i = 0; i < fields.Length; i++)
 			{
-				this.pos.Add(array2[i]);
+				this.pos.Add(fields[i]);
 			}
 			// Only the first three fields are read, so a line with fewer than three fields throws
 			// here and extra fields are ignored.
