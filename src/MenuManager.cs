@@ -1354,20 +1354,20 @@ public class MenuManager : MonoBehaviour
 		}
 	}
 
-	public void QuitGrainsMode (Ray pos)
+	public void QuitGrainsMode (Ray ray)
 	{
 		RaycastHit hit;
-		if (Physics.Raycast (pos, out hit)) {
+		if (Physics.Raycast (ray, out hit)) {
 			if (hit.collider.tag == "Pickle") {
 				hit.transform.gameObject.SetActive (false);
 			}
 		}
 	}
 
-	public void UpdateBurnedZone (Ray pos, Texture2D burnSplat, bool black)
+	public void UpdateBurnedZone (Ray ray, Texture2D burnSplat, bool black)
 	{
 		RaycastHit hit;
-		if (Physics.Raycast (pos, out hit)) {
+		if (Physics.Raycast (ray, out hit)) {
 			if (hit.collider.tag == "Face") {
 				// The hit UV is scaled to pixels of the 512x512 zone, and the splat is centred on
 				// it. For example, UV (0.5, 0.25) gives (256, 128), and a 64-wide splat then
@@ -1403,10 +1403,10 @@ public class MenuManager : MonoBehaviour
 		}
 	}
 
-	public void Puff (Ray pos)
+	public void Puff (Ray ray)
 	{
 		RaycastHit hit;
-		if (Physics.Raycast (pos, out hit)) {
+		if (Physics.Raycast (ray, out hit)) {
 			// On step 0 the puff follows the finger over the face. On later steps a perfume burst
 			// plays where the ray hits.
 			if (stepNumber == 0) {
