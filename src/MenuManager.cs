@@ -442,7 +442,7 @@ public class MenuManager : MonoBehaviour
 	public void CharacterReactions (int reaction)
 	{
 		int reactchance = UnityEngine.Random.Range (0, 24);
-		string text = string.Empty;
+		string clipName = string.Empty;
 
 		// Reactions below 24 fire only when no reaction is already playing, with a 5-in-24 chance
 		// (Range(0,24) yields 0–23). 24 and 25 always fire, even mid-speech.
@@ -450,122 +450,122 @@ public class MenuManager : MonoBehaviour
 			switch (reaction) {
 			case 0:
 				anim.CrossFade ("Kiss", 0.3f);
-				text = "Kiss";
+				clipName = "Kiss";
 				GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 				break;
 			case 2:
 				anim.CrossFade ("Cool", 0.3f);
-				text = "Cool";
+				clipName = "Cool";
 				GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 				break;
 			case 3:
 				anim.CrossFade ("Cool", 0.3f);
-				text = "Cool";
+				clipName = "Cool";
 				GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 				break;
 			case 4:
 				anim.CrossFade ("Cool", 0.3f);
-				text = "Cool";
+				clipName = "Cool";
 				GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 				break;
 			case 5:
 				anim.CrossFade ("Cool", 0.3f);
-				text = "Cool";
+				clipName = "Cool";
 				GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 				break;
 			case 6:
 				anim.CrossFade ("Cool", 0.3f);
-				text = "Cool";
+				clipName = "Cool";
 				GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 				break;
 			case 7:
 				anim.CrossFade ("Say", 0.3f);
-				text = "Say";
+				clipName = "Say";
 				GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 				break;
 			case 8:
 				anim.CrossFade ("Say", 0.3f);
-				text = "Say";
+				clipName = "Say";
 				GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 				break;
 			case 9:
 				anim.CrossFade ("Say", 0.3f);
-				text = "Say";
+				clipName = "Say";
 				GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 				break;
 			case 10:
 				anim.CrossFade ("Say", 0.3f);
-				text = "Say";
+				clipName = "Say";
 				GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 				break;
 			case 11:
 				anim.CrossFade ("Say", 0.3f);
-				text = "Say";
+				clipName = "Say";
 				GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 				break;
 			case 12:
 				anim.CrossFade ("Say", 0.3f);
-				text = "Say";
+				clipName = "Say";
 				GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 				break;
 			case 13:
 				anim.CrossFade ("Say", 0.3f);
-				text = "Say";
+				clipName = "Say";
 				GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 				break;
 			case 14:
 				anim.CrossFade ("Say", 0.3f);
-				text = "Say";
+				clipName = "Say";
 				GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 				break;
 			case 15:
 				anim.CrossFade ("Say", 0.3f);
-				text = "Say";
+				clipName = "Say";
 				GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 				break;
 			case 16:
 				anim.CrossFade ("Say", 0.3f);
-				text = "Say";
+				clipName = "Say";
 				GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 				break;
 			case 17:
 				anim.CrossFade ("Say", 0.3f);
-				text = "Say";
+				clipName = "Say";
 				GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 				break;
 			case 18:
 				anim.CrossFade ("Say", 0.3f);
-				text = "Say";
+				clipName = "Say";
 				GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 				break;
 			case 19:
 				anim.CrossFade ("Say", 0.3f);
-				text = "Say";
+				clipName = "Say";
 				GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 				break;
 			case 20:
 				anim.CrossFade ("Say", 0.3f);
-				text = "Say";
+				clipName = "Say";
 				GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 				break;
 			case 21:
 				anim.CrossFade ("Say", 0.3f);
-				text = "Say";
+				clipName = "Say";
 				GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 				break;
 			case 22:
 				anim.CrossFade ("Say", 0.3f);
-				text = "Say";
+				clipName = "Say";
 				GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 				break;
 			case 23:
 				anim.CrossFade ("Say", 0.3f);
-				text = "Say";
+				clipName = "Say";
 				GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 				break;
 			case 24:
 				anim.CrossFade ("Say", 0.3f);
-				text = "Say";
+				clipName = "Say";
 				GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 				break;
 			}
@@ -573,22 +573,22 @@ public class MenuManager : MonoBehaviour
 			// isSpeaking blocks further random reactions for the clip's length. ReturnIdle brings
 			// back "Idle Long" at the same time.
 			isSpeaking = true;
-			StartCoroutine ("SpeakDelay", anim[text].length);
-			StartCoroutine (ReturnIdle (anim [text].length));
+			StartCoroutine ("SpeakDelay", anim[clipName].length);
+			StartCoroutine (ReturnIdle (anim [clipName].length));
 		} else if (reaction == 24) {
 			anim.CrossFade ("Say", 0.3f);
-			text = "Say";
+			clipName = "Say";
 			GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 			isSpeaking = true;
-			StartCoroutine ("SpeakDelay", anim [text].length);
-			StartCoroutine (ReturnIdle (anim [text].length));
+			StartCoroutine ("SpeakDelay", anim [clipName].length);
+			StartCoroutine (ReturnIdle (anim [clipName].length));
 		} else if (reaction == 25) {
 			anim.CrossFade ("Kiss", 0.3f);
-			text = "Kiss";
+			clipName = "Kiss";
 			GetComponent<AudioSource> ().PlayOneShot (animSounds [reaction], 1);
 			isSpeaking = true;
-			StartCoroutine ("SpeakDelay", anim [text].length);
-			StartCoroutine (ReturnIdle (anim [text].length));
+			StartCoroutine ("SpeakDelay", anim [clipName].length);
+			StartCoroutine (ReturnIdle (anim [clipName].length));
 		}
 	}
 
