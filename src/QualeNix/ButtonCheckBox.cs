@@ -125,7 +125,7 @@ namespace QualeNix
 					// The five TextTool lists are parallel, so one entry must go into each per
 					// frame, in matching order.
 					TextTool.instance.alignments.Add (TextAnchor.MiddleRight);
-					TextTool.instance.fontSizes.Add ((int)((float)TextTool.instance.fontSize * 0.77f * _f));
+					TextTool.instance.fontSizes.Add ((int)(TextTool.instance.fontSize * 0.77f * _f));
 					TextTool.instance.colors.Add (TextTool.instance.color);
 					TextTool.instance.labels.Add (buttonName+":");
 					// The label sits left of the box, a little further out in portrait (1.05 of

@@ -52,7 +52,7 @@ namespace QualeNix
 						TextTool.instance.showTextInOptions = true;
 					}
 					TextTool.instance.alignments.Add (TextAnchor.MiddleCenter);
-					TextTool.instance.fontSizes.Add ((int)((float)TextTool.instance.fontSize * _f));
+					TextTool.instance.fontSizes.Add ((int)(TextTool.instance.fontSize * _f));
 					TextTool.instance.colors.Add (TextTool.instance.color);
 					TextTool.instance.labels.Add (buttonLabel);
 					TextTool.instance.positions.Add (new Vector2 (transform.position.x, transform.position.y));

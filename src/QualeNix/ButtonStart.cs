@@ -32,7 +32,7 @@ namespace QualeNix
 
 			// FindObjectsOfTypeAll also returns inactive objects, which is why the prefabs can be
 			// found and switched on here.
-			GameObject[] allGameObject = Resources.FindObjectsOfTypeAll<GameObject> () as GameObject[];
+			GameObject[] allGameObject = Resources.FindObjectsOfTypeAll<GameObject> ();
 
 			foreach (GameObject go in allGameObject) {
 

@@ -47,7 +47,7 @@ namespace QualeNix
 
 			// Places the window near the right edge: 333 * 1.275 is about 425, so on a 1080-wide
 			// screen x is about 655.
-			windowRect.x = (float)Screen.width - (windowRect.width * 1.275f);
+			windowRect.x = Screen.width - (windowRect.width * 1.275f);
 
 			if (isPortraitMode) {
 				InitPortrait();
@@ -122,7 +122,7 @@ namespace QualeNix
 				DestroyImmediate(landscapeGameObject);
 			}
 
-			portraitGameObject = Instantiate(portraitPrefab) as GameObject;
+			portraitGameObject = Instantiate(portraitPrefab);
 			// Strips the clone suffix so the GameObject.Find check by exact name below can match.
 			portraitGameObject.name = portraitGameObject.name.Replace("(Clone)", string.Empty);
 			portraitGameObject.SetActive(true);
@@ -157,7 +157,7 @@ namespace QualeNix
 				DestroyImmediate(landscapeGameObject);
 			}
 
-			landscapeGameObject = Instantiate(landscapePrefab) as GameObject;
+			landscapeGameObject = Instantiate(landscapePrefab);
 			landscapeGameObject.name = landscapeGameObject.name.Replace("(Clone)", string.Empty);
 			landscapeGameObject.SetActive(true);
 

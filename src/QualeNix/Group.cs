@@ -186,7 +186,7 @@ namespace QualeNix
 			LevelManager.instance.levelsCount = levelsCount;
 			LevelManager.instance.currentPage = 1;
 			// Example: 23 levels with 10 per page gives 3 pages.
-			LevelManager.instance.countPages = (int)Mathf.Ceil ((float)levelsCount/(float)LevelManager.instance.levelsPerPage);
+			LevelManager.instance.countPages = (int)Mathf.Ceil ((float)levelsCount/LevelManager.instance.levelsPerPage);
 			LevelManager.instance.EnableGroupShowing (false);
 			LevelManager.instance.lastUnlockedLevel = LevelManager.GetLastUnlockedLevelInGroup (groupNumber);
 

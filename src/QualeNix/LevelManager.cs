@@ -281,8 +281,8 @@ namespace QualeNix
 				levelsCount = GetLevelsCountInGroup(Group.currentGroupNumber);
 				// Reopens the page that holds the current level. Example: level 14 with 10 per
 				// page gives page 2.
-				currentPage = Mathf.CeilToInt((float)GetCurrentLevelInCurrentGroup()/(float)levelsPerPage);
-				countPages = Mathf.CeilToInt((float)levelsCount/(float)levelsPerPage);
+				currentPage = Mathf.CeilToInt((float)GetCurrentLevelInCurrentGroup()/levelsPerPage);
+				countPages = Mathf.CeilToInt((float)levelsCount/levelsPerPage);
 
 				EnableGroupShowing(false);
 

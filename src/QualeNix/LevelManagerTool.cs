@@ -155,7 +155,7 @@ namespace QualeNix
 				DestroyImmediate(landscapeGameObject);
 			}
 			
-			portraitGameObject = Instantiate(portraitPrefab) as GameObject;
+			portraitGameObject = Instantiate(portraitPrefab);
 			// Takes the "(Clone)" suffix off so that the name matches the prefab for lookups by
 			// name.
 			portraitGameObject.name = portraitGameObject.name.Replace("(Clone)", string.Empty);
@@ -172,7 +172,7 @@ namespace QualeNix
 				DestroyImmediate(landscapeGameObject);
 			}
 			
-			landscapeGameObject = Instantiate(landscapePrefab) as GameObject;
+			landscapeGameObject = Instantiate(landscapePrefab);
 			landscapeGameObject.name = landscapeGameObject.name.Replace("(Clone)", string.Empty);
 		}
 	}

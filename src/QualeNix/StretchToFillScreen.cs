@@ -64,8 +64,8 @@ namespace QualeNix
 		public void SetScale(){
 			// Example: a 1280x1920 screen against 640x960 gives f1 = 2 and f2 = 2. The camera
 			// follows f2 (height) only.
-			f1 = (float)Screen.width / width;
-			f2 = (float)Screen.height / height;
+			f1 = Screen.width / width;
+			f2 = Screen.height / height;
 		}
 	}
 }

@@ -47,7 +47,7 @@ namespace QualeNix
             LevelCompleted.hasNewRecord = hasNewRecord;
             LevelCompleted.success = success;
 
-            levelCompletedGameObj = (GameObject)Instantiate(levelCompletedPrefab);
+            levelCompletedGameObj = Instantiate(levelCompletedPrefab);
         }
 
         private void Delete()

@@ -13,8 +13,8 @@ namespace QualeNix
 
 		void Start ()
 		{
-			float layoutRatio = (float)calcWidth / (float)calcHeight;
-			float screenRatio = (float)Screen.width / (float)Screen.height;
+			float layoutRatio = (float)calcWidth / calcHeight;
+			float screenRatio = (float)Screen.width / Screen.height;
 			// Example: layout 480/800 = 0.6, 1080x1920 screen = 0.5625, so x scales by 0.9375.
 			float xSide = gameObject.transform.localScale.x / layoutRatio * screenRatio;
 			float zSide = gameObject.transform.localScale.z / layoutRatio * screenRatio;
