@@ -5,12 +5,12 @@ namespace QualeNix
 	public class ButtonCheckBox : MonoBehaviour {
 
 		public string buttonName;
-		Transform _child;
-		bool _flag;
+		Transform checkMark;
+		bool isOn;
 		public bool activateTextTool;
 		bool buttonChecked = false;
 		Vector3 initScaleSize;
-		float _f;
+		float scaleRatio;
 
 		public ButtonCheckBox()
 		{ 
@@ -29,12 +29,12 @@ namespace QualeNix
 
 		void Start () 
 		{
-			_child = transform.GetChild (0);
+			checkMark = transform.GetChild (0);
 			// A missing key reads as true, so both settings start switched on.
-			_flag = EntryPage.GetBool (buttonName, true);
-			if (_flag == false) 
+			isOn = EntryPage.GetBool (buttonName, true);
+			if (isOn == false) 
 			{
-				_child.gameObject.SetActive (false); 
+				checkMark.gameObject.SetActive (false); 
 				// The music object's name decides which setting this box controls, so renaming it
 				// in the scene breaks this link.
 				if (null != MusicController.instance && gameObject.name == "BUTTON_MUSIC")
@@ -43,7 +43,7 @@ namespace QualeNix
 			}
 			else 
 			{
-				_child.gameObject.SetActive (true);
+				checkMark.gameObject.SetActive (true);
 				if (null != MusicController.instance && gameObject.name == "BUTTON_MUSIC")
 					MusicController.instance.stopPrefabFromOptions = false;
 			}
@@ -51,21 +51,21 @@ namespace QualeNix
 
 		public void ButtonAction(Vector3 touchPos) 
 		{
-			// Re-read the stored value on each tap instead of trusting _flag, so the toggle always
+			// Re-read the stored value on each tap instead of trusting isOn, so the toggle always
 			// flips what is saved.
-			_flag = EntryPage.GetBool (buttonName, true);
+			isOn = EntryPage.GetBool (buttonName, true);
 
 			if (gameObject.name == "BUTTON_SOUND") 
 			{
-				if (_flag == false) 
+				if (isOn == false) 
 				{
-					_child.gameObject.SetActive (true); 
+					checkMark.gameObject.SetActive (true); 
 
 					UnityEngine.PlayerPrefs.SetInt ("SoundsActive", 1);
 				}
 				else 
 				{
-					_child.gameObject.SetActive (false); 
+					checkMark.gameObject.SetActive (false); 
 
 					UnityEngine.PlayerPrefs.SetInt ("SoundsActive", 0);
 				}
@@ -73,9 +73,9 @@ namespace QualeNix
 			else
 			if (gameObject.name == "BUTTON_MUSIC") 
 			{
-				if (_flag == false) 
+				if (isOn == false) 
 				{
-					_child.gameObject.SetActive (true); 
+					checkMark.gameObject.SetActive (true); 
 
 					UnityEngine.PlayerPrefs.SetInt ("MusicActive", 1);
 					// Find returns only active objects, and null in a scene without the music.
@@ -84,7 +84,7 @@ namespace QualeNix
 				}
 				else 
 				{
-					_child.gameObject.SetActive (false); 
+					checkMark.gameObject.SetActive (false); 
 
 					UnityEngine.PlayerPrefs.SetInt ("MusicActive", 0);
 					if (GameObject.Find ("Qualatra Music"))
@@ -93,7 +93,7 @@ namespace QualeNix
 			}
 			// The per-button key is stored inverted from the value read above; SoundsActive and
 			// MusicActive are separate keys written next to it.
-			EntryPage.SetBool (buttonName, !_flag);
+			EntryPage.SetBool (buttonName, !isOn);
 		}
 
 		void Update()
@@ -109,13 +109,13 @@ namespace QualeNix
 			if (activateTextTool == true && gameObject.activeSelf == true) 
 			{
 				if (transform.childCount > 1)
-					_f = transform.GetChild (1).lossyScale.y / initScaleSize.y;
+					scaleRatio = transform.GetChild (1).lossyScale.y / initScaleSize.y;
 				else
-					_f = transform.lossyScale.y / initScaleSize.y;
+					scaleRatio = transform.lossyScale.y / initScaleSize.y;
 				// Scale ratio is clamped to 0..1; below 0.25 the label is dropped. Example:
 				// fontSize 40 at ratio 0.5 gives (int)(40*0.77*0.5) = 15.
-				_f = Mathf.Clamp01 (_f);
-				if (_f > 0.25f) 
+				scaleRatio = Mathf.Clamp01 (scaleRatio);
+				if (scaleRatio > 0.25f) 
 				{
 					if (false == TextTool.instance.enabled)
 					{
@@ -125,7 +125,7 @@ namespace QualeNix
 					// The five TextTool lists are parallel, so one entry must go into each per
 					// frame, in matching order.
 					TextTool.instance.alignments.Add (TextAnchor.MiddleRight);
-					TextTool.instance.fontSizes.Add ((int)(TextTool.instance.fontSize * 0.77f * _f));
+					TextTool.instance.fontSizes.Add ((int)(TextTool.instance.fontSize * 0.77f * scaleRatio));
 					TextTool.instance.colors.Add (TextTool.instance.color);
 					TextTool.instance.labels.Add (buttonName+":");
 					// The label sits left of the box, a little further out in portrait (1.05 of

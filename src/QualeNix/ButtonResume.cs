@@ -8,8 +8,8 @@ namespace QualeNix
 		public string buttonLabel = "Resume";
 		public bool activateTextTool;
 		Vector3 initScaleSize;
-		float _f;
-		int _i;
+		float scaleRatio;
+		int globalLevelNumber;
 
 		public ButtonResume()
 		{
@@ -31,20 +31,20 @@ namespace QualeNix
 				return;
 			}
 
-            _i = LevelManager.GetGlobalLevelNumber(LevelManager.GetCurrentGroup(), LevelManager.GetCurrentLevelInCurrentGroup());
+            globalLevelNumber = LevelManager.GetGlobalLevelNumber(LevelManager.GetCurrentGroup(), LevelManager.GetCurrentLevelInCurrentGroup());
             // A level scene is loaded by its global number as the name, e.g. level 12 loads scene
             // "12".
-            Application.LoadLevelAsync(string.Empty + _i);
+            Application.LoadLevelAsync(string.Empty + globalLevelNumber);
 		}
 
 		void LateUpdate()
 		{
 			if (activateTextTool == true && gameObject.activeSelf == true) 
 			{
-				_f = transform.lossyScale.y / initScaleSize.y;
+				scaleRatio = transform.lossyScale.y / initScaleSize.y;
 				// The label is hidden until the button has grown past half its starting scale, and
 				// its font scales with it.
-				if (_f > 0.5f) 
+				if (scaleRatio > 0.5f) 
 				{
 					if (false == TextTool.instance.enabled)
 					{
@@ -52,7 +52,7 @@ namespace QualeNix
 						TextTool.instance.showTextInOptions = true;
 					}
 					TextTool.instance.alignments.Add (TextAnchor.MiddleCenter);
-					TextTool.instance.fontSizes.Add ((int)(TextTool.instance.fontSize * _f));
+					TextTool.instance.fontSizes.Add ((int)(TextTool.instance.fontSize * scaleRatio));
 					TextTool.instance.colors.Add (TextTool.instance.color);
 					TextTool.instance.labels.Add (buttonLabel);
 					TextTool.instance.positions.Add (new Vector2 (transform.position.x, transform.position.y));

@@ -33,23 +33,23 @@ namespace QualeNix
 			SetActiveButtons (buttonsEntryPage, true); 
 		}
 
-		static int _i;
+		static int lastUnlockedLevel;
 
 		/// <summary>
 		/// The resume button is shown only when the last unlocked level in group 1 is above 1;
 		/// otherwise it is hidden and options takes the 2nd slot.
 		/// </summary>
-		public static void SetActiveButtons(Transform[] list, bool flag)
+		public static void SetActiveButtons(Transform[] list, bool active)
 		{
-			foreach (Transform _t in list) 
+			foreach (Transform button in list) 
 			{
-				_t.gameObject.SetActive (flag);
+				button.gameObject.SetActive (active);
 
 				// Matching uses instance, so Awake must have run before any call.
-				if (flag == true && _t == instance.buttonResume) 
+				if (active == true && button == instance.buttonResume) 
 				{
-					_i = LevelManager.GetLastUnlockedLevelInGroup (1);
-					if (_i > 1) 
+					lastUnlockedLevel = LevelManager.GetLastUnlockedLevelInGroup (1);
+					if (lastUnlockedLevel > 1) 
 					{
 						instance.buttonResume.gameObject.SetActive (true);
 						instance.buttonResume.transform.position = instance.positionButton2nd.position;
@@ -95,18 +95,18 @@ namespace QualeNix
 			else
 				return;
 
-			foreach (Transform _t in buttonsTransforms) 
+			foreach (Transform button in buttonsTransforms) 
 			{ 
 				// Each button's hit box is its world scale centred on its position, so the
 				// sprite's scale must equal its on-screen size.
-				if (new Rect (_t.position.x - _t.lossyScale.x * 0.5f, _t.position.y - _t.lossyScale.y * 0.5f, _t.lossyScale.x, _t.lossyScale.y).Contains (new Vector3 (currTouchPos.x, currTouchPos.y, 0)))
+				if (new Rect (button.position.x - button.lossyScale.x * 0.5f, button.position.y - button.lossyScale.y * 0.5f, button.lossyScale.x, button.lossyScale.y).Contains (new Vector3 (currTouchPos.x, currTouchPos.y, 0)))
 				{
 					if (false == charge) 
 					{
-						StartCoroutine (WaitMeAction(_t.gameObject, "ButtonAction", currTouchPos, 0.23f));
+						StartCoroutine (WaitMeAction(button.gameObject, "ButtonAction", currTouchPos, 0.23f));
 					} 
 					else 
-						_t.SendMessage ("ButtonActionStart", currTouchPos, SendMessageOptions.DontRequireReceiver);
+						button.SendMessage ("ButtonActionStart", currTouchPos, SendMessageOptions.DontRequireReceiver);
 
 					// Only the first matching button reacts, so overlapping buttons resolve in
 					// array order.

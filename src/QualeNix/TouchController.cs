@@ -11,7 +11,7 @@ namespace QualeNix
 		/// Only these transforms are hit-tested. If hitboxes overlap, the earlier entry wins.
 		/// </summary>
 		public Transform[] buttons;
-		Transform _t;
+		Transform touchedButton;
 		
 		void Awake () {
 			instance = this;
@@ -19,21 +19,21 @@ namespace QualeNix
 		
 		void CheckMouseInput () {
 			if (Input.GetMouseButtonDown (0)) { // Mouse touched down
-				_t = GetTouchedButton(Camera.main.ScreenToWorldPoint(Input.mousePosition));
-				if (null != _t) { // if mouse is pressed down on a button
+				touchedButton = GetTouchedButton(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+				if (null != touchedButton) { // if mouse is pressed down on a button
 					// With DontRequireReceiver, a button without this method is skipped without
 					// error.
-					_t.SendMessage("TouchOnDown", Input.mousePosition, SendMessageOptions.DontRequireReceiver);
+					touchedButton.SendMessage("TouchOnDown", Input.mousePosition, SendMessageOptions.DontRequireReceiver);
 				}
 			} else if (Input.GetMouseButtonUp (0)) { // Mouse touch released
-				_t = GetTouchedButton(Camera.main.ScreenToWorldPoint(Input.mousePosition));
-				if (null != _t) { // if mouse is clicked up on a button
-					_t.SendMessage("TouchOnUp", Input.mousePosition, SendMessageOptions.DontRequireReceiver);
+				touchedButton = GetTouchedButton(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+				if (null != touchedButton) { // if mouse is clicked up on a button
+					touchedButton.SendMessage("TouchOnUp", Input.mousePosition, SendMessageOptions.DontRequireReceiver);
 				}
 			} else if (Input.GetMouseButton (0)) { // Mouse is pressed
-				_t = GetTouchedButton(Camera.main.ScreenToWorldPoint(Input.mousePosition));
-				if (null != _t) { // if mouse is being dragged around on a button
-					_t.SendMessage("TouchOnDrag", Input.mousePosition, SendMessageOptions.DontRequireReceiver);
+				touchedButton = GetTouchedButton(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+				if (null != touchedButton) { // if mouse is being dragged around on a button
+					touchedButton.SendMessage("TouchOnDrag", Input.mousePosition, SendMessageOptions.DontRequireReceiver);
 				}
 			}
 		}
@@ -41,19 +41,19 @@ namespace QualeNix
 		void CheckTouchInput () {
 			// Only the first touch is read. Stationary and Canceled phases send nothing.
 			if (Input.GetTouch(0).phase.Equals(TouchPhase.Began)) { // Touches a button area
-				_t = GetTouchedButton(Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position));
-				if (null != _t) { // if touch is pressed down on a button
-					_t.SendMessage("TouchOnDown", (Vector3)Input.GetTouch(0).position, SendMessageOptions.DontRequireReceiver);
+				touchedButton = GetTouchedButton(Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position));
+				if (null != touchedButton) { // if touch is pressed down on a button
+					touchedButton.SendMessage("TouchOnDown", (Vector3)Input.GetTouch(0).position, SendMessageOptions.DontRequireReceiver);
 				}
 			} else if (Input.GetTouch(0).phase.Equals(TouchPhase.Ended)) { // Touch is released from a button area
-				_t = GetTouchedButton(Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position));
-				if (null != _t) { // if touch is released from a button
-					_t.SendMessage("TouchOnUp", (Vector3)Input.GetTouch(0).position, SendMessageOptions.DontRequireReceiver);
+				touchedButton = GetTouchedButton(Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position));
+				if (null != touchedButton) { // if touch is released from a button
+					touchedButton.SendMessage("TouchOnUp", (Vector3)Input.GetTouch(0).position, SendMessageOptions.DontRequireReceiver);
 				}
 			} else if (Input.GetTouch(0).phase.Equals(TouchPhase.Moved)) { // Touch is being dragged over a button area
-				_t = GetTouchedButton(Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position));
-				if (null != _t) { // if touch is moved around after a touch
-					_t.SendMessage("TouchOnDrag", (Vector3)Input.GetTouch(0).position, SendMessageOptions.DontRequireReceiver);
+				touchedButton = GetTouchedButton(Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position));
+				if (null != touchedButton) { // if touch is moved around after a touch
+					touchedButton.SendMessage("TouchOnDrag", (Vector3)Input.GetTouch(0).position, SendMessageOptions.DontRequireReceiver);
 				}
 			}
 		}
