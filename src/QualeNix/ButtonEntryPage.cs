@@ -63,12 +63,12 @@ namespace QualeNix
 			}
 			
 			// FindObjectsOfTypeAll also returns inactive objects, so hidden layouts can be found.
-			Object[] myArray = Resources.FindObjectsOfTypeAll(typeof(GameObject)) as GameObject[];
+			Object[] allObjects = Resources.FindObjectsOfTypeAll(typeof(GameObject)) as GameObject[];
 			bool found = false;
-			foreach( GameObject obj in myArray )
+			foreach( GameObject go in allObjects )
 		    {
-				if(activatePrefabInScene+"_LANDSCAPE" == obj.name || activatePrefabInScene+"_PORTRAIT" == obj.name || activatePrefabInScene+"_TOOL" == obj.name){	
-					obj.SetActive (true);
+				if(activatePrefabInScene+"_LANDSCAPE" == go.name || activatePrefabInScene+"_PORTRAIT" == go.name || activatePrefabInScene+"_TOOL" == go.name){	
+					go.SetActive (true);
 					found = true;
 				}
 		    }  

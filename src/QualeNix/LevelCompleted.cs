@@ -94,8 +94,8 @@ namespace QualeNix
 				}
 			}
 			
-			foreach (AudioController.AudioSetting audioSetting2 in removeList) {
-				AudioController.instance.audioController.Remove(audioSetting2);
+			foreach (AudioController.AudioSetting audioSetting in removeList) {
+				AudioController.instance.audioController.Remove(audioSetting);
 			}
 			
 			removeList.Clear();

@@ -290,15 +290,15 @@ namespace QualeNix
 			}
 		}
 
-		public void EnableGroupShowing(bool flag)
+		public void EnableGroupShowing(bool showGroups)
 		{
-			levelPage.SetActive(!flag);
+			levelPage.SetActive(!showGroups);
 			
-			if(!flag)
+			if(!showGroups)
 			{
 				mode = Mode.ShowLevels;
 			}
-			else if(flag)
+			else if(showGroups)
 			{
 				countPages = groupPages.Count;
 				// Restores the group page seen last, which Update tracks while groups are shown.
@@ -308,7 +308,7 @@ namespace QualeNix
 			
 			foreach(GroupPage gp in groupPages)
 			{
-				gp.gameObject.SetActive(flag);
+				gp.gameObject.SetActive(showGroups);
 			}
 		}
 		/// <summary>
@@ -387,8 +387,8 @@ namespace QualeNix
 				// "_InApp_HowToPlay". The name must contain "_", or Substring gets -1 and throws.
 				if(currentGroup == 1 && levelNumber == 1)
 				{
-					int i = onlyLoadThisScene.IndexOf("_");
-					string sceneSubString = onlyLoadThisScene.Substring(0, i);
+					int underscoreIndex = onlyLoadThisScene.IndexOf("_");
+					string sceneSubString = onlyLoadThisScene.Substring(0, underscoreIndex);
 
 					Application.LoadLevelAsync(sceneSubString + "_InApp_HowToPlay");
 				}

@@ -12,7 +12,7 @@ namespace QualeNix
 		public float rightLimitX;
 
 		private float _percents;
-		private float _val;
+		private float handleX;
 		private bool _wasTouch;
 		private Vector3 currTouchPos;
 		private Vector3 lastTouchPos;
@@ -35,12 +35,12 @@ namespace QualeNix
 
 			// leftLimitX is the 0% end and the value moves toward rightLimitX, e.g. left 2, right
 			// -2, 25% gives 2 - 4 * 0.25 = 1.
-			_val = leftLimitX - (Mathf.Abs (rightLimitX - leftLimitX) * (_percents / 100.0f));
+			handleX = leftLimitX - (Mathf.Abs (rightLimitX - leftLimitX) * (_percents / 100.0f));
 			// Clamp arguments assume rightLimitX is below leftLimitX; the reverse setup would make
 			// the clamp bounds inverted.
-			_val = Mathf.Clamp (_val, rightLimitX, leftLimitX);
+			handleX = Mathf.Clamp (handleX, rightLimitX, leftLimitX);
 
-			transform.localPosition = new Vector3 (_val, transform.localPosition.y, transform.localPosition.z);
+			transform.localPosition = new Vector3 (handleX, transform.localPosition.y, transform.localPosition.z);
 			
 		}
 
@@ -66,13 +66,13 @@ namespace QualeNix
 			
 			// Hit area is the object's world scale centred on its position, so it only fits a
 			// unit-sized sprite.
-			Rect tempSlicingRect = new Rect (transform.position.x - transform.lossyScale.x * .5f,
+			Rect handleTouchRect = new Rect (transform.position.x - transform.lossyScale.x * .5f,
 			                                 transform.position.y - transform.lossyScale.y * .5f,
 			                                 transform.lossyScale.x,
 			                                 transform.lossyScale.y);
 			// A press that starts inside the handle only arms the drag; movement starts next
 			// frame.
-			if (tempSlicingRect.Contains (new Vector3 (this.currTouchPos.x, this.currTouchPos.y, 0.0f))) {
+			if (handleTouchRect.Contains (new Vector3 (this.currTouchPos.x, this.currTouchPos.y, 0.0f))) {
 				if (Input.touchCount > 0) {
 					if (Input.GetTouch (0).phase.Equals (TouchPhase.Began)) {
 						this._wasTouch = true;

@@ -26,7 +26,7 @@ namespace QualeNix
 		public List<Vector2> positions;
 		
 		// reference used only to limit the amount of garbage collector allocations (optional)
-		private Vector3 v3;
+		private Vector3 screenPoint;
 		public Vector2 screenSize = new Vector2 (640,960);
 		Rect rect = new Rect(0,0,0,0);
 
@@ -81,10 +81,10 @@ namespace QualeNix
 			// The lists are parallel by index. Drawing stops at the shorter of labels and
 			// positions. Missing alignment, size or colour entries fall back to the defaults.
 			for (int labelIndex = 0; labelIndex < labels.Count && labelIndex < positions.Count; labelIndex++) {
-					v3 = cam.WorldToScreenPoint(new Vector3(positions[labelIndex].x, positions[labelIndex].y, 100));
+					screenPoint = cam.WorldToScreenPoint(new Vector3(positions[labelIndex].x, positions[labelIndex].y, 100));
 					// GUI y runs down from the top and screen y runs up, so y is flipped. The
 					// zero-size rect is placed by its alignment.
-					rect = new Rect(v3.x, Screen.height - v3.y, 0,0);
+					rect = new Rect(screenPoint.x, Screen.height - screenPoint.y, 0,0);
 				
 				if (alignments.Count > labelIndex) {
 					style.alignment=alignments[labelIndex];
