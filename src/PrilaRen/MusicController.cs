@@ -20,8 +20,8 @@ namespace PrilaRen {
 			}
 			instance = this;
 			
-			GameObject[] gos = GameObject.FindGameObjectsWithTag("QualatraMusic"); 
-			if(gos.Length > 1) 
+			GameObject[] musicObjects = GameObject.FindGameObjectsWithTag("QualatraMusic"); 
+			if(musicObjects.Length > 1) 
 				Destroy (this.gameObject);
 			
 		    DontDestroyOnLoad (transform.gameObject);

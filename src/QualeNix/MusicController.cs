@@ -26,8 +26,8 @@ namespace QualeNix
 			instance = this;
 			
 			// delete any double music channel
-			GameObject[] objs = GameObject.FindGameObjectsWithTag ("QualatraMusic");
-			if (objs.Length > 1) {
+			GameObject[] musicObjects = GameObject.FindGameObjectsWithTag ("QualatraMusic");
+			if (musicObjects.Length > 1) {
 				Destroy (this.gameObject);
 			}
 			DontDestroyOnLoad (transform.gameObject);
@@ -48,8 +48,8 @@ namespace QualeNix
 			if (!stopPrefabFromOptions) {
 				if(!canPlayInAnyScene){
 					// If it's allowed to play only in specific Scenes
-					foreach(string LevelScene in LevelSceneName){
-						if(Application.loadedLevelName == LevelScene){
+					foreach(string levelSceneName in LevelSceneName){
+						if(Application.loadedLevelName == levelSceneName){
 							if(!GetComponent<AudioSource>().isPlaying){
 								GetComponent<AudioSource>().Play ();
 							}
