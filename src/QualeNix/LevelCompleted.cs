@@ -166,21 +166,12 @@ namespace QualeNix
 			
 			if (needToCheckNewRecord) {
 				// Record key is per group and level, e.g. "LevelCompleted-new-record-2-3".
-				int oldScore = PlayerPrefs.GetInt (string.Concat (new object[] {
-					"LevelCompleted-new-record-",
-					currentGroup, 
-					"-",
-					currentLevel}), 0);
+				int oldScore = PlayerPrefs.GetInt ("LevelCompleted-new-record-" + currentGroup + "-" + currentLevel, 0);
 				// Only a strictly higher score counts; equal scores are not a record.
 				hasNewRecord = false;
 				if (score > oldScore) {
 					hasNewRecord = true;
-					PlayerPrefs.SetInt (string.Concat (new object[] {
-						"LevelCompleted-new-record-",
-						currentGroup,
-						"-",
-						currentLevel
-					}), score);
+					PlayerPrefs.SetInt ("LevelCompleted-new-record-" + currentGroup + "-" + currentLevel, score);
 				}
 			}
 
