@@ -79,7 +79,7 @@ namespace QualeNix
         IEnumerator WaitMe(float sec)
         {
             yield return new WaitForSeconds(sec);
-            // Group view always reopens on page 1, with the page count taken from groupPages.
+            // EnableGroupShowing then sets the page count again and reopens the group page seen last.
             LevelManager.instance.currentPage = 1;
             LevelManager.instance.countPages = LevelManager.instance.groupPages.Count;
     		LevelManager.instance.EnableGroupShowing(true);

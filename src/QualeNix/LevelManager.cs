@@ -399,8 +399,8 @@ namespace QualeNix
 			}
 			else
 			{
-				// With no fixed scene, the scene is picked by build index, using the global level
-				// number as a string.
+				// With no fixed scene, the scene is picked by name: the global level number as a
+				// string.
 				Application.LoadLevelAsync(string.Empty+(PlayerPrefs.GetInt(CURRENT_LEVEL_TAG)+sumAllLevelsBeforActualGroup));
 			}
 		}
