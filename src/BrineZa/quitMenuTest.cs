@@ -91,8 +91,8 @@ namespace BrineZa
                 imageSize = imageSizePortrait;
             }
 
-            float pr1 = (float)Screen.height / (float)imageBackground.height;
-            float pr2 = (float)Screen.width / (float)imageBackground.width;
+            float ratioY = (float)Screen.height / (float)imageBackground.height;
+            float ratioX = (float)Screen.width / (float)imageBackground.width;
 
             // The overlay is half the texture size times the orientation factor. For example, a
             // 512x256 texture with imageSize 1 gives 256x128, before the screen scale is applied.
@@ -101,13 +101,13 @@ namespace BrineZa
 
             // The smaller ratio keeps the whole texture on screen. A 1920x1080 screen with a
             // 512x256 texture gives min(4.22, 3.75) = 3.75.
-            if (pr1 < pr2)
+            if (ratioY < ratioX)
             {
-                myProportion = pr1;
+                myProportion = ratioY;
             }
             else
             {
-                myProportion = pr2;
+                myProportion = ratioX;
             }
 
             createImage();

@@ -82,10 +82,10 @@ public class quitMenuTest : MonoBehaviour {
 		
 		
 		// Scale factor that fits the background texture inside the screen: the smaller of the
-		// height and width ratios. Example: a 1920x1080 screen and a 400x200 texture give a=5.4
-		// and b=4.8, so 4.8 is used.
-		float a = (float)Screen.height / (float)imageBackground.height ;
-		float b = (float)Screen.width / (float)imageBackground.width ;
+		// height and width ratios. Example: a 1920x1080 screen and a 400x200 texture give
+		// ratioY=5.4 and ratioX=4.8, so 4.8 is used.
+		float ratioY = (float)Screen.height / (float)imageBackground.height ;
+		float ratioX = (float)Screen.width / (float)imageBackground.width ;
 		
 		
 		// The drawn panel is half the texture size times imageSize, before myProportion is
@@ -93,9 +93,9 @@ public class quitMenuTest : MonoBehaviour {
 		imageSizeY = imageBackground.height/2f * imageSize;
 		imageSizeX = imageBackground.width/2f * imageSize;
 		
-		if (a < b) {
-			myProportion = a;
-		} else myProportion = b;
+		if (ratioY < ratioX) {
+			myProportion = ratioY;
+		} else myProportion = ratioX;
 		
 		createImage ();
 		

@@ -81,21 +81,21 @@ namespace QualeNix
 
             // Scales the layout to fit the screen along the tighter axis. Example: a 1920x1080
             // screen with a 960x720 image gives Y 1.5 and X 2, so the proportion is 1.5.
-            float differenceY = (float)Screen.height / (float)imageBackground.height;
-            float differenceX = (float)Screen.width / (float)imageBackground.width;
+            float ratioY = (float)Screen.height / (float)imageBackground.height;
+            float ratioX = (float)Screen.width / (float)imageBackground.width;
 
             // Drawn at half the texture size times the orientation factor. A 960 px wide image at
             // factor 1 takes 480 layout units.
             imageSizeY = (imageBackground.height / 2f) * imageSize;
             imageSizeX = (imageBackground.width / 2f) * imageSize;
 
-            if (differenceY < differenceX)
+            if (ratioY < ratioX)
             {
-                myProportion = differenceY;
+                myProportion = ratioY;
             }
             else
             {
-                myProportion = differenceX;
+                myProportion = ratioX;
             }
 
             createImage();
