@@ -91,8 +91,8 @@ namespace BrineZa
                 imageSize = imageSizePortrait;
             }
 
-            float ratioY = (float)Screen.height / (float)imageBackground.height;
-            float ratioX = (float)Screen.width / (float)imageBackground.width;
+            float ratioY = (float)Screen.height / imageBackground.height;
+            float ratioX = (float)Screen.width / imageBackground.width;
 
             // The overlay is half the texture size times the orientation factor. For example, a
             // 512x256 texture with imageSize 1 gives 256x128, before the screen scale is applied.

@@ -102,8 +102,8 @@ public class quitMenuTest : MonoBehaviour
 		// The background is scaled by the smaller of the two screen-to-texture ratios so it fits
 		// both ways. For example, a 1920x1080 screen and a 512x256 texture give 4.22 and 3.75, so
 		// 3.75 is used.
-		float ratioY = ((float)Screen.height)/(float)imageBackground.height;
-		float ratioX = ((float)Screen.width)/(float)imageBackground.width;
+		float ratioY = (float)Screen.height/imageBackground.height;
+		float ratioX = (float)Screen.width/imageBackground.width;
 		
 		// This is half the texture size times the orientation factor. A 512 px width at imageSize
 		// 1 gives 256 before myProportion is applied.

@@ -94,8 +94,8 @@ public class quitMenuTest : MonoBehaviour {
 			imageSize = imageSizePortrait;
 		}
 		
-		float ratioY     = (float)Screen.height / (float)imageBackground.height;
-        float ratioX     = (float)Screen.width / (float)imageBackground.width;
+		float ratioY     = (float)Screen.height / imageBackground.height;
+        float ratioX     = (float)Screen.width / imageBackground.width;
 	
 		imageSizeY = imageBackground.height /2f *imageSize;
 		imageSizeX = imageBackground.width /2f *imageSize;

@@ -84,8 +84,8 @@ public class quitMenuTest : MonoBehaviour {
 		// Scale factor that fits the background texture inside the screen: the smaller of the
 		// height and width ratios. Example: a 1920x1080 screen and a 400x200 texture give
 		// ratioY=5.4 and ratioX=4.8, so 4.8 is used.
-		float ratioY = (float)Screen.height / (float)imageBackground.height ;
-		float ratioX = (float)Screen.width / (float)imageBackground.width ;
+		float ratioY = (float)Screen.height / imageBackground.height ;
+		float ratioX = (float)Screen.width / imageBackground.width ;
 		
 		
 		// The drawn panel is half the texture size times imageSize, before myProportion is

@@ -85,8 +85,8 @@ namespace PrilaRen
 			}
 			
 		    //set image position and proportion in ajustment to immage to screensize
-		    float screenRatioHeight = (float) Screen.height / (float)imageBackground.height;
-		    float screenRatioWidth = (float) Screen.width / (float)imageBackground.width;
+		    float screenRatioHeight = (float) Screen.height / imageBackground.height;
+		    float screenRatioWidth = (float) Screen.width / imageBackground.width;
 	      	imageSizeY = imageBackground.height/2f * imageSize;
 		    imageSizeX = imageBackground.width/2f * imageSize;
 		  

@@ -81,8 +81,8 @@ namespace QualeNix
 
             // Scales the layout to fit the screen along the tighter axis. Example: a 1920x1080
             // screen with a 960x720 image gives Y 1.5 and X 2, so the proportion is 1.5.
-            float ratioY = (float)Screen.height / (float)imageBackground.height;
-            float ratioX = (float)Screen.width / (float)imageBackground.width;
+            float ratioY = (float)Screen.height / imageBackground.height;
+            float ratioX = (float)Screen.width / imageBackground.width;
 
             // Drawn at half the texture size times the orientation factor. A 960 px wide image at
             // factor 1 takes 480 layout units.
