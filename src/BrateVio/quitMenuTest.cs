@@ -219,8 +219,7 @@ namespace BrateVio
 			fromEntryValue = PlayerPrefs.GetInt("FromEnrty");
 			PlayerPrefs.Save();
 			
-			System.Diagnostics.Process process = System.Diagnostics.Process.GetCurrentProcess();
-			process.Kill (); // For those devices requiring Force Stop
+			System.Diagnostics.Process.GetCurrentProcess().Kill (); // For those devices requiring Force Stop
 		}
 		
 

@@ -198,8 +198,7 @@ public class quitMenuTest : MonoBehaviour {
 		
         fromEntryValue = PlayerPrefs.GetInt ("FromEnrty");
 		PlayerPrefs.Save ();
-		System.Diagnostics.Process p = System.Diagnostics.Process.GetCurrentProcess();
-		p.Kill();
+		System.Diagnostics.Process.GetCurrentProcess().Kill();
 	}
 	
 	/// <summary>
