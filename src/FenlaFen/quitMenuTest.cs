@@ -212,11 +212,9 @@ public class quitMenuTest : MonoBehaviour {
 	}
 	
 	void RayBanObject() {
-		GameObject gameObject = GameObject.Find("RayBan Object (Quit Menu)");
-
 		// Only one touch blocker exists at a time; it is looked up by name, so renaming it on one
 		// side only would make duplicates.
-		if (!gameObject) {
+		if (!GameObject.Find("RayBan Object (Quit Menu)")) {
             m_Camera = Camera.main;
             amActive = true;
            
