@@ -259,7 +259,7 @@ namespace BrateVio
 					GUI.DrawTexture(new Rect (adX , adY , imageSizeX * myProportion, imageSizeY * myProportion), imageBackground);
 					
 					// Hidden button to the app store
-					GUI.color = new Color (1f, 1f, 1f, 0f);;
+					GUI.color = new Color (1f, 1f, 1f, 0f);
 					
 					// Quit Button
 					if (GUI.Button (new Rect (adX + (8 * myProportion) * imageSize, adY + (68 * myProportion) * imageSize, (80 * myProportion) * imageSize, (56 * myProportion) * imageSize), "quit"))
