@@ -119,8 +119,6 @@ namespace BrateVio
 			// Is this image to be place in the MidleTop position? 	
 			if (MiddleTop == true)
 			{
-				// The offset takes half of imageSizeX, which is already half the texture, so the
-				// image is centred as if it were half as wide as it is drawn.
 				adX = placingx - (imageSizeX/2) * myProportion;
 				adY = (marginOverall + marginTop) * myProportion;
 			}
