@@ -28,8 +28,7 @@ namespace PrilaRen
 	{
         // Only one instance may live; a second copy arriving with a newly loaded scene destroys
         // itself so the back key is not handled twice.
-        Object[] controller = FindObjectsOfType( GetType () );
-       if ( controller.Length >= 2 )
+       if ( FindObjectsOfType( GetType () ).Length >= 2 )
          {
            Destroy ( this.gameObject );
            return; 

@@ -29,8 +29,7 @@ namespace QualeNix
             // Awake runs on the copy placed in each newly loaded scene too. If an instance already
             // survived via DontDestroyOnLoad, the count is two or more and the newcomer removes
             // itself, so only one handler reacts to Escape.
-            Object[] objs = FindObjectsOfType(GetType());
-            if (objs.Length >= 2)
+            if (FindObjectsOfType(GetType()).Length >= 2)
             {
                 Destroy(gameObject);
             }
