@@ -182,11 +182,11 @@ namespace QualeNix
                     if (printDebug) Debug.Log("LEVEL_MANAGER/TOOL found");
 
                     bool activatedEntryPageBool = false;
-                    bool LevelManagerBool = false;
-                    bool deactivateLevelManagerBool = false;
-                    bool activateLevelManagerBool = false;
+                    bool levelManagerFound = false;
+                    bool levelsActive = false;
+                    bool groupsActive = false;
 
-                    bool DONE = false;
+                    bool foundActive = false;
 
                     int countNotActiveGroups = 0;
 
@@ -205,34 +205,34 @@ namespace QualeNix
                         // if in Level_Manager
                         else if (go.name == "LEVEL_MANAGER")
                         {
-                            LevelManagerBool = true;
+                            levelManagerFound = true;
                         }
 
                         // We are in Level_Pages
-                        else if (go.name == "Level_PAGE" && go.activeSelf == true && !DONE)
+                        else if (go.name == "Level_PAGE" && go.activeSelf == true && !foundActive)
                         {
                             if (printDebug) Debug.Log("---- We are in Levels Selection! -- " + go.activeSelf);
-                            deactivateLevelManagerBool = true;
-                            activateLevelManagerBool = false;
-                            DONE = true;
+                            levelsActive = true;
+                            groupsActive = false;
+                            foundActive = true;
                         }
 
                         // We are in Group_Pages
-                        else if (go.name == "Level_PAGE" && go.activeSelf == false && !DONE)
+                        else if (go.name == "Level_PAGE" && go.activeSelf == false && !foundActive)
                         {
                             if (printDebug) Debug.Log("---- We are in Group Selection! -- " + go.activeSelf);
-                            deactivateLevelManagerBool = false;
-                            activateLevelManagerBool = true;
-                            DONE = true;
+                            levelsActive = false;
+                            groupsActive = true;
+                            foundActive = true;
                         }
                     }
 
-                    if (deactivateLevelManagerBool || activateLevelManagerBool)
+                    if (levelsActive || groupsActive)
                     {
                         if (printDebug) Debug.Log("---- countNotActiveGroups = " + countNotActiveGroups);
                         // Returns from level selection to group paging. The paging state is reset
                         // to page 1, with the page count taken from the current group list.
-                        if (deactivateLevelManagerBool && !activateLevelManagerBool && LevelManager.instance.levelPage.activeSelf)
+                        if (levelsActive && !groupsActive && LevelManager.instance.levelPage.activeSelf)
                         {
                             if (printDebug) Debug.Log("LEVEL_MANAGER found -> activate Levels");
 
@@ -260,7 +260,7 @@ namespace QualeNix
 
                         }
                         // if in Group Selections -> Load starting-Page
-                        else if (!deactivateLevelManagerBool && activateLevelManagerBool)
+                        else if (!levelsActive && groupsActive)
                         {
                             if (printDebug) Debug.Log("t0 - LEVEL_MANAGER found -> activate ????");
                             if (printDebug) Debug.Log("t1 - LEVEL_MANAGER found -> load entryPage");
