@@ -119,8 +119,6 @@ namespace BrateVio
 			// Is this image to be place in the MidleTop position? 	
 			if (MiddleTop == true)
 			{
-				// The offset takes half of imageSizeX, which is already half the texture, so the
-				// image is centred as if it were half as wide as it is drawn.
 				adX = placingx - (imageSizeX/2) * myProportion;
 				adY = (marginOverall + marginTop) * myProportion;
 			}
@@ -219,8 +217,7 @@ namespace BrateVio
 			fromEntryValue = PlayerPrefs.GetInt("FromEnrty");
 			PlayerPrefs.Save();
 			
-			System.Diagnostics.Process process = System.Diagnostics.Process.GetCurrentProcess();
-			process.Kill (); // For those devices requiring Force Stop
+			System.Diagnostics.Process.GetCurrentProcess().Kill (); // For those devices requiring Force Stop
 		}
 		
 
@@ -260,7 +257,7 @@ namespace BrateVio
 					GUI.DrawTexture(new Rect (adX , adY , imageSizeX * myProportion, imageSizeY * myProportion), imageBackground);
 					
 					// Hidden button to the app store
-					GUI.color = new Color (1f, 1f, 1f, 0f);;
+					GUI.color = new Color (1f, 1f, 1f, 0f);
 					
 					// Quit Button
 					if (GUI.Button (new Rect (adX + (8 * myProportion) * imageSize, adY + (68 * myProportion) * imageSize, (80 * myProportion) * imageSize, (56 * myProportion) * imageSize), "quit"))

@@ -94,8 +94,8 @@ public class quitMenuTest : MonoBehaviour {
 			imageSize = imageSizePortrait;
 		}
 		
-		float ratioY     = (float)Screen.height / (float)imageBackground.height;
-        float ratioX     = (float)Screen.width / (float)imageBackground.width;
+		float ratioY     = (float)Screen.height / imageBackground.height;
+        float ratioX     = (float)Screen.width / imageBackground.width;
 	
 		imageSizeY = imageBackground.height /2f *imageSize;
 		imageSizeX = imageBackground.width /2f *imageSize;
@@ -212,11 +212,9 @@ public class quitMenuTest : MonoBehaviour {
 	}
 	
 	void RayBanObject() {
-		GameObject gameObject = GameObject.Find("RayBan Object (Quit Menu)");
-
 		// Only one touch blocker exists at a time; it is looked up by name, so renaming it on one
 		// side only would make duplicates.
-		if (!gameObject) {
+		if (!GameObject.Find("RayBan Object (Quit Menu)")) {
             m_Camera = Camera.main;
             amActive = true;
            
