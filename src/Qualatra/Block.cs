@@ -161,7 +161,7 @@ namespace Qualatra
             {
                 UpdateInput();
                 ///> Season effects ----------------------
-                if ("SUMMER" == Seasons.CURRENT_SEASON_STRING)
+                if (Seasons.SUMMER == Seasons.CURRENT_SEASON_STRING)
                 {
                     UpdateSplashAquaScooterEffect();
                 }

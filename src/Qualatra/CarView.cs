@@ -248,7 +248,7 @@ namespace Qualatra
             yield return new WaitForSeconds(sec);
 
             if(null != GetComponent<AudioSource>() && GetComponent<AudioSource>().enabled
-                && Seasons.CURRENT_SEASON_STRING == "SUMMER")
+                && Seasons.CURRENT_SEASON_STRING == Seasons.SUMMER)
             {
                 GetComponent<AudioSource>().Stop();
                 GetComponent<AudioSource>().clip = Grid.instance.splashAudioClip;
@@ -262,7 +262,7 @@ namespace Qualatra
             yield return new WaitForSeconds(sec);
 
             if(null != GetComponent<AudioSource>() && GetComponent<AudioSource>().enabled
-                && Seasons.CURRENT_SEASON_STRING == "WINTER")
+                && Seasons.CURRENT_SEASON_STRING == Seasons.WINTER)
             {
                 GetComponent<AudioSource>().Stop();
                 GetComponent<AudioSource>().clip = Grid.instance.snowImpactAudioClip;

@@ -808,25 +808,25 @@ namespace Qualatra {
             // from the previous state carries on.
             if (handStateMode != 2) {
 
-                if ("SUMMER" == Seasons.GetCurrentSeason()) {
+                if (Seasons.SUMMER == Seasons.GetCurrentSeason()) {
                     // set random sound
                     if (Grid.instance.summerAudioClipsRandom.Length > 0)
                         Grid.instance.mainAudioSource.clip = Grid.instance.summerAudioClipsRandom[UnityEngine.Random.Range(0, Grid.instance.summerAudioClipsRandom.Length)];
                     else if (Grid.instance.mainAudioClipsRandom.Length > 0)
                         Grid.instance.mainAudioSource.clip = Grid.instance.mainAudioClipsRandom[UnityEngine.Random.Range(0, Grid.instance.mainAudioClipsRandom.Length)];
-                } else if ("AUTUMN" == Seasons.GetCurrentSeason()) {
+                } else if (Seasons.AUTUMN == Seasons.GetCurrentSeason()) {
                     // set random sound
                     if (Grid.instance.autumnAudioClipsRandom.Length > 0)
                         Grid.instance.mainAudioSource.clip = Grid.instance.autumnAudioClipsRandom[UnityEngine.Random.Range(0, Grid.instance.autumnAudioClipsRandom.Length)];
                     else if (Grid.instance.mainAudioClipsRandom.Length > 0)
                         Grid.instance.mainAudioSource.clip = Grid.instance.mainAudioClipsRandom[UnityEngine.Random.Range(0, Grid.instance.mainAudioClipsRandom.Length)];
-                } else if ("WINTER" == Seasons.GetCurrentSeason()) {
+                } else if (Seasons.WINTER == Seasons.GetCurrentSeason()) {
                     // set random sound
                     if (Grid.instance.winterAudioClipsRandom.Length > 0)
                         Grid.instance.mainAudioSource.clip = Grid.instance.winterAudioClipsRandom[UnityEngine.Random.Range(0, Grid.instance.winterAudioClipsRandom.Length)];
                     else if (Grid.instance.mainAudioClipsRandom.Length > 0)
                         Grid.instance.mainAudioSource.clip = Grid.instance.mainAudioClipsRandom[UnityEngine.Random.Range(0, Grid.instance.mainAudioClipsRandom.Length)];
-                } else if ("SPRING" == Seasons.GetCurrentSeason()) {
+                } else if (Seasons.SPRING == Seasons.GetCurrentSeason()) {
                     // set random sound
                     if (Grid.instance.springAudioClipsRandom.Length > 0)
                         Grid.instance.mainAudioSource.clip = Grid.instance.springAudioClipsRandom[UnityEngine.Random.Range(0, Grid.instance.springAudioClipsRandom.Length)];
