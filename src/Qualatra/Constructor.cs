@@ -82,11 +82,11 @@ namespace Qualatra {
 		
 		public int cameraOrientationIndex;
 
-		private int _int;																			// used for the GUI drawing
+		private int _parsedNumber;																	// used for the GUI drawing
 		
 		private int _intRand;
 		
-		private bool _flag;
+		private bool _succeeded;
 
 		private Rect rect;
 		
@@ -428,13 +428,13 @@ namespace Qualatra {
 			GUILayout.Label ("Level Number: ");		
 			levelNumberString = GUILayout.TextField(levelNumberString);
 			// Unparsable text keeps the old number; the result is clamped to at least 1.
-			levelNumber = int.TryParse(levelNumberString, out _int) ? _int : levelNumber;
+			levelNumber = int.TryParse(levelNumberString, out _parsedNumber) ? _parsedNumber : levelNumber;
 			levelNumber = Mathf.Clamp(levelNumber, 1, int.MaxValue);
 			
 			carViewIndexString = carViewIndex.ToString();
 			GUILayout.Label ("Car View Index: ");		
 			carViewIndexString = GUILayout.TextField(carViewIndexString);
-			carViewIndex = int.TryParse(carViewIndexString, out _int) ? _int : carViewIndex;
+			carViewIndex = int.TryParse(carViewIndexString, out _parsedNumber) ? _parsedNumber : carViewIndex;
 			carViewIndex = Mathf.Clamp(carViewIndex, 0, int.MaxValue);
 			
 			if (GUILayout.Button ("GENERATE BLOCKS", GUILayout.Width(255f), GUILayout.Height(35f))) {
@@ -538,9 +538,9 @@ namespace Qualatra {
 		private void SaveTargetLevel() {
 			// SaveData runs whatever the result; false means there was nothing on the board to
 			// store as a target.
-			_flag = LibXML.GameStateData.instance.SaveTargetBoardsSolver(levelNumber);
+			_succeeded = LibXML.GameStateData.instance.SaveTargetBoardsSolver(levelNumber);
 			LibXML.GameStateData.instance.SaveData ();
-			if (_flag) {
+			if (_succeeded) {
 				actionString = "Success: Target Saved !";
 				startTime = Time.time;
 			} else {
@@ -550,9 +550,9 @@ namespace Qualatra {
 		}
 
 		private void SaveLevel() {
-			_flag = LibXML.GameStateData.instance.ManageData(levelNumber);
+			_succeeded = LibXML.GameStateData.instance.ManageData(levelNumber);
 			LibXML.GameStateData.instance.SaveData ();
-			if (_flag) {
+			if (_succeeded) {
 				actionString = "Success: Level Saved !";
 				startTime = Time.time;
 			}	else {
@@ -564,9 +564,9 @@ namespace Qualatra {
 		private void DeleteLevel() {
 			// The second argument makes ManageData delete; false means no level with this number
 			// was found. The board is cleared either way.
-			_flag = LibXML.GameStateData.instance.ManageData(levelNumber, true);
+			_succeeded = LibXML.GameStateData.instance.ManageData(levelNumber, true);
 			LibXML.GameStateData.instance.SaveData ();
-			if (_flag) {
+			if (_succeeded) {
 				actionString = "Success: Level Deleted !";
 				startTime = Time.time;
 			}	else {
@@ -602,22 +602,22 @@ namespace Qualatra {
 		}
 
 		public bool EnableDisableCarPlanes() {
-			bool flag = false;
-			bool flag2 = false;
+			bool planesOn = false;
+			bool firstFound = false;
 			if (null != cars && cars.Count > 0) {
 				foreach(CarView cv in cars) {
 					if (null == cv || null == cv.planeView)
 						continue;
-					if (!flag2) {
-						flag2 = true;
+					if (!firstFound) {
+						firstFound = true;
 
 						// get first MainCarView planeView state
-						flag = !cv.planeView.enabled;	// disable if already enabled
+						planesOn = !cv.planeView.enabled;	// disable if already enabled
 					}
 
 					// disable all others planes
-					cv.planeView.enabled = flag;
-					if (flag) {	// enabled, set plane colors to current season color
+					cv.planeView.enabled = planesOn;
+					if (planesOn) {	// enabled, set plane colors to current season color
 						if (cv.block.isMain) 
 							cv.planeView.material.SetColor("_Color", Seasons.instance.GetMainPlaneViewColor());
 						else if (2 == cv.block.countCells)
@@ -627,16 +627,16 @@ namespace Qualatra {
 					}
 				}
 			}
-			return flag;
+			return planesOn;
 		}
 
-		public void EnableCarView(CarView cv, bool flag) {
+		public void EnableCarView(CarView cv, bool enable) {
 			// cv is used before its null check, so a null argument still fails here.
-			cv.isCarEnabled = flag;
+			cv.isCarEnabled = enable;
 			if (null != cv && null != cv.GetComponent<Renderer>())
-				cv.GetComponent<Renderer>().enabled = flag;
+				cv.GetComponent<Renderer>().enabled = enable;
 			for (int i = 0; i < cv.transform.childCount; i++)
-				cv.transform.GetChild(i).gameObject.SetActive(flag);
+				cv.transform.GetChild(i).gameObject.SetActive(enable);
 		}
 
 		// load the current level of the current group
@@ -862,19 +862,19 @@ namespace Qualatra {
 			if (!isEnabled) { // not editor, set best score panel status
 				int group = LevelManager.GetCurrentGroup();
 				int level = LevelManager.GetCurrentLevelInCurrentGroup();
-				int i = LevelManager.GetInt (Grid.BEST_SCORE_TAG + "_Group_" + group.ToString () + "_Level_" + level.ToString () + "_MOVES", -1);
-				float f = LevelManager.GetFloat (Grid.BEST_SCORE_TAG + "_Group_" + group.ToString () + "_Level_" + level.ToString () + "_TIME", -1f);
+				int bestMoves = LevelManager.GetInt (Grid.BEST_SCORE_TAG + "_Group_" + group.ToString () + "_Level_" + level.ToString () + "_MOVES", -1);
+				float bestTime = LevelManager.GetFloat (Grid.BEST_SCORE_TAG + "_Group_" + group.ToString () + "_Level_" + level.ToString () + "_TIME", -1f);
 
 				// The panel appears only when both a move count and a time above zero are saved
 				// for the current group and level.
-				if (i <= 0 || f <= 0)	{ // no value saved, disable components
+				if (bestMoves <= 0 || bestTime <= 0)	{ // no value saved, disable components
 					Grid.instance.bestScorePanel.GetComponent<Renderer>().enabled = false;
 					Grid.instance.bestClock.GetComponent<Renderer>().enabled = false;
 				} else {									// saved value, enable panel and set score values to textures
 					Grid.instance.bestScorePanel.GetComponent<Renderer>().enabled = true;
 					Grid.instance.bestClock.GetComponent<Renderer>().enabled = true;
-					Grid.instance.bestScoreMoves = i;
-					Grid.instance.bestScoreTimeDuration = f;
+					Grid.instance.bestScoreMoves = bestMoves;
+					Grid.instance.bestScoreTimeDuration = bestTime;
 				}
 			} else { // editor
 				Grid.instance.bestScorePanel.GetComponent<Renderer>().enabled = false;
