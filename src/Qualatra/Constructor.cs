@@ -84,7 +84,7 @@ namespace Qualatra {
 
 		private int _parsedNumber;																	// used for the GUI drawing
 		
-		private int _intRand;
+		private int _viewIndex;
 		
 		private bool _succeeded;
 
@@ -715,10 +715,10 @@ namespace Qualatra {
                     StartCoroutine(WasCameraZoom());
 
                     Animation anim = Grid.instance.carsCameraGameObject.GetComponent<Animation>();
-                    // Clip name is built from _intRand and the main block's sI minus 11, e.g. view
+                    // Clip name is built from _viewIndex and the main block's sI minus 11, e.g. view
                     // 2 with sI 13 plays "CameraCarsAnimation_2_2"; SetCameraView must run first
-                    // so _intRand matches this level.
-                    anim.CrossFade("CameraCarsAnimation_" + _intRand + "_" + ((level.mB.sI - 11)), 0.1f);
+                    // so _viewIndex matches this level.
+                    anim.CrossFade("CameraCarsAnimation_" + _viewIndex + "_" + ((level.mB.sI - 11)), 0.1f);
 				}
 				
 				// Blocks are pushed to z 125 after every successful load, whatever z they had
@@ -740,26 +740,26 @@ namespace Qualatra {
 			return false;
 		}
 
-		public int IntRand { get { return _intRand; }}
+		public int ViewIndex { get { return _viewIndex; }}
 		
 		private void SetCameraView() {
 			// Camera will rotate 90 degrees
 			
-			_intRand = 1;
+			_viewIndex = 1;
 			if (null != Grid.instance && null != Grid.instance.carsCameraGameObject && null != Grid.instance.blocksCameraGameObject) {
 				if (!isEnabled) {
 					// In play the view cycles with the level number: level 1 gives 0 (Right), 2
 					// gives 1 (Down), 5 gives 0 again.
-					_intRand = (levelNumber - 1) % 4;		// count of view
+					_viewIndex = (levelNumber - 1) % 4;		// count of view
 				} else {
 					if (isCameraViewUp) 
-						_intRand = 3;
+						_viewIndex = 3;
 					else if (isCameraViewRight)
-						_intRand = 0;
+						_viewIndex = 0;
 					else if (isCameraViewDown)
-						_intRand = 1;
+						_viewIndex = 1;
 					else if (isCameraViewLeft)
-						_intRand = 2;
+						_viewIndex = 2;
 				}
 
 				// set camera position rotation and postion 
@@ -767,12 +767,12 @@ namespace Qualatra {
 				Vector3 pos = Grid.instance.carsCameraGameObject.transform.position;
 				float z = 0f;
 				
-				cameraOrientationIndex = _intRand;
+				cameraOrientationIndex = _viewIndex;
 				
 				// Each case sets the cars camera pose and the matching z roll for the blocks
 				// camera; the two must agree so blocks and car models line up. Any other value
 				// keeps the Right pose defaults.
-				switch(_intRand) {	
+				switch(_viewIndex) {	
 					case 0: Grid.instance.cameraOrientation = ModelView.VIEW_TYPE.Right; rot = new Vector3(330f, 0f, 0f); z =   0f; pos = new Vector3( .35f, -10f, 6f); break;
 					case 1: Grid.instance.cameraOrientation = ModelView.VIEW_TYPE.Down; rot = new Vector3(0f, 330f, 090f); z =  90f; pos = new Vector3(9.40f,  -1f, 5f); break;
 					case 2: Grid.instance.cameraOrientation = ModelView.VIEW_TYPE.Left; rot = new Vector3(30f,  0f, 180f); z = 180f; pos = new Vector3( .40f, 8.5f, 5f); break;

@@ -159,9 +159,9 @@ namespace Qualatra
 
         private void ReverseStartInputIfNeeded()
         {
-            // For IntRand 1 or 3, x and y are swapped so that swipes follow the rotated camera.
+            // For view index 1 or 3, x and y are swapped so that swipes follow the rotated camera.
             // All three Reverse methods use the same rule.
-            switch(Constructor.instance.IntRand)
+            switch(Constructor.instance.ViewIndex)
             {
                 case 0:
                 case 2:
@@ -177,7 +177,7 @@ namespace Qualatra
 
         private void ReverseCurrentInputIfNeeded()
         {
-            switch(Constructor.instance.IntRand)
+            switch(Constructor.instance.ViewIndex)
             {
                 case 0:
                 case 2:
@@ -193,7 +193,7 @@ namespace Qualatra
 
         private void ReverseEndInputIfNeeded()
         {
-            switch(Constructor.instance.IntRand)
+            switch(Constructor.instance.ViewIndex)
             {
                 case 0:
                 case 2:
