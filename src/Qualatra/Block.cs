@@ -41,7 +41,7 @@ namespace Qualatra
         public CarView cv;
         bool wasTouch = false;
 
-        bool _flag = false;
+        bool _isCarHit = false;
         int exitAnimStep = 0;
         Vector3 currTouchPos, lastTouchPos, _v3, startedPos;
         float min, max, _f, _finishedTime = 0;
@@ -350,14 +350,14 @@ namespace Qualatra
                             int _currentLevel = QualeNix.LevelManager.GetCurrentLevelInCurrentGroup();
                             // Difference between the solver counter and its top limit; when it is
                             // zero the score is not reduced and three stars stay possible.
-                            int _moves = Mathf.Abs(SolverButton.instance.limitTopCounterForAnyLevel - SolverButton.instance.limitSolverCounter);
+                            int _hintsUsed = Mathf.Abs(SolverButton.instance.limitTopCounterForAnyLevel - SolverButton.instance.limitSolverCounter);
 
                             ///> Calc stars
                             int _stars = QualeNix.LevelManager.GetStars(_currentGroup, _currentLevel);
                             // Three stars need both a fast time and a zero counter difference;
                             // with any difference a fast time falls through to two stars.
                             if (Grid.instance.gameTimeDuration <= Grid.instance.SECONDS_FOR_THREE_STARS
-                            && _moves == 0) //< No hay trampa
+                            && _hintsUsed == 0) //< No hay trampa
                             {
                                 _stars = 3;
                             }
@@ -384,7 +384,7 @@ namespace Qualatra
                             _floatScore = (((int)((357.5432f) + 98765.125f / _floatScore)) * 10); 
                             // Takes 100 points per counter step, clamped to the top limit. The
                             // result can go negative.
-                            _floatScore -= Mathf.Clamp(_moves, 0, SolverButton.instance.limitTopCounterForAnyLevel) * 100.0f;
+                            _floatScore -= Mathf.Clamp(_hintsUsed, 0, SolverButton.instance.limitTopCounterForAnyLevel) * 100.0f;
 
                             QualeNix.LevelCompleted.needToCheckNewRecord = false;
                             QualeNix.LevelCompleted.eventListener = Constructor.instance.gameObject;
@@ -527,14 +527,14 @@ namespace Qualatra
             }
         }
 
-        public void SetCurrTouchPos(Vector3 fv3)
+        public void SetCurrTouchPos(Vector3 touchPos)
         {
-            currTouchPos = fv3;
+            currTouchPos = touchPos;
         }
 
-        public void SetStartedTouchPos(Vector3 fv3)
+        public void SetStartedTouchPos(Vector3 touchPos)
         {
-            startedPos = fv3;
+            startedPos = touchPos;
         }
 
         public void MoveBlock(bool canMoveTransform)
@@ -839,17 +839,17 @@ namespace Qualatra
             ///< Verificando que haya area sombreada
             ///< Buscar este toque en la zona del carro (parte sombreada) y no en un area vacia.
             ///< Si no continua la iteracion.
-            _flag = false;
+            _isCarHit = false;
             // Only a hit on this car's own planeView selects it, so touches on empty cells are
             // ignored.
             if (Physics.Raycast(ray, out hit, 1000))
             {
                 if (hit.collider.gameObject == cv.planeView.gameObject)
                 {
-                    _flag = true;
+                    _isCarHit = true;
                 }
             }
-            if (!_flag)
+            if (!_isCarHit)
             {
                 return;
             }
