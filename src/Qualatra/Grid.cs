@@ -146,11 +146,11 @@ namespace Qualatra
 			pool = Seasons.instance.poolSummer.transform;
 		}
 
-		public void EnableBgAudio(bool flag)
+		public void EnableBgAudio(bool enable)
 		{
 		}
 
-		public void EnableBabyBgAudio(bool flag)
+		public void EnableBabyBgAudio(bool enable)
 		{
 			CarView[] cvs = (CarView[])(UnityEngine.Object.FindObjectsOfType (typeof(CarView)));
 			foreach (CarView cv in cvs) 
@@ -158,7 +158,7 @@ namespace Qualatra
 				if (null == cv.GetComponent<AudioSource> ()) 
 					continue;
 
-				if (flag) 
+				if (enable) 
 				{
 					cv.GetComponent<AudioSource> ().enabled = true;
 					cv.GetComponent<AudioSource> ().Play ();
@@ -171,20 +171,20 @@ namespace Qualatra
 			}
 		}
 
-		public void EnableBabyBgAudio(CarView curr_cv, bool flag)
+		public void EnableBabyBgAudio(CarView carView, bool enable)
 		{
-			if (null == curr_cv.GetComponent<AudioSource> ()) 
+			if (null == carView.GetComponent<AudioSource> ()) 
 				return;
 			
-			if (flag) 
+			if (enable) 
 			{
-				curr_cv.GetComponent<AudioSource> ().enabled = true;
-				curr_cv.GetComponent<AudioSource> ().Play ();
+				carView.GetComponent<AudioSource> ().enabled = true;
+				carView.GetComponent<AudioSource> ().Play ();
 			} 
 			else 
 			{
-				curr_cv.GetComponent<AudioSource> ().Stop ();
-				curr_cv.GetComponent<AudioSource> ().enabled = false;
+				carView.GetComponent<AudioSource> ().Stop ();
+				carView.GetComponent<AudioSource> ().enabled = false;
 			}
 		}
 
@@ -237,11 +237,11 @@ namespace Qualatra
 			star.GetComponent<Renderer> ().material.SetFloat ("_ClearAlpha", clearAlpha);
 		}
 
-		public static void LevelCompleted(bool flag)
+		public static void LevelCompleted(bool completed)
 		{
-			instance.buttonsGameObject.SetActive (!flag);
-			instance.topMenuBarsGameObject.SetActive (!flag);
-			if (flag) 
+			instance.buttonsGameObject.SetActive (!completed);
+			instance.topMenuBarsGameObject.SetActive (!completed);
+			if (completed) 
 			{
 				GameObject.Instantiate (instance.levelCompletedPrefab);
 			}
