@@ -7,7 +7,7 @@ namespace Qualatra
 	{
 		public static LevelGenerator instance;
 
-		static int tmpInt;
+		static int targetIndex;
 		static List<int> emptyVerticals;
 		static List<int> emptyHorizonts;
 		static List<int> emptyVerticalsCount;
@@ -22,24 +22,24 @@ namespace Qualatra
 			emptyVerticalsCount = new List<int>();
 		}
 
-		public static void GenerateBlocks(bool flag)
+		public static void GenerateBlocks(bool fromStoredLevel)
 		{
-			CreateRandomBlocks (flag);
+			CreateRandomBlocks (fromStoredLevel);
 
 			// Between 2 and 6 shuffle passes, since Random.Range with int bounds excludes the
 			// upper bound of 7.
-			int r = Random.Range (2, 7);
-			for(int i = 0; i < r; i++)
+			int passes = Random.Range (2, 7);
+			for(int i = 0; i < passes; i++)
 			{
 				ShuffleBlocks ();
 			}
 		}
 
 		/// <summary>
-		/// With flag set, this copies the target boards of a random stored level onto the current
+		/// With fromStoredLevel, this copies the target boards of a random stored level onto the current
 		/// level number. Otherwise it places a main block plus up to 17 random 2- or 3-cell blocks.
 		/// </summary>
-		public static void CreateRandomBlocks(bool flag)
+		public static void CreateRandomBlocks(bool fromStoredLevel)
 		{
 			if(null == Grid.instance || null == Grid.instance.blocks)
 				return;
@@ -58,7 +58,7 @@ namespace Qualatra
 			// Block IDs restart from zero for each newly generated board.
 			Block.lastID = 0;
 
-			if(flag)
+			if(fromStoredLevel)
 			{
 				List<int> uniqueLN = new List<int>();
 				foreach(LibXML.MD.LD ld in LibXML.GameStateData.instance.myData.ls)
@@ -233,8 +233,8 @@ namespace Qualatra
 
 			// Between 90000 and 109999 random single-cell moves scramble the board. Afterwards the
 			// move history is cleared, so these moves are not counted for the player.
-			int rand = Random.Range (90000, 110000);
-			for(int i = 0; i < rand; i++)
+			int moveCount = Random.Range (90000, 110000);
+			for(int i = 0; i < moveCount; i++)
 			{
 				MoveBlock (Grid.instance.blocks [Random.Range(0, Grid.instance.blocks.Count)]);
 			}
@@ -253,10 +253,10 @@ namespace Qualatra
 				bool isLeft = Random.Range (1, 1234) % 2 == 0;
 				if(isLeft)
 				{ 	
-					tmpInt = b.ij [0] - 1;
+					targetIndex = b.ij [0] - 1;
 					// Without the column check, a left step from column 0 would wrap onto the last
 					// column of the previous row.
-					if (0 <= tmpInt && Grid.instance.cols - 1 != (tmpInt % Grid.instance.cols) && IsIndexEmpty(tmpInt))
+					if (0 <= targetIndex && Grid.instance.cols - 1 != (targetIndex % Grid.instance.cols) && IsIndexEmpty(targetIndex))
 					{
 						b.transform.position = new Vector3 (b.transform.position.x - Grid.instance.cellWidth, b.transform.position.y, b.transform.position.z);
 						for(int i = 0; i < b.ij.Count; i++)
@@ -267,14 +267,14 @@ namespace Qualatra
 				}
 				else
 				{
-					tmpInt = b.ij [b.ij.Count - 1] + 1;
+					targetIndex = b.ij [b.ij.Count - 1] + 1;
 					// The main block is never shuffled into the exit row's last cell, so a shuffle
 					// cannot solve the level.
-					if (b.isMain && tmpInt == (((Exit.instance.rowIndex + 1) * Grid.instance.cols) - 1))
+					if (b.isMain && targetIndex == (((Exit.instance.rowIndex + 1) * Grid.instance.cols) - 1))
 						return;
 					// Without this check, a right step past the last column would wrap onto column
 					// 0 of the next row.
-					if (0 != (tmpInt % Grid.instance.cols) && IsIndexEmpty(tmpInt))
+					if (0 != (targetIndex % Grid.instance.cols) && IsIndexEmpty(targetIndex))
 					{
 						b.transform.position = new Vector3 (b.transform.position.x + Grid.instance.cellWidth, b.transform.position.y, b.transform.position.z);
 						for(int i = 0; i < b.ij.Count; i++)
@@ -289,8 +289,8 @@ namespace Qualatra
 				bool isUp = Random.Range (1, 1234) % 2 == 0;
 				if(isUp)
 				{
-					tmpInt = b.ij [0] - Grid.instance.cols;
-					if (0 <= tmpInt && IsIndexEmpty(tmpInt))
+					targetIndex = b.ij [0] - Grid.instance.cols;
+					if (0 <= targetIndex && IsIndexEmpty(targetIndex))
 					{
 						b.transform.position = new Vector3 (b.transform.position.x, b.transform.position.y + Grid.instance.cellHeight, b.transform.position.z);
 						for(int i = 0; i < b.ij.Count; i++)
@@ -301,8 +301,8 @@ namespace Qualatra
 				}
 				else
 				{
-					tmpInt = b.ij [b.ij.Count - 1] + Grid.instance.cols;
-					if (tmpInt < (Grid.instance.rows * Grid.instance.cols) && IsIndexEmpty(tmpInt))
+					targetIndex = b.ij [b.ij.Count - 1] + Grid.instance.cols;
+					if (targetIndex < (Grid.instance.rows * Grid.instance.cols) && IsIndexEmpty(targetIndex))
 					{
 						b.transform.position = new Vector3 (b.transform.position.x, b.transform.position.y - Grid.instance.cellHeight, b.transform.position.z);
 						for(int i = 0; i < b.ij.Count; i++)
