@@ -13,7 +13,7 @@ namespace Qualatra
 
         public Camera cam;
 
-        Vector3 v3;
+        Vector3 touchPoint;
         Rect rect;
 
         private Renderer _renderer;
@@ -53,7 +53,7 @@ namespace Qualatra
                 // Only the first frame of a touch counts, so a touch that is held down fires once.
                 if(Input.GetTouch(0).phase.Equals(TouchPhase.Began))
                 {
-                    v3 = cam.ScreenToWorldPoint(Input.GetTouch(0).position);
+                    touchPoint = cam.ScreenToWorldPoint(Input.GetTouch(0).position);
                 }
                 else
                 {
@@ -64,7 +64,7 @@ namespace Qualatra
             {
                 if(Input.GetMouseButtonDown(0))
                 {
-                    v3 = cam.ScreenToWorldPoint(Input.mousePosition);
+                    touchPoint = cam.ScreenToWorldPoint(Input.mousePosition);
                 }
                 else
                 {
@@ -75,7 +75,7 @@ namespace Qualatra
             // The hit area is the transform's scale centered on its position, so the scale is used
             // as the world size.
             rect = new Rect(transform.position.x - transform.localScale.x * 0.5f, transform.position.y - transform.localScale.y * 0.5f, transform.localScale.x, transform.localScale.y);
-            if(rect.Contains(new Vector3(v3.x, v3.y,0f)))
+            if(rect.Contains(new Vector3(touchPoint.x, touchPoint.y,0f)))
             {
                 Action();
             }

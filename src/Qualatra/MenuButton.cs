@@ -12,7 +12,7 @@ namespace Qualatra {
         public static MenuButton instance;
 
         public Camera cam;
-        private Vector3 v3;
+        private Vector3 touchPoint;
         private Rect rect;
 
         void Awake () {
@@ -25,12 +25,12 @@ namespace Qualatra {
 
             if (Input.touchCount > 0) {
                 if (Input.GetTouch (0).phase.Equals (TouchPhase.Began)) {
-                    v3 = cam.ScreenToWorldPoint (Input.GetTouch (0).position);
+                    touchPoint = cam.ScreenToWorldPoint (Input.GetTouch (0).position);
                 } else {
                     return;
                 }
             } else if (Input.GetMouseButtonDown (0)) {
-                v3 = cam.ScreenToWorldPoint (Input.mousePosition);
+                touchPoint = cam.ScreenToWorldPoint (Input.mousePosition);
             } else {
                 return;
             }
@@ -38,7 +38,7 @@ namespace Qualatra {
             // The hit box is the transform's scale centred on its position, so the sprite's scale
             // must match its drawn size in world units.
             rect = new Rect (transform.position.x - transform.localScale.x * 0.5f, transform.position.y - transform.localScale.y * 0.5f, transform.localScale.x, transform.localScale.y);
-            if (rect.Contains (new Vector3 (v3.x, v3.y, 0f))) {
+            if (rect.Contains (new Vector3 (touchPoint.x, touchPoint.y, 0f))) {
                 Action ();
             }
 

@@ -28,7 +28,7 @@ namespace Qualatra {
 
 	    public Camera cam;
 
-	    Vector3 v3;
+	    Vector3 touchPoint;
 
         int[] blocksGrid;
 
@@ -157,12 +157,12 @@ namespace Qualatra {
 
 		    if (0 < Input.touchCount) {
 			    if (Input.GetTouch(0).phase.Equals (TouchPhase.Began)) {
-				    v3 = cam.ScreenToWorldPoint((Vector3)Input.GetTouch(0).position);
+				    touchPoint = cam.ScreenToWorldPoint(Input.GetTouch(0).position);
 			    } else {
 				    return;
 			    }
 		    } else if (Input.GetMouseButtonDown(0)) {
-			    v3 = cam.ScreenToWorldPoint(Input.mousePosition);
+			    touchPoint = cam.ScreenToWorldPoint(Input.mousePosition);
 		    } else {
 			    return;
             }
@@ -176,7 +176,7 @@ namespace Qualatra {
 			    transform.localScale.y
 		    );
 
-		    if (rect.Contains(new Vector3(v3.x, v3.y, 0))) {
+		    if (rect.Contains(new Vector3(touchPoint.x, touchPoint.y, 0))) {
 			    Action();
 		    }
 	    }

@@ -15,7 +15,7 @@ namespace Qualatra {
 
         public Camera cam;
 
-        Vector3 v3;
+        Vector3 touchPoint;
 
         void Awake()
         {
@@ -65,7 +65,7 @@ namespace Qualatra {
             {
                 if (Input.GetTouch(0).phase.Equals(TouchPhase.Began))
                 {
-                    v3 = cam.ScreenToWorldPoint((Vector3)Input.GetTouch(0).position);
+                    touchPoint = cam.ScreenToWorldPoint(Input.GetTouch(0).position);
                 }
                 else
                 {
@@ -74,7 +74,7 @@ namespace Qualatra {
             }
             else if (Input.GetMouseButtonDown(0))
             {
-                v3 = cam.ScreenToWorldPoint(Input.mousePosition);
+                touchPoint = cam.ScreenToWorldPoint(Input.mousePosition);
             }
             else
             {
@@ -88,7 +88,7 @@ namespace Qualatra {
                 transform.localScale.y
             );
 
-            if (rect.Contains(new Vector3(v3.x, v3.y, 0)))
+            if (rect.Contains(new Vector3(touchPoint.x, touchPoint.y, 0)))
             {
                 Action();
             }
