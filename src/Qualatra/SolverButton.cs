@@ -77,10 +77,10 @@ namespace Qualatra {
 	    }
 
 	    void CheckSelection() {
-		    // Input is ignored once the state value is above 1 or while the tutorial hand plays.
+		    // Input is ignored once the state is past Running or while the tutorial hand plays.
 		    if (
 			    null == Grid.instance ||
-			    1 < (int)Grid.instance.state ||
+			    Grid.STATE.Running < Grid.instance.state ||
 			    Hand.IsHandEnabled()
 			    ) {
 			    return;

@@ -48,7 +48,7 @@ namespace Qualatra {
             if (
                 null == Grid.instance ||
                 0 == Grid.instance.moves.Count ||
-                1 < (int)Grid.instance.state ||
+                Grid.STATE.Running < Grid.instance.state ||
                 Hand.IsHandEnabled()
                 )
             {
