@@ -310,8 +310,6 @@ namespace Qualatra {
 		}
 
 		private void LateUpdate() {
-			if (isEnabled) { }
-
 			// TextGui takes parallel lists; each label adds one entry to every list, in this
 			// order, so the lists stay aligned by index.
 			LibTools.TextGui.instance.cameras.Add(null);												// add TextGui element

@@ -119,7 +119,7 @@ namespace Qualatra {
 		    // secondsToWait, and nothing moves until then.
 		    if (
 			    isEnabledHand && 
-			    ((Time.time - _timeStart >= 0.29f * 1f && Constructor.wasCameraCarsZoomAnimation) || 
+			    ((Time.time - _timeStart >= 0.29f && Constructor.wasCameraCarsZoomAnimation) || 
                  (Time.time - _timeStart >= secondsToWait && !Constructor.wasCameraCarsZoomAnimation))) 
 		    { if (!GetComponent<Renderer>().enabled) { GetComponent<Renderer>().enabled = true; } } else { if (GetComponent<Renderer>().enabled) {
 				    GetComponent<Renderer>().enabled = false;

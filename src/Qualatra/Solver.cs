@@ -70,7 +70,7 @@ namespace Qualatra {
             foreach (Block block in Grid.instance.blocks) {
                 LibTools.TextGui.instance.cameras.Add (null);
                 LibTools.TextGui.instance.alignments.Add (TextAnchor.MiddleCenter);
-                LibTools.TextGui.instance.fontSizes.Add ((int)((float)LibTools.TextGui.instance.fontSize * 0.33f));
+                LibTools.TextGui.instance.fontSizes.Add ((int)(LibTools.TextGui.instance.fontSize * 0.33f));
                 LibTools.TextGui.instance.colors.Add (Color.blue);
                 LibTools.TextGui.instance.labels.Add ("id = " + block.id);
                 LibTools.TextGui.instance.positions.Add (new Vector2 (block.transform.position.x, block.transform.position.y));
