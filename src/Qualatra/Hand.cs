@@ -137,8 +137,8 @@ namespace Qualatra {
 
 				} else {
 					_vec3 = verticalBlock.transform.position;
-					Vector3 newPos = new Vector3(0, _speedVert * Time.deltaTime , 0);
-					_vec3 = _vec3 - newPos;
+					Vector3 step = new Vector3(0, _speedVert * Time.deltaTime , 0);
+					_vec3 = _vec3 - step;
 					_vec3.z = 0;
 					verticalBlock.SetInputDrag(_vec3);
 
@@ -157,8 +157,8 @@ namespace Qualatra {
 					StartCoroutine(LoadLevelAfterSeconds(1.17f));
 				} else {
 					_vec3 = mainHorizBlock.transform.position;
-					Vector3 newPos = new Vector3(_speedHoriz * Time.deltaTime, 0 , 0);
-					_vec3 = _vec3 + newPos;
+					Vector3 step = new Vector3(_speedHoriz * Time.deltaTime, 0 , 0);
+					_vec3 = _vec3 + step;
 					_vec3.z = 0;
 					mainHorizBlock.SetInputDrag(_vec3);
 

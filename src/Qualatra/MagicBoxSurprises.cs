@@ -92,9 +92,9 @@ namespace Qualatra
                     _animNames.Clear();
                 }
 
-                foreach(AnimationState tmp in _anim)
+                foreach(AnimationState state in _anim)
                 {
-                    _animNames.Add(tmp.name);
+                    _animNames.Add(state.name);
                 }
                 // The start index is the last clip, so the first tap wraps around to index 0.
                 _animIndex = _animNames.Count - 1;

@@ -22,7 +22,7 @@ namespace Qualatra
 
         public ModelView.VIEW_TYPE viewType;
 
-        private int _i;
+        private int _modelIndex;
 
         private CarView _parentCarView;
         public CarView ParentCarView
@@ -57,9 +57,9 @@ namespace Qualatra
 
             // Without a Constructor, or while it is disabled, a random model is picked. Otherwise
             // carViewIndex is clamped into range.
-            _i = ((null == Constructor.instance || !Constructor.instance.isEnabled) ? UnityEngine.Random.Range(0, modelViews.Length) : Mathf.Clamp(Constructor.instance.carViewIndex, 0, modelViews.Length - 1));
+            _modelIndex = ((null == Constructor.instance || !Constructor.instance.isEnabled) ? UnityEngine.Random.Range(0, modelViews.Length) : Mathf.Clamp(Constructor.instance.carViewIndex, 0, modelViews.Length - 1));
 
-            _parentCarView.baby = Instantiate(modelViews[_i]).transform;
+            _parentCarView.baby = Instantiate(modelViews[_modelIndex]).transform;
             _parentCarView.baby.parent = transform;
 
             RandomView rv = _parentCarView.baby.GetComponent<RandomView>();

@@ -20,9 +20,9 @@ namespace Qualatra
 
         public bool isReadableAfterNextCameraRotation;
 
-        private int _i;
+        private int _textureIndex;
 
-        private int _index1;
+        private int _positionIndex;
         private int _index2;
 
         private bool wasInit;
@@ -136,8 +136,8 @@ namespace Qualatra
 
 
             // Both indices are clamped to their arrays, so shorter arrays reuse their last entry.
-            _index1 = Mathf.Clamp(_index2, 0, localPositions.Length - 1);
-            transform.localPosition = localPositions[_index1];
+            _positionIndex = Mathf.Clamp(_index2, 0, localPositions.Length - 1);
+            transform.localPosition = localPositions[_positionIndex];
 
 
             _index2 = Mathf.Clamp(index, 0, localRotations.Length - 1);
@@ -168,11 +168,11 @@ namespace Qualatra
                 return;
             }
 
-            _i = UnityEngine.Random.Range(0, textures.Length);
+            _textureIndex = UnityEngine.Random.Range(0, textures.Length);
 
             foreach(Renderer r in renderers)
             {
-                r.material.SetTexture("_MainTex", textures[_i]);
+                r.material.SetTexture("_MainTex", textures[_textureIndex]);
             }
         }
 
@@ -186,7 +186,7 @@ namespace Qualatra
 
             // This re-applies the chosen position every frame, overriding anything that moves the
             // transform.
-            transform.localPosition = localPositions[_index1];
+            transform.localPosition = localPositions[_positionIndex];
         }
     }
 }
