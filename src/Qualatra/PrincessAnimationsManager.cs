@@ -25,9 +25,9 @@ namespace Qualatra
 			StartCoroutine(PlayAnimations ());
 		}
 
-		AnimationClip _anim;
+		AnimationClip _clip;
 		string _animName;
-		int _rand;
+		int _clipIndex;
 
 		IEnumerator PlayAnimations()
 		{
@@ -35,16 +35,16 @@ namespace Qualatra
 			{
 				int draws = Random.Range (11, 17);
 				// Only the last draw in the loop is used.
-				for(int num = 1; num <= draws; num++)
+				for(int draw = 1; draw <= draws; draw++)
 				{
-					_rand = Random.Range(0, GetComponent<Animation> ().GetClipCount());
-					_anim = GetClipByIndex (_rand);
-					_animName = ClipIndexToName (_rand);
+					_clipIndex = Random.Range(0, GetComponent<Animation> ().GetClipCount());
+					_clip = GetClipByIndex (_clipIndex);
+					_animName = ClipIndexToName (_clipIndex);
 				}
 				GetComponent<Animation>().CrossFade(_animName, 0.7f);
 				// The coroutine waits for the clip to finish plus a 1.1 to 2.3 s pause. With no
-				// clips, _anim is null and this throws.
-				yield return new WaitForSeconds(_anim.length + Random.Range(1.1f, 2.3f));
+				// clips, _clip is null and this throws.
+				yield return new WaitForSeconds(_clip.length + Random.Range(1.1f, 2.3f));
 			}
 		}
 

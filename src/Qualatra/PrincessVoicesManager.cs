@@ -27,15 +27,15 @@ namespace Qualatra
 		}
 
 		AudioClip _audioClip;
-		int _rand;
+		int _draws;
 
 		IEnumerator PlayVoices()
 		{
 			while(true)
 			{
-				_rand = Random.Range (11, 17);
+				_draws = Random.Range (11, 17);
 				// Only the clip picked on the last pass is played. soundsList must not be empty.
-				for(int num = 1; num <= _rand; num++)
+				for(int draw = 1; draw <= _draws; draw++)
 				{
 					_audioClip = soundsList[Random.Range(0, soundsList.Count)];
 				}
