@@ -367,18 +367,18 @@ namespace Qualatra
                 return false;
             }
             
-            string tmp;
+            string picked;
             bool isSame;
             // This re-rolls to avoid repeating the current animation only when there are more than
             // two choices. With one or two, a repeat is allowed, which stops the loop from
             // spinning forever on a single entry.
             do
             {
-                tmp = animsList[UnityEngine.Random.Range(0, animsList.Count)];
-                isSame = (tmp == currAnimName);
+                picked = animsList[UnityEngine.Random.Range(0, animsList.Count)];
+                isSame = (picked == currAnimName);
             } while(isSame && animsList.Count > 2);
 
-            currAnimName = tmp;
+            currAnimName = picked;
 
             return true;
         }

@@ -141,7 +141,7 @@ namespace Qualatra {
 		}
 		
 		// iterate the indexes and render the constructor line
-		private void RenderLineInput(Vector3 v3) {
+		private void RenderLineInput(Vector3 point) {
 			DestroyVectorLine ();
 			
 			// A single cell draws no line; the old line is still removed first.
@@ -223,21 +223,21 @@ namespace Qualatra {
 		}
 
 		// set nearest cell by position
-		private void NearestCell(Vector3 v3) {
+		private void NearestCell(Vector3 point) {
 			// x index first
-			int c = (int) ((v3.x - Grid.instance.upperLeftPoint.position.x) / Grid.instance.cellWidth);
+			int c = (int) ((point.x - Grid.instance.upperLeftPoint.position.x) / Grid.instance.cellWidth);
 					// The position is clamped to the grid, so a drag past the edge snaps to the
 					// border cell and does not go out of range.
 					c = Mathf.Clamp (c, 0, Grid.instance.cols - 1);
 			// now y index
-			int r = (int) ((Grid.instance.upperLeftPoint.position.y - v3.y) / Grid.instance.cellHeight);
+			int r = (int) ((Grid.instance.upperLeftPoint.position.y - point.y) / Grid.instance.cellHeight);
 					r = Mathf.Clamp (r, 0, Grid.instance.rows - 1);
 					
 			// cell index 
 			AddNewIndex(r * Grid.instance.cols + c);
 			
 			// render drawn line
-			RenderLineInput(v3);
+			RenderLineInput(point);
 		}
 		
 		// add new index on drag enter cell
@@ -643,8 +643,8 @@ namespace Qualatra {
 			LoadLevel();
 		}
 		
-		public void LoadLevel(int num) {
-			levelNumber = num;
+		public void LoadLevel(int number) {
+			levelNumber = number;
 			LoadLevel();
 		}
 		
