@@ -82,11 +82,11 @@ namespace Qualatra {
 		
 		public int cameraOrientationIndex;
 
-		private int _int;																			// used for the GUI drawing
+		private int _parsedNumber;																	// used for the GUI drawing
 		
-		private int _intRand;
+		private int _viewIndex;
 		
-		private bool _flag;
+		private bool _succeeded;
 
 		private Rect rect;
 		
@@ -141,7 +141,7 @@ namespace Qualatra {
 		}
 		
 		// iterate the indexes and render the constructor line
-		private void RenderLineInput(Vector3 v3) {
+		private void RenderLineInput(Vector3 point) {
 			DestroyVectorLine ();
 			
 			// A single cell draws no line; the old line is still removed first.
@@ -223,21 +223,21 @@ namespace Qualatra {
 		}
 
 		// set nearest cell by position
-		private void NearestCell(Vector3 v3) {
+		private void NearestCell(Vector3 point) {
 			// x index first
-			int c = (int) ((v3.x - Grid.instance.upperLeftPoint.position.x) / Grid.instance.cellWidth);
+			int c = (int) ((point.x - Grid.instance.upperLeftPoint.position.x) / Grid.instance.cellWidth);
 					// The position is clamped to the grid, so a drag past the edge snaps to the
 					// border cell and does not go out of range.
 					c = Mathf.Clamp (c, 0, Grid.instance.cols - 1);
 			// now y index
-			int r = (int) ((Grid.instance.upperLeftPoint.position.y - v3.y) / Grid.instance.cellHeight);
+			int r = (int) ((Grid.instance.upperLeftPoint.position.y - point.y) / Grid.instance.cellHeight);
 					r = Mathf.Clamp (r, 0, Grid.instance.rows - 1);
 					
 			// cell index 
 			AddNewIndex(r * Grid.instance.cols + c);
 			
 			// render drawn line
-			RenderLineInput(v3);
+			RenderLineInput(point);
 		}
 		
 		// add new index on drag enter cell
@@ -310,8 +310,6 @@ namespace Qualatra {
 		}
 
 		private void LateUpdate() {
-			if (isEnabled) { }
-
 			// TextGui takes parallel lists; each label adds one entry to every list, in this
 			// order, so the lists stay aligned by index.
 			LibTools.TextGui.instance.cameras.Add(null);												// add TextGui element
@@ -428,13 +426,13 @@ namespace Qualatra {
 			GUILayout.Label ("Level Number: ");		
 			levelNumberString = GUILayout.TextField(levelNumberString);
 			// Unparsable text keeps the old number; the result is clamped to at least 1.
-			levelNumber = int.TryParse(levelNumberString, out _int) ? _int : levelNumber;
+			levelNumber = int.TryParse(levelNumberString, out _parsedNumber) ? _parsedNumber : levelNumber;
 			levelNumber = Mathf.Clamp(levelNumber, 1, int.MaxValue);
 			
 			carViewIndexString = carViewIndex.ToString();
 			GUILayout.Label ("Car View Index: ");		
 			carViewIndexString = GUILayout.TextField(carViewIndexString);
-			carViewIndex = int.TryParse(carViewIndexString, out _int) ? _int : carViewIndex;
+			carViewIndex = int.TryParse(carViewIndexString, out _parsedNumber) ? _parsedNumber : carViewIndex;
 			carViewIndex = Mathf.Clamp(carViewIndex, 0, int.MaxValue);
 			
 			if (GUILayout.Button ("GENERATE BLOCKS", GUILayout.Width(255f), GUILayout.Height(35f))) {
@@ -538,9 +536,9 @@ namespace Qualatra {
 		private void SaveTargetLevel() {
 			// SaveData runs whatever the result; false means there was nothing on the board to
 			// store as a target.
-			_flag = LibXML.GameStateData.instance.SaveTargetBoardsSolver(levelNumber);
+			_succeeded = LibXML.GameStateData.instance.SaveTargetBoardsSolver(levelNumber);
 			LibXML.GameStateData.instance.SaveData ();
-			if (_flag) {
+			if (_succeeded) {
 				actionString = "Success: Target Saved !";
 				startTime = Time.time;
 			} else {
@@ -550,9 +548,9 @@ namespace Qualatra {
 		}
 
 		private void SaveLevel() {
-			_flag = LibXML.GameStateData.instance.ManageData(levelNumber);
+			_succeeded = LibXML.GameStateData.instance.ManageData(levelNumber);
 			LibXML.GameStateData.instance.SaveData ();
-			if (_flag) {
+			if (_succeeded) {
 				actionString = "Success: Level Saved !";
 				startTime = Time.time;
 			}	else {
@@ -564,9 +562,9 @@ namespace Qualatra {
 		private void DeleteLevel() {
 			// The second argument makes ManageData delete; false means no level with this number
 			// was found. The board is cleared either way.
-			_flag = LibXML.GameStateData.instance.ManageData(levelNumber, true);
+			_succeeded = LibXML.GameStateData.instance.ManageData(levelNumber, true);
 			LibXML.GameStateData.instance.SaveData ();
-			if (_flag) {
+			if (_succeeded) {
 				actionString = "Success: Level Deleted !";
 				startTime = Time.time;
 			}	else {
@@ -602,22 +600,22 @@ namespace Qualatra {
 		}
 
 		public bool EnableDisableCarPlanes() {
-			bool flag = false;
-			bool flag2 = false;
+			bool planesOn = false;
+			bool firstFound = false;
 			if (null != cars && cars.Count > 0) {
 				foreach(CarView cv in cars) {
 					if (null == cv || null == cv.planeView)
 						continue;
-					if (!flag2) {
-						flag2 = true;
+					if (!firstFound) {
+						firstFound = true;
 
 						// get first MainCarView planeView state
-						flag = !cv.planeView.enabled;	// disable if already enabled
+						planesOn = !cv.planeView.enabled;	// disable if already enabled
 					}
 
 					// disable all others planes
-					cv.planeView.enabled = flag;
-					if (flag) {	// enabled, set plane colors to current season color
+					cv.planeView.enabled = planesOn;
+					if (planesOn) {	// enabled, set plane colors to current season color
 						if (cv.block.isMain) 
 							cv.planeView.material.SetColor("_Color", Seasons.instance.GetMainPlaneViewColor());
 						else if (2 == cv.block.countCells)
@@ -627,16 +625,16 @@ namespace Qualatra {
 					}
 				}
 			}
-			return flag;
+			return planesOn;
 		}
 
-		public void EnableCarView(CarView cv, bool flag) {
+		public void EnableCarView(CarView cv, bool enable) {
 			// cv is used before its null check, so a null argument still fails here.
-			cv.isCarEnabled = flag;
+			cv.isCarEnabled = enable;
 			if (null != cv && null != cv.GetComponent<Renderer>())
-				cv.GetComponent<Renderer>().enabled = flag;
+				cv.GetComponent<Renderer>().enabled = enable;
 			for (int i = 0; i < cv.transform.childCount; i++)
-				cv.transform.GetChild(i).gameObject.SetActive(flag);
+				cv.transform.GetChild(i).gameObject.SetActive(enable);
 		}
 
 		// load the current level of the current group
@@ -645,8 +643,8 @@ namespace Qualatra {
 			LoadLevel();
 		}
 		
-		public void LoadLevel(int num) {
-			levelNumber = num;
+		public void LoadLevel(int number) {
+			levelNumber = number;
 			LoadLevel();
 		}
 		
@@ -715,10 +713,10 @@ namespace Qualatra {
                     StartCoroutine(WasCameraZoom());
 
                     Animation anim = Grid.instance.carsCameraGameObject.GetComponent<Animation>();
-                    // Clip name is built from _intRand and the main block's sI minus 11, e.g. view
+                    // Clip name is built from _viewIndex and the main block's sI minus 11, e.g. view
                     // 2 with sI 13 plays "CameraCarsAnimation_2_2"; SetCameraView must run first
-                    // so _intRand matches this level.
-                    anim.CrossFade("CameraCarsAnimation_" + _intRand + "_" + ((level.mB.sI - 11)), 0.1f);
+                    // so _viewIndex matches this level.
+                    anim.CrossFade("CameraCarsAnimation_" + _viewIndex + "_" + ((level.mB.sI - 11)), 0.1f);
 				}
 				
 				// Blocks are pushed to z 125 after every successful load, whatever z they had
@@ -740,26 +738,26 @@ namespace Qualatra {
 			return false;
 		}
 
-		public int IntRand { get { return _intRand; }}
+		public int ViewIndex { get { return _viewIndex; }}
 		
 		private void SetCameraView() {
 			// Camera will rotate 90 degrees
 			
-			_intRand = 1;
+			_viewIndex = 1;
 			if (null != Grid.instance && null != Grid.instance.carsCameraGameObject && null != Grid.instance.blocksCameraGameObject) {
 				if (!isEnabled) {
 					// In play the view cycles with the level number: level 1 gives 0 (Right), 2
 					// gives 1 (Down), 5 gives 0 again.
-					_intRand = (levelNumber - 1) % 4;		// count of view
+					_viewIndex = (levelNumber - 1) % 4;		// count of view
 				} else {
 					if (isCameraViewUp) 
-						_intRand = 3;
+						_viewIndex = 3;
 					else if (isCameraViewRight)
-						_intRand = 0;
+						_viewIndex = 0;
 					else if (isCameraViewDown)
-						_intRand = 1;
+						_viewIndex = 1;
 					else if (isCameraViewLeft)
-						_intRand = 2;
+						_viewIndex = 2;
 				}
 
 				// set camera position rotation and postion 
@@ -767,12 +765,12 @@ namespace Qualatra {
 				Vector3 pos = Grid.instance.carsCameraGameObject.transform.position;
 				float z = 0f;
 				
-				cameraOrientationIndex = _intRand;
+				cameraOrientationIndex = _viewIndex;
 				
 				// Each case sets the cars camera pose and the matching z roll for the blocks
 				// camera; the two must agree so blocks and car models line up. Any other value
 				// keeps the Right pose defaults.
-				switch(_intRand) {	
+				switch(_viewIndex) {	
 					case 0: Grid.instance.cameraOrientation = ModelView.VIEW_TYPE.Right; rot = new Vector3(330f, 0f, 0f); z =   0f; pos = new Vector3( .35f, -10f, 6f); break;
 					case 1: Grid.instance.cameraOrientation = ModelView.VIEW_TYPE.Down; rot = new Vector3(0f, 330f, 090f); z =  90f; pos = new Vector3(9.40f,  -1f, 5f); break;
 					case 2: Grid.instance.cameraOrientation = ModelView.VIEW_TYPE.Left; rot = new Vector3(30f,  0f, 180f); z = 180f; pos = new Vector3( .40f, 8.5f, 5f); break;
@@ -808,25 +806,25 @@ namespace Qualatra {
             // from the previous state carries on.
             if (handStateMode != 2) {
 
-                if ("SUMMER" == Seasons.GetCurrentSeason()) {
+                if (Seasons.SUMMER == Seasons.GetCurrentSeason()) {
                     // set random sound
                     if (Grid.instance.summerAudioClipsRandom.Length > 0)
                         Grid.instance.mainAudioSource.clip = Grid.instance.summerAudioClipsRandom[UnityEngine.Random.Range(0, Grid.instance.summerAudioClipsRandom.Length)];
                     else if (Grid.instance.mainAudioClipsRandom.Length > 0)
                         Grid.instance.mainAudioSource.clip = Grid.instance.mainAudioClipsRandom[UnityEngine.Random.Range(0, Grid.instance.mainAudioClipsRandom.Length)];
-                } else if ("AUTUMN" == Seasons.GetCurrentSeason()) {
+                } else if (Seasons.AUTUMN == Seasons.GetCurrentSeason()) {
                     // set random sound
                     if (Grid.instance.autumnAudioClipsRandom.Length > 0)
                         Grid.instance.mainAudioSource.clip = Grid.instance.autumnAudioClipsRandom[UnityEngine.Random.Range(0, Grid.instance.autumnAudioClipsRandom.Length)];
                     else if (Grid.instance.mainAudioClipsRandom.Length > 0)
                         Grid.instance.mainAudioSource.clip = Grid.instance.mainAudioClipsRandom[UnityEngine.Random.Range(0, Grid.instance.mainAudioClipsRandom.Length)];
-                } else if ("WINTER" == Seasons.GetCurrentSeason()) {
+                } else if (Seasons.WINTER == Seasons.GetCurrentSeason()) {
                     // set random sound
                     if (Grid.instance.winterAudioClipsRandom.Length > 0)
                         Grid.instance.mainAudioSource.clip = Grid.instance.winterAudioClipsRandom[UnityEngine.Random.Range(0, Grid.instance.winterAudioClipsRandom.Length)];
                     else if (Grid.instance.mainAudioClipsRandom.Length > 0)
                         Grid.instance.mainAudioSource.clip = Grid.instance.mainAudioClipsRandom[UnityEngine.Random.Range(0, Grid.instance.mainAudioClipsRandom.Length)];
-                } else if ("SPRING" == Seasons.GetCurrentSeason()) {
+                } else if (Seasons.SPRING == Seasons.GetCurrentSeason()) {
                     // set random sound
                     if (Grid.instance.springAudioClipsRandom.Length > 0)
                         Grid.instance.mainAudioSource.clip = Grid.instance.springAudioClipsRandom[UnityEngine.Random.Range(0, Grid.instance.springAudioClipsRandom.Length)];
@@ -862,19 +860,19 @@ namespace Qualatra {
 			if (!isEnabled) { // not editor, set best score panel status
 				int group = LevelManager.GetCurrentGroup();
 				int level = LevelManager.GetCurrentLevelInCurrentGroup();
-				int i = LevelManager.GetInt (Grid.BEST_SCORE_TAG + "_Group_" + group.ToString () + "_Level_" + level.ToString () + "_MOVES", -1);
-				float f = LevelManager.GetFloat (Grid.BEST_SCORE_TAG + "_Group_" + group.ToString () + "_Level_" + level.ToString () + "_TIME", -1f);
+				int bestMoves = LevelManager.GetInt (Grid.BEST_SCORE_TAG + "_Group_" + group.ToString () + "_Level_" + level.ToString () + "_MOVES", -1);
+				float bestTime = LevelManager.GetFloat (Grid.BEST_SCORE_TAG + "_Group_" + group.ToString () + "_Level_" + level.ToString () + "_TIME", -1f);
 
 				// The panel appears only when both a move count and a time above zero are saved
 				// for the current group and level.
-				if (i <= 0 || f <= 0)	{ // no value saved, disable components
+				if (bestMoves <= 0 || bestTime <= 0)	{ // no value saved, disable components
 					Grid.instance.bestScorePanel.GetComponent<Renderer>().enabled = false;
 					Grid.instance.bestClock.GetComponent<Renderer>().enabled = false;
 				} else {									// saved value, enable panel and set score values to textures
 					Grid.instance.bestScorePanel.GetComponent<Renderer>().enabled = true;
 					Grid.instance.bestClock.GetComponent<Renderer>().enabled = true;
-					Grid.instance.bestScoreMoves = i;
-					Grid.instance.bestScoreTimeDuration = f;
+					Grid.instance.bestScoreMoves = bestMoves;
+					Grid.instance.bestScoreTimeDuration = bestTime;
 				}
 			} else { // editor
 				Grid.instance.bestScorePanel.GetComponent<Renderer>().enabled = false;

@@ -92,9 +92,9 @@ namespace Qualatra
                     _animNames.Clear();
                 }
 
-                foreach(AnimationState tmp in _anim)
+                foreach(AnimationState state in _anim)
                 {
-                    _animNames.Add(tmp.name);
+                    _animNames.Add(state.name);
                 }
                 // The start index is the last clip, so the first tap wraps around to index 0.
                 _animIndex = _animNames.Count - 1;
@@ -159,9 +159,9 @@ namespace Qualatra
 
         private void ReverseStartInputIfNeeded()
         {
-            // For IntRand 1 or 3, x and y are swapped so that swipes follow the rotated camera.
+            // For view index 1 or 3, x and y are swapped so that swipes follow the rotated camera.
             // All three Reverse methods use the same rule.
-            switch(Constructor.instance.IntRand)
+            switch(Constructor.instance.ViewIndex)
             {
                 case 0:
                 case 2:
@@ -177,7 +177,7 @@ namespace Qualatra
 
         private void ReverseCurrentInputIfNeeded()
         {
-            switch(Constructor.instance.IntRand)
+            switch(Constructor.instance.ViewIndex)
             {
                 case 0:
                 case 2:
@@ -193,7 +193,7 @@ namespace Qualatra
 
         private void ReverseEndInputIfNeeded()
         {
-            switch(Constructor.instance.IntRand)
+            switch(Constructor.instance.ViewIndex)
             {
                 case 0:
                 case 2:
